@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class AchievementScript : MonoBehaviour {
+	
+
+    public void TriggerAchievement(string _s)
+    {
+        // The hub is searched for on every call; without one, the unlock is only logged.
+        AchievementManager achManager = FindObjectOfType<AchievementManager>();
+        if(achManager != null)
+        {
+            achManager.ATriggerAchievement(_s);
+        }
+        else
+        {
+            Debug.LogError("No Achievement Manager!");
+        }
+    }
+}

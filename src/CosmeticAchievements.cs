@@ -1,0 +1,246 @@
+using UnityEngine;
+
+/// <summary>
+/// For achievements relating to cosmetics being bought
+/// </summary>
+public class CosmeticAchievements : AchievementScript
+{
+    #region Variables
+
+    /// <summary>
+    /// Source of each body area's cosmetics list. The counts below read only its locked flags.
+    /// </summary>
+    public CustomisationDataBase achievementDB;
+
+    public AchievementInfo[] m_skinCosmeticAchievements;
+
+    public AchievementInfo[] m_headCosmeticsAchievements;
+
+    public AchievementInfo[] m_bodyCosmeticsAchievements;
+
+    public AchievementInfo[] m_wristCosmeticsAchievements;
+
+    public AchievementInfo[] m_ankleCosmeticsAchievements;
+
+    public AchievementInfo[] m_tattooCosmeticsAchievements;
+
+    #endregion
+
+    #region Monomethods
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        DoThePlayerPrefsThing(ref m_skinCosmeticAchievements);
+        
+        DoThePlayerPrefsThing(ref m_headCosmeticsAchievements);
+
+        DoThePlayerPrefsThing(ref m_bodyCosmeticsAchievements);
+
+        DoThePlayerPrefsThing(ref m_wristCosmeticsAchievements);
+
+        DoThePlayerPrefsThing(ref m_ankleCosmeticsAchievements);
+
+        DoThePlayerPrefsThing(ref m_tattooCosmeticsAchievements);
+        
+    }
+
+
+    /// <summary>
+    /// Same load rule for every array: a stored 1 marks the achievement earned, and a missing key
+    /// is created as 0. Any other stored value leaves the flag unchanged.
+    /// </summary>
+    private void DoThePlayerPrefsThing(ref AchievementInfo[] _ai)
+    {
+        for (int i = 0; i < _ai.Length; i++)
+        {
+            if (PlayerPrefs.HasKey(_ai[i].m_achievementID))
+            {
+                if (PlayerPrefs.GetInt(_ai[i].m_achievementID) == 1)
+                {
+                    _ai[i].m_hasBeenTriggered = true;
+                }
+            }
+            else
+            {
+                PlayerPrefs.SetInt(_ai[i].m_achievementID, 0);
+            }
+        }
+    }
+
+
+    #endregion
+
+    #region Methods
+
+
+    /// <summary>
+    /// Checks if the coutn matches the number of the amount to trigger the achievement
+    /// </summary>
+    public void CheckSkinCosmetics()
+    {
+        // Number of unlocked skins, e.g. 3 unlocked out of 10 gives 3.
+        int tempCount = 0;
+
+        for (int i =0; i < achievementDB.skinLists.list.Length; i ++) 
+        {
+            if(!achievementDB.skinLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+        for(int i =0; i < m_skinCosmeticAchievements.Length;i++)
+        {
+            // Only a threshold equal to the current count fires. With thresholds 1, 5 and 10, a
+            // count of 3 unlocks nothing, so a check has to run after each unlock to land on every
+            // threshold.
+            if (m_skinCosmeticAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_skinCosmeticAchievements[i].m_hasBeenTriggered)
+            {
+                // Storing 1 after triggering stops it firing again after a restart.
+                TriggerAchievement(m_skinCosmeticAchievements[i].m_achievementID);
+                m_skinCosmeticAchievements[i].m_hasBeenTriggered = true;
+                PlayerPrefs.SetInt(m_skinCosmeticAchievements[i].m_achievementID, 1);
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// Same as the skin check, counting unlocked entries in hairLists.
+    /// </summary>
+    public void CheckHeadCosmetics()
+    {
+        int tempCount = 0;
+        
+
+        for (int i = 0; i < achievementDB.hairLists.list.Length; i++) 
+        {
+            if (!achievementDB.hairLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+        for(int i =0; i < m_headCosmeticsAchievements.Length; i++)
+        {
+            if(m_headCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_headCosmeticsAchievements[i].m_hasBeenTriggered)
+            {
+                TriggerAchievement(m_headCosmeticsAchievements[i].m_achievementID);
+                m_headCosmeticsAchievements[i].m_hasBeenTriggered = true;
+                PlayerPrefs.SetInt(m_headCosmeticsAchievements[i].m_achievementID, 1);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Same as the skin check, counting unlocked entries in buttLists.
+    /// </summary>
+    public void CheckBodyCosmetics()
+    {
+        int tempCount = 0;
+
+
+        for(int i = 0; i < achievementDB.buttLists.list.Length; i++)
+        {
+            if(!achievementDB.buttLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+        for(int i =0; i < m_bodyCosmeticsAchievements.Length; i ++)
+        {
+            if(m_bodyCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_bodyCosmeticsAchievements[i].m_hasBeenTriggered)
+            {
+                TriggerAchievement(m_bodyCosmeticsAchievements[i].m_achievementID);
+                m_bodyCosmeticsAchievements[i].m_hasBeenTriggered = true;
+                PlayerPrefs.SetInt(m_bodyCosmeticsAchievements[i].m_achievementID, 1);
+            }
+        }
+    }
+
+
+    /// <summary>
+    /// Same as the skin check, counting unlocked entries in wraistLists.
+    /// </summary>
+    public void CheckWristsCosmetics()
+    {
+        int tempCount = 0;
+
+
+        for(int i =0; i < achievementDB.wraistLists.list.Length; i++)
+        {
+            if(!achievementDB.wraistLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+
+        for(int i =0; i < m_wristCosmeticsAchievements.Length; i++)
+        {
+            if (m_wristCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_wristCosmeticsAchievements[i].m_hasBeenTriggered)
+            {
+                TriggerAchievement(m_wristCosmeticsAchievements[i].m_achievementID);
+                m_wristCosmeticsAchievements[i].m_hasBeenTriggered = true;
+                PlayerPrefs.SetInt(m_wristCosmeticsAchievements[i].m_achievementID, 1);
+            }
+        }
+    }
+
+
+    /// <summary>
+    /// Same as the skin check, counting unlocked entries in ankleLists.
+    /// </summary>
+    public void CheckAnkleCosmetics()
+    {
+        int tempCount = 0;
+
+
+        for(int i =0; i < achievementDB.ankleLists.list.Length; i++)
+        {
+            if(!achievementDB.ankleLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+        for(int i =0; i < m_ankleCosmeticsAchievements.Length; i++)
+        {
+            if(m_ankleCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_ankleCosmeticsAchievements[i].m_hasBeenTriggered)
+            {
+                TriggerAchievement(m_ankleCosmeticsAchievements[i].m_achievementID);
+                m_ankleCosmeticsAchievements[i].m_hasBeenTriggered = true;
+                PlayerPrefs.SetInt(m_ankleCosmeticsAchievements[i].m_achievementID, 1);
+            }
+        }
+    }
+
+    public void CheckTattooCosmetics()
+    {
+        int tempCount = 0;
+
+
+        for(int i =0; i <achievementDB.hairLists.list.Length; i++)
+        {
+            // An index adds 1 when either tattoo list has it unlocked, so an index unlocked in
+            // both lists still adds only 1.
+            if(!achievementDB.rightThighLists.list[i].locked || !achievementDB.leftShoulderLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+        for(int i= 0; i < m_tattooCosmeticsAchievements.Length; i++)
+        {
+            if(m_tattooCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_tattooCosmeticsAchievements[i].m_hasBeenTriggered)
+            {
+                TriggerAchievement(m_tattooCosmeticsAchievements[i].m_achievementID);
+                m_tattooCosmeticsAchievements[i].m_hasBeenTriggered = true;
+                PlayerPrefs.SetInt(m_tattooCosmeticsAchievements[i].m_achievementID, 1);
+            }
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One cosmetic part's item list, with shared pricing and notification state.
+/// </summary>
+[CreateAssetMenu(fileName="DB_Objects",menuName ="DB_Objects")]
+public class DB_Objects : ScriptableObject
+{
+    public AccesariesLayeredDB[] list;
+    public GameObject prefab;
+    public CosmeticPart part;
+    public bool usePartPrice=true;
+    public int partPrice=1000;
+    [HideInInspector]
+    public bool hasNotification
+    {
+        get
+        {
+            // True as soon as any item has a notification; an empty list gives false.
+            for (int a=0;a<list.Length;a++)
+            {
+                if (list[a].hasNotification)
+                    return true;
+            }
+            return false;
+        }
+    }
+    
+    public void OnValidate()
+    {
+        // Ids follow array position, so reordering the list changes every id.
+        ResetID();
+        for (int a=0;a<list.Length;a++)
+        {
+            // Each item gets a reference to the same shared list.
+            list[a].list=list;
+        }
+    }
+
+    public bool IsAllUnlocked()
+    {
+        for (int a=0;a<list.Length;a++)
+        {
+            if (list[a].locked)
+                return false;
+        }
+        return true;
+    }
+
+    public int unlockedCount()
+    {
+        int j=0;
+        for (int a=0;a<list.Length;a++)
+        {
+            if (!list[a].locked)
+                j+=1;
+        }
+        return j;
+    }
+
+    public bool canUnlockSomething()
+    {
+        // Without a GeneralGameController instance nothing counts as affordable.
+        if (GeneralGameController.instance!=null)
+        {
+            for (int a=0;a<list.Length;a++)
+            {
+                if (list[a].locked && GeneralGameController.instance.bank.CheckEnough(list[a].price))
+                    return true;
+            }
+        }
+        return false;
+    }
+
+    public void ResetID()
+    {
+        for (int a=0;a<list.Length;a++)
+        {
+            list[a].id=a;
+            ChangeName(list[a]);
+            list[a].cosmeticPart=part;
+        }
+    }
+
+    /// <summary>
+    /// Names the item after its first layer's images, for example "Red Stripes"; identical names
+    /// appear only once.
+    /// </summary>
+    internal void ChangeName(AccesariesLayeredDB objLayered)
+    {
+        if (objLayered!=null)
+        {
+            string name1=string.Empty;
+            string name2=string.Empty;
+            if (objLayered.layers.Length>0)
+            {
+                if (objLayered.layers[0].baseImage!=null)
+                    name1=objLayered.layers[0].baseImage.name;
+                if (objLayered.layers[0].patternImage!=null)
+                    name2=objLayered.layers[0].patternImage.name;
+
+                if (name1==name2)
+                    name2=string.Empty;
+            }
+            
+            // A missing image still leaves the space, so the name can end or start with a blank.
+            objLayered.name=name1 + " " +name2;
+        }
+    }
+
+    /// <summary>
+    /// Returns the id of a random unlocked item, or -1 when none are unlocked.
+    /// </summary>
+    public int FetchRandomUnlockedID()
+    {
+        List<AccesariesLayeredDB> unlocked=new List<AccesariesLayeredDB>();
+        for (int a=0;a<list.Length;a++)
+        {
+            if (list[a].locked==false)
+                unlocked.Add(list[a]);
+        }
+        // Random.Range with ints excludes the upper bound, giving 0 to Count-1.
+        int rangen=Random.Range(0,unlocked.Count);
+        AccesariesLayeredDB objReturn=null;
+        if (rangen<unlocked.Count && unlocked.Count!=0)
+        {
+            objReturn=unlocked[rangen];
+        }
+        
+        unlocked.Clear();
+        if (objReturn!=null)
+            return objReturn.id;
+
+        return -1;
+    }
+
+    /// <summary>
+    /// Overwrites every item's price with partPrice only when usePartPrice is set.
+    /// </summary>
+    public void UsePartPrice()
+    {
+        if (usePartPrice)
+        {
+            for (int a=0;a<list.Length;a++)
+            {
+                list[a].price=partPrice;
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ObjectPoolItem
+{
+    public GameObject objectToPool;
+    public int amountToPool;
+    public bool shouldExpand = true;
+
+    public ObjectPoolItem(GameObject obj, int amt, bool exp = true)
+    {
+        objectToPool = obj;
+        // Each pool gets at least 2 objects: a request for 0 yields 2. This applies only through
+        // the constructor, not to inspector values.
+        amountToPool = Mathf.Max(amt, 2);
+        shouldExpand = exp;
+    }
+}

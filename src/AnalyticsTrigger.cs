@@ -98,7 +98,7 @@ public class AnalyticsTrigger : MonoBehaviour
     public void FirstInteraction(string _name)
     {
         //we only want to check this on tutorial, otherwise there will never be any "first interactions" as the rest will be drawing, not screen taps
-        if (GeneralGameController.instance.gameMode == GeneralGameController.GameMode.Tutorial)
+        if (GeneralGameController.instance.gameMode == GeneralGameController.GameMode.tutorial)
         {
             // The event is sent only while the stored flag is 0. Nothing in this class sets it to
             // anything else, so it fires on every tutorial interaction until some other code

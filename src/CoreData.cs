@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class SaveDataBase
+public partial class SaveDataBase
 {
     //Put Common variables or function here for all SaveData(e.g. Time played)   
 }
@@ -10,7 +10,7 @@ public class SaveDataBase
 /// Core Save Data such as First time player, Audio Setting, and Quality Setting
 /// </summary>
 [Serializable]
-public class CoreData : SaveDataBase
+public partial class CoreData : SaveDataBase
 {
     private bool debugMode = false;
     public  string gameVersion = String.Empty;
@@ -34,7 +34,7 @@ public class CoreData : SaveDataBase
 /// Name of the player
 /// </summary>
 [Serializable]
-public class NameSaveData : SaveDataBase
+public partial class NameSaveData : SaveDataBase
 {
     public string username = string.Empty;
 }
@@ -43,7 +43,7 @@ public class NameSaveData : SaveDataBase
 /// High Score of the player
 /// </summary>
 [Serializable]
-public class HighScoreSaveData : SaveDataBase
+public partial class HighScoreSaveData : SaveDataBase
 {
     public int gamesPlayed;
     public int highScoreFreeClimb;
@@ -56,7 +56,7 @@ public class HighScoreSaveData : SaveDataBase
 /// Current Currency in-game
 /// </summary>
 [Serializable]
-public class CurrencySaveData : SaveDataBase
+public partial class CurrencySaveData : SaveDataBase
 {
     public int currencyPoint = 0;
 }
@@ -65,7 +65,7 @@ public class CurrencySaveData : SaveDataBase
 /// Cosmetic unlocked of the player (via purchased or completed requirements)
 /// </summary>
 [Serializable]
-public class CosmeticSaveData : SaveDataBase
+public partial class CosmeticSaveData : SaveDataBase
 {
     /// <summary>
     /// Each unlocked array is indexed by item position in its category, so reordering items shifts
@@ -88,7 +88,7 @@ public class CosmeticSaveData : SaveDataBase
 /// here.
 /// </summary>
 [Serializable]
-public class NotificationSaveData : SaveDataBase
+public partial class NotificationSaveData : SaveDataBase
 {
     public bool[] skinsNotification;
     public bool[] hairNotification;
@@ -104,7 +104,7 @@ public class NotificationSaveData : SaveDataBase
 /// To identify the player's current login streak and time until next reward
 /// </summary>
 [Serializable]
-public class LoginSaveData : SaveDataBase
+public partial class LoginSaveData : SaveDataBase
 {
     public int LoginStreak;
     /// <summary>
@@ -119,7 +119,7 @@ public class LoginSaveData : SaveDataBase
 /// field here.
 /// </summary>
 [Serializable]
-public class HashSaveData : SaveDataBase
+public partial class HashSaveData : SaveDataBase
 {
     public string coreSaveHash;
     public string nameSaveHash;
@@ -134,7 +134,7 @@ public class HashSaveData : SaveDataBase
 ///Pose Dex Saved Data
 /// </summary>
 [Serializable]
-public class PoseDexSaveData : SaveDataBase
+public partial class PoseDexSaveData : SaveDataBase
 {
     public int saveCurCount;
     public int savePoseMilestoneCount;

@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour
 
     public static GameController instance;
 
-    public enum GameState { Ready, Playing, Dieing, Dead }
+    public enum GameState { Ready, Playing, Dieing, Dead, Starting = Ready, Spawning = Ready, Menu = Ready }
     [Header("Settings")]
     public GameState gameState;
 

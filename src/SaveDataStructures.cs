@@ -3,13 +3,11 @@ using UnityEngine;
 
 #region CoreData
 
-[System.Serializable]
-public class CoreData : SaveDataBase
+public partial class CoreData : SaveDataBase
 {
 }
 
-[System.Serializable]
-public class NameSaveData : SaveDataBase
+public partial class NameSaveData : SaveDataBase
 {
 }
 
@@ -17,8 +15,7 @@ public class NameSaveData : SaveDataBase
 /// Shared base so SaveData and the GameSaved events can take any slot. Fields of subclasses are
 /// serialized along with failInit.
 /// </summary>
-[System.Serializable]
-public class SaveDataBase
+public partial class SaveDataBase
 {
     public bool failInit = false;
 }
@@ -32,10 +29,8 @@ public class SaveDataBase
 /// field makes an old file load that field as default, and the data is then re-hashed on the next
 /// save.
 /// </summary>
-[System.Serializable]
-public class HighScoreSaveData : SaveDataBase
+public partial class HighScoreSaveData : SaveDataBase
 {
-    public long highScoreFreeClimb;
     public int highestTier;
     public int highestModule;
     public int level;
@@ -49,8 +44,7 @@ public class HighScoreSaveData : SaveDataBase
 
 #region CurrencyData
 
-[System.Serializable]
-public class CurrencySaveData : SaveDataBase
+public partial class CurrencySaveData : SaveDataBase
 {
     public int feesMask;
     public int climbCollectables;
@@ -66,18 +60,8 @@ public class CurrencySaveData : SaveDataBase
 /// Each array is indexed in parallel with the matching list in the cosmetic database. When a list
 /// grows, existing arrays are not resized here.
 /// </summary>
-[System.Serializable]
-public class CosmeticSaveData : SaveDataBase
+public partial class CosmeticSaveData : SaveDataBase
 {
-    public bool[] skinsUnlocked;
-    public bool[] hairUnlocked;
-    public bool[] buttAccesariesUnlocked;
-    public bool[] wraistAccesariesUnlocked;
-    public bool[] ankleAccesariesUnlocked;
-    public bool[] leftShoulderAccesariesUnlocked;
-    public bool[] rightShoulderAccesariesUnlocked;
-    public bool[] leftThighAccesariesUnlocked;
-    public bool[] rightThighAccesariesUnlocked;
 }
 
 #endregion
@@ -86,23 +70,14 @@ public class CosmeticSaveData : SaveDataBase
 /// <summary>
 /// Holds one hash per slot file. The file itself is written without its own hash being checked.
 /// </summary>
-[System.Serializable]
-public class HashSaveData : SaveDataBase
+public partial class HashSaveData : SaveDataBase
 {
-    public string nameSaveHash;
-    public string coreSaveHash;
-    public string highScoreSaveHash;
-    public string currencySaveHash;
-    public string cosmeticSaveHash;
-    public string poseDexSaveHash;
-    public string notificationSaveHash;
     public string hashSaveHash;
 }
 
 #endregion
 
-[System.Serializable]
-public class PoseDexSaveData : SaveDataBase
+public partial class PoseDexSaveData : SaveDataBase
 {
     public int[] poseUnlocked;
 }
@@ -110,18 +85,9 @@ public class PoseDexSaveData : SaveDataBase
 /// <summary>
 /// Unread-item flags, with arrays laid out like CosmeticSaveData plus one flag per pose.
 /// </summary>
-[System.Serializable]
-public class NotificationSaveData : SaveDataBase
+public partial class NotificationSaveData : SaveDataBase
 {
-    public bool[] skinsNotification;
-    public bool[] hairNotification;
-    public bool[] buttNotification;
-    public bool[] wraistNotification;
     public bool[] eyesNotification;
-    public bool[] ankleNotification;
-    public bool[] leftShoulderNotification;
     public bool[] rightShoulderNotification;
     public bool[] leftThighNotification;
-    public bool[] rightThighNotification;
-    public bool[] poseNotification;
 }

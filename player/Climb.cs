@@ -1,0 +1,123 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    /// <summary>What scene 1 holds, for the tests and for the builders of the other scenes.</summary>
+    public static class Climbing
+    {
+        public static CustomisationDataBase cosmetics;
+        public static Currency bank;
+        public static ScriptableInt collectables;
+        public static DifficultyDataBase difficulty;
+        public static GameObject bodyPrefab;
+    }
+
+    /// <summary>1: the climb. The managers, the camera, the touch target, the body prefab, the dot field and the pages.</summary>
+    static void Climb()
+    {
+        Host.assets.Clear();
+        Climbing.cosmetics = Prefabs.Cosmetics();
+        Climbing.bank = Build.Asset<Currency>("Bank");
+        Climbing.collectables = Build.Asset<ScriptableInt>("CollectablesCount");
+
+        GameObject managers = Build.Obj("Managers");
+        Build.Add<SaveLoadHandler>(Build.Obj("SaveLoadHandler"));
+        Build.Add<GeneralGameController>(Build.Obj("GeneralGameController"), g =>
+        {
+            g.cosDB = Climbing.cosmetics;
+            g.bank = Climbing.bank;
+            g.poses = new PoseDetection[0];
+        });
+        Build.Add<PlayTimeTracker>(Build.Obj("PlayTimeTracker"));
+        Build.Add<AnalyticsTrigger>(Build.Obj("AnalyticsTrigger"));
+        Build.Add<AdManager>(Build.Obj("AdManager"));
+        Build.Add<AchievementManager>(Build.Obj("AchievementManager"));
+        Build.Add<Cheats>(Build.Obj("Cheats", managers.transform));
+        Build.Add<InputController>(Build.UI("TouchArea", null));
+
+        GameObject rig = Build.Obj("CameraRig");
+        GameObject mainCamera = Build.Obj("Main Camera", rig.transform);
+        mainCamera.tag = "MainCamera";
+        Build.Add<Camera>(mainCamera, c => c.orthographicSize = 3f);
+        CameraFollowsBody follow = Build.Add<CameraFollowsBody>(rig, f =>
+        {
+            f.CameraSize_Zoomed = 3f;
+            f.CameraSize_Normal = 4f;
+            f.TutorialCameraStartPos = new Vector3(0, 0, -10);
+            f.NormalCameraStartPos = new Vector3(0, 0, -10);
+        });
+        Transform endSpawn = Build.Obj("EndGameSpawnPos", null, 0, -100).transform;
+        GameObject endCamera = Build.Obj("EndGameCamera", null, 0, -100);
+        Camera endGameCamera = Build.Add<Camera>(endCamera, c => c.orthographicSize = 3f);
+        endCamera.SetActive(false);
+        Transform fingerTarget = Build.Obj("FingerTarget").transform;
+
+        Climbing.bodyPrefab = Prefabs.Body(Climbing.cosmetics, fingerTarget);
+        GameObject dot = Prefabs.Dot();
+        Climbing.difficulty = Prefabs.Difficulty(dot, Prefabs.Coin());
+        GridSpawner spawner = Build.Add<GridSpawner>(Build.Obj("GridSpawner"), s =>
+        {
+            s.grid = Prefabs.Grid();
+            s.data = Climbing.difficulty;
+            s.spawnDot = true;
+            s.spawnDotUnderLimb = true;
+            s.spawnMiddleGrid = false;
+        });
+
+        Transform canvas = Build.Canvas();
+        Transform hud = Build.UI("HUD", canvas).transform;
+        TextMeshProUGUI heightLabel = Build.Label("Height", hud);
+        TextMeshProUGUI recordLabel = Build.Label("Record", hud);
+        EndUI endUI = EndPage(canvas);
+
+        Build.Add<GameController>(Build.Obj("GameController"), g =>
+        {
+            g.dotLayer = 1 << Build.DotLayer;
+            g.endGameCamera = endGameCamera;
+            g.mainCamera = rig;
+            g.bodyPrefab = Climbing.bodyPrefab;
+            g.startPosCosmetic = Prefabs.Pose("StartPoseCosmetic", Climbing.bodyPrefab, Vector3.zero, true);
+            g.startPoseNormal = Prefabs.Pose("StartPoseNormal", Climbing.bodyPrefab, Vector3.zero, true);
+            g.startPoseTutorial = Prefabs.Pose("StartPoseTutorial", Climbing.bodyPrefab, Vector3.zero, true);
+            g.endGamePose = new[] { Prefabs.Pose("EndPose", Climbing.bodyPrefab, endSpawn.position, false) };
+            g.endGameSpawnPos = endSpawn;
+            g.tutorialObjects = new GameObject[0];
+            g.normalModeObjects = new GameObject[0];
+            g.height = new DynamicVariableInt { name = "Height", text = new[] { new DynamicVariableInt.TextBlock { textMeshProGui = heightLabel, backSymbols = " m" } } };
+            g.heightRecord = new DynamicVariableInt { name = "Record", text = new[] { new DynamicVariableInt.TextBlock { textMeshProGui = recordLabel, frontSymbols = "Best ", backSymbols = " m" } } };
+            g.currencyCollectables = Climbing.collectables;
+            g.endUI = endUI;
+            g.camFollow = follow;
+            g.gridSpawner = spawner;
+            g.followTarget = fingerTarget;
+            g.hoverColorTarget = new GameObject[0];
+        });
+    }
+
+    /// <summary>The end screen: the run's tallies and the best badges.</summary>
+    static EndUI EndPage(Transform canvas)
+    {
+        Transform page = Build.UI("EndScreen", canvas).transform;
+        GameObject Badge(string name) => Build.Label(name, page, name).gameObject;
+        EndUI end = Build.Add<EndUI>(page.gameObject, e =>
+        {
+            e.moneyCollectedTxt = Build.Label("Coins", page);
+            e.bestHeight = Badge("BestHeight");
+            e.bestChain = Badge("BestChain");
+            e.bestPose = Badge("BestPose");
+            e.bestCollected = Badge("BestCollected");
+            e.longestChain = Build.Label("LongestChain", page);
+            e.poseReachedText = Build.Label("Poses", page);
+            e.starCollectedText = Build.Label("Stars", page);
+            e.climbCountText = Build.Label("ClimbCount", page);
+            e.collectedCoins = Climbing.collectables;
+            GameObject reward = Build.UI("DoubleReward", page, false);
+            e.doubleReward = Build.Add<CoinReward>(reward, c => c.amountTxt = Build.Label("Amount", reward.transform));
+        });
+        page.gameObject.SetActive(false);
+        return end;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Google Play Games plugin's client configuration and its builder; it holds no settings here.
+namespace GooglePlayGames.BasicApi
+{
+    public class PlayGamesClientConfiguration
+    {
+        public class Builder
+        {
+            public PlayGamesClientConfiguration Build()
+            {
+                return new PlayGamesClientConfiguration();
+            }
+        }
+    }
+}

@@ -1,0 +1,49 @@
+// Stand-in for Unity's Social class: forwards to the active platform, the local one until another is activated.
+using System;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        static ISocialPlatform active;
+
+        public static ISocialPlatform Active
+        {
+            get
+            {
+                if (active == null)
+                {
+                    active = new Local();
+                }
+                return active;
+            }
+            set { active = value; }
+        }
+
+        public static ILocalUser localUser
+        {
+            get { return Active.localUser; }
+        }
+
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            Active.ReportScore(score, board, callback);
+        }
+
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Active.ReportProgress(achievementID, progress, callback);
+        }
+
+        public static void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            Active.LoadAchievements(callback);
+        }
+
+        public static ILeaderboard CreateLeaderboard()
+        {
+            return Active.CreateLeaderboard();
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game through the player's own builders, on a save folder of the test's own.</summary>
+static class Play
+{
+    public static string NewSaveFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "climber-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        Environment.SetEnvironmentVariable(Application.DataPathSetting, folder);
+        return folder;
+    }
+
+    /// <summary>Starts a scene on the current save folder with a fixed seed, and lets it settle.</summary>
+    public static void Start(int scene, int seed = 1)
+    {
+        Noodle.NoodleAnalytics.Events.Clear();
+        UnityEngine.Random.InitState(seed);
+        Host.Start(scene);
+        Engine.Wait(0.5f);
+    }
+
+    public static Vector2 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+
+    /// <summary>A finger grabs the limb, drags it to the world point, waits and lets go.</summary>
+    public static void Move(FollowTarget limb, Vector3 to)
+    {
+        Touches.Down(Screen(limb.transform.position));
+        Engine.Step();
+        Touches.Drag(Screen(to));
+        Engine.Wait(1f);
+        Touches.Up(Screen(to));
+        Engine.Wait(0.3f);
+    }
+
+    public static BodyReferences Body => GameController.instance.body;
+
+    public static FollowTarget Limb(string name) => Body.limbs.First(l => l.name == name).followScripts;
+}

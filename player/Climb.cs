@@ -13,7 +13,27 @@ public static partial class Scenes
         public static ScriptableInt collectables;
         public static DifficultyDataBase difficulty;
         public static GameObject bodyPrefab;
+        public static GameObject dotPrefab;
+        public static Transform fingerTarget;
+        public static Transform canvas;
+        public static Transform hud;
+        public static GeneralGameController general;
+        public static GridSpawner spawner;
+        public static CameraFollowsBody cameraFollow;
+        public static EndUI endUI;
+        public static GameController game;
     }
+
+    // The parts of scene 1 that each job adds, in files of their own (Climb.*.cs).
+    static partial void ClimbField();
+    static partial void ClimbTutorialObjects();
+    static partial void ClimbCombosAndPoses();
+    static partial void ClimbEndOfRun();
+    static partial void ClimbShop();
+    static partial void ClimbAchievements();
+    static partial void ClimbAccount();
+    static partial void ClimbSettings();
+    static partial void ClimbSound();
 
     /// <summary>1: the climb. The managers, the camera, the touch target, the body prefab, the dot field and the pages.</summary>
     static void Climb()
@@ -25,7 +45,7 @@ public static partial class Scenes
 
         GameObject managers = Build.Obj("Managers");
         Build.Add<SaveLoadHandler>(Build.Obj("SaveLoadHandler"));
-        Build.Add<GeneralGameController>(Build.Obj("GeneralGameController"), g =>
+        Climbing.general = Build.Add<GeneralGameController>(Build.Obj("GeneralGameController"), g =>
         {
             g.cosDB = Climbing.cosmetics;
             g.bank = Climbing.bank;
@@ -42,7 +62,7 @@ public static partial class Scenes
         GameObject mainCamera = Build.Obj("Main Camera", rig.transform);
         mainCamera.tag = "MainCamera";
         Build.Add<Camera>(mainCamera, c => c.orthographicSize = 3f);
-        CameraFollowsBody follow = Build.Add<CameraFollowsBody>(rig, f =>
+        CameraFollowsBody follow = Climbing.cameraFollow = Build.Add<CameraFollowsBody>(rig, f =>
         {
             f.CameraSize_Zoomed = 3f;
             f.CameraSize_Normal = 4f;
@@ -53,12 +73,12 @@ public static partial class Scenes
         GameObject endCamera = Build.Obj("EndGameCamera", null, 0, -100);
         Camera endGameCamera = Build.Add<Camera>(endCamera, c => c.orthographicSize = 3f);
         endCamera.SetActive(false);
-        Transform fingerTarget = Build.Obj("FingerTarget").transform;
+        Transform fingerTarget = Climbing.fingerTarget = Build.Obj("FingerTarget").transform;
 
         Climbing.bodyPrefab = Prefabs.Body(Climbing.cosmetics, fingerTarget);
-        GameObject dot = Prefabs.Dot();
+        GameObject dot = Climbing.dotPrefab = Prefabs.Dot();
         Climbing.difficulty = Prefabs.Difficulty(dot, Prefabs.Coin());
-        GridSpawner spawner = Build.Add<GridSpawner>(Build.Obj("GridSpawner"), s =>
+        GridSpawner spawner = Climbing.spawner = Build.Add<GridSpawner>(Build.Obj("GridSpawner"), s =>
         {
             s.grid = Prefabs.Grid();
             s.data = Climbing.difficulty;
@@ -67,13 +87,13 @@ public static partial class Scenes
             s.spawnMiddleGrid = false;
         });
 
-        Transform canvas = Build.Canvas();
-        Transform hud = Build.UI("HUD", canvas).transform;
+        Transform canvas = Climbing.canvas = Build.Canvas();
+        Transform hud = Climbing.hud = Build.UI("HUD", canvas).transform;
         TextMeshProUGUI heightLabel = Build.Label("Height", hud);
         TextMeshProUGUI recordLabel = Build.Label("Record", hud);
-        EndUI endUI = EndPage(canvas);
+        EndUI endUI = Climbing.endUI = EndPage(canvas);
 
-        Build.Add<GameController>(Build.Obj("GameController"), g =>
+        Climbing.game = Build.Add<GameController>(Build.Obj("GameController"), g =>
         {
             g.dotLayer = 1 << Build.DotLayer;
             g.endGameCamera = endGameCamera;
@@ -95,6 +115,16 @@ public static partial class Scenes
             g.followTarget = fingerTarget;
             g.hoverColorTarget = new GameObject[0];
         });
+
+        ClimbField();
+        ClimbTutorialObjects();
+        ClimbCombosAndPoses();
+        ClimbEndOfRun();
+        ClimbShop();
+        ClimbAchievements();
+        ClimbAccount();
+        ClimbSettings();
+        ClimbSound();
     }
 
     /// <summary>The end screen: the run's tallies and the best badges.</summary>

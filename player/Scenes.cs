@@ -33,8 +33,4 @@ public static partial class Scenes
             s.onFailLicenseCheck.AddListener(analytics.PirateDetected);
         });
     }
-
-    static void Cosmetic() { }
-
-    static void Challenge() { }
 }

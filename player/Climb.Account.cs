@@ -14,7 +14,7 @@ public static partial class Scenes
         Build.Add<CloudSaveManager>(playFab);
         events.OnLoginSuccessEvent.AddListener(details.CheckForUserName);
         events.OnLoginSuccessEvent.AddListener(rewards.CheckLoginStreak);
-        Build.Button("DailyReward", Climbing.hud, rewards.CheckDailyReward);
+        Build.Add<ButtonCoolDown>(Build.Button("DailyReward", Climbing.hud, rewards.CheckDailyReward).gameObject, b => b.coolDownDuration = 2f);
 
         // The name page: shown when an unnamed climber's run ends; the run is lost once the name is confirmed.
         GameObject page = Build.UI("NamePage", Climbing.canvas, false);

@@ -97,6 +97,7 @@ namespace UnityEngine
             RunCoroutines(null);
             RunInvokes();
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
             RunCoroutines(typeof(WaitForEndOfFrame));
             Input.EndFrame();
             ProcessDestroys();

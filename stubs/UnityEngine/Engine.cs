@@ -22,6 +22,9 @@ namespace UnityEngine
         static readonly List<Component> behaviours = new List<Component>();
         static readonly HashSet<Component> awoken = new HashSet<Component>();
         static readonly HashSet<Component> started = new HashSet<Component>();
+        static readonly List<Component> unstarted = new List<Component>();
+        static readonly Dictionary<string, List<(Component, MethodInfo)>> receivers = new Dictionary<string, List<(Component, MethodInfo)>>();
+        static int receiversVersion = -1;
         static readonly List<Component> pendingAwake = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
@@ -125,6 +128,7 @@ namespace UnityEngine
             behaviours.Clear();
             awoken.Clear();
             started.Clear();
+            unstarted.Clear();
             pendingAwake.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -158,11 +162,37 @@ namespace UnityEngine
             go.isAsset = assetDepth > 0;
             go.sceneIndex = buildingScene ?? ActiveScene;
             objects.Add(go);
+            Changed();
         }
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.isAsset).ToList();
 
+        // What the objects are (their components, activity and scenes) changes far less often than
+        // it is asked for, so the answers are kept until the next change.
+        static int version;
+        static int cachedVersion = -1;
+        static readonly Dictionary<(Type, bool), List<Object>> found = new Dictionary<(Type, bool), List<Object>>();
+
+        internal static void Changed() => version++;
+
+        internal static int Version => version;
+
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
+        {
+            if (cachedVersion != version)
+            {
+                found.Clear();
+                cachedVersion = version;
+            }
+            if (!found.TryGetValue((type, includeInactive), out List<Object> list))
+            {
+                list = Search(type, includeInactive).ToList();
+                found[(type, includeInactive)] = list;
+            }
+            return list;
+        }
+
+        static IEnumerable<Object> Search(Type type, bool includeInactive)
         {
             foreach (GameObject go in SceneObjects())
             {
@@ -186,6 +216,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            Changed();
             if (c is MonoBehaviour || HasAnyMessage(c.GetType()))
             {
                 behaviours.Add(c);
@@ -211,6 +242,7 @@ namespace UnityEngine
             }
             if (awoken.Add(c))
             {
+                unstarted.Add(c);
                 Send(c, "Awake");
             }
             if (c is Behaviour b && b.isEnabled && !c.destroyed && c.gameObject.activeInHierarchy)
@@ -256,6 +288,7 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject root, List<GameObject> before)
         {
+            Changed();
             List<GameObject> after = ActiveSubtree(root);
             foreach (GameObject go in before.Except(after))
             {
@@ -314,10 +347,11 @@ namespace UnityEngine
         internal static object Send(Component c, string name, params object[] args)
         {
             MethodInfo m = FindMethod(c.GetType(), name, args.Length);
-            if (m == null)
-            {
-                return null;
-            }
+            return m == null ? null : Invoke(c, m, args);
+        }
+
+        static object Invoke(Component c, MethodInfo m, object[] args)
+        {
             try
             {
                 object result = m.Invoke(c, args);
@@ -342,26 +376,38 @@ namespace UnityEngine
 
         static void Broadcast(string message, params object[] args)
         {
-            foreach (Component c in behaviours.ToArray())
+            if (receiversVersion != version)
             {
-                if (c.destroyed || (c is Behaviour b && !b.isActiveAndEnabled) || !c.gameObject.activeInHierarchy)
+                receivers.Clear();
+                receiversVersion = version;
+            }
+            if (!receivers.TryGetValue(message, out var list))
+            {
+                list = behaviours.Select(c => (c, FindMethod(c.GetType(), message, args.Length))).Where(r => r.Item2 != null).ToList();
+                receivers[message] = list;
+            }
+            bool always = message == "OnApplicationPause" || message == "OnApplicationFocus" || message == "OnApplicationQuit";
+            foreach (var (c, method) in list.ToArray())
+            {
+                if (c.destroyed || (c is Behaviour b && !b.isActiveAndEnabled) || !c.gameObject.activeInHierarchy || (!always && !started.Contains(c)))
                 {
                     continue;
                 }
-                if (message != "OnApplicationPause" && message != "OnApplicationFocus" && message != "OnApplicationQuit" && !started.Contains(c))
-                {
-                    continue;
-                }
-                Send(c, message, args);
+                Invoke(c, method, args);
             }
         }
 
         static void RunStarts()
         {
-            foreach (Component c in behaviours.ToArray())
+            foreach (Component c in unstarted.ToArray())
             {
-                if (!c.destroyed && awoken.Contains(c) && !started.Contains(c) && (c is not Behaviour b || b.isActiveAndEnabled))
+                if (c.destroyed)
                 {
+                    unstarted.Remove(c);
+                }
+                else if (c is not Behaviour b || b.isActiveAndEnabled)
+                {
+                    unstarted.Remove(c);
                     started.Add(c);
                     Send(c, "Start");
                 }
@@ -569,6 +615,7 @@ namespace UnityEngine
             {
                 return;
             }
+            Changed();
             if (obj is GameObject go)
             {
                 List<GameObject> subtree = new List<GameObject>();
@@ -687,6 +734,7 @@ namespace UnityEngine
                     CopyFields(from, to, map);
                 }
                 GameObject root = (GameObject)map[source];
+                Changed();
                 foreach (GameObject g in sources)
                 {
                     GameObject ng = (GameObject)map[g];

@@ -130,6 +130,7 @@ namespace UnityEngine
 
         internal void SetSceneRecursive(int index)
         {
+            Engine.Changed();
             sceneIndex = index;
             for (int i = 0; i < ownTransform.childCount; i++)
             {
@@ -159,6 +160,7 @@ namespace UnityEngine
                 Transform replacement = (Transform)Activator.CreateInstance(type);
                 replacement.gameObject = this;
                 replacement.CopyFrom(ownTransform);
+                Engine.Changed();
                 components[components.IndexOf(ownTransform)] = replacement;
                 ownTransform = replacement;
                 return replacement;

@@ -286,10 +286,22 @@ namespace UnityEngine
 
         static int Depth(Transform t) => t.parent == null ? 0 : 1 + Depth(t.parent);
 
+        static int listeningVersion = -1;
+        static List<Collider2D> listeningTriggers;
+
         static void Triggers()
         {
+            if (listeningVersion != Engine.Version)
+            {
+                listeningVersion = Engine.Version;
+                listeningTriggers = Object.FindObjectsOfType<Collider2D>().Where(c => c.isTrigger && c.GetComponents<MonoBehaviour>().Any(m => Engine.FindMethod(m.GetType(), "OnTriggerEnter2D", 1) != null)).ToList();
+            }
+            List<Collider2D> listening = listeningTriggers.Where(c => c.enabled).ToList();
+            if (listening.Count == 0 && touching.Count == 0)
+            {
+                return;
+            }
             List<Collider2D> colliders = Active<Collider2D>().ToList();
-            List<Collider2D> listening = colliders.Where(c => c.isTrigger && c.GetComponents<MonoBehaviour>().Any(m => Engine.FindMethod(m.GetType(), "OnTriggerEnter2D", 1) != null)).ToList();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             foreach (Collider2D trigger in listening)
             {

@@ -68,6 +68,13 @@ public static class Build
         return b;
     }
 
+    /// <summary>Runs an object's OnValidate, as the editor does when its values are set.</summary>
+    public static void Validate(object target) =>
+        target.GetType().GetMethod("OnValidate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(target, null);
+
+    /// <summary>A silent clip of the given length where the sound would be.</summary>
+    public static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, Mathf.RoundToInt(seconds * 44100), 1, 44100, false);
+
     /// <summary>A blank sprite where the art would be.</summary>
     public static Sprite Blank(string name) => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 }

@@ -38,6 +38,11 @@ public static class Look
                 }
             }
         }
+        foreach (SfxObject sound in Object.FindObjectsOfType<SfxObject>())
+        {
+            s.Append("sound ").Append(sound.name).Append(' ').Append(sound.currentState).Append(sound.AS.isPlaying ? " playing" : " stopped")
+                .Append(" volume ").Append(sound.AS.volume.ToString("F2")).AppendLine();
+        }
         BodyReferences body = GameController.instance != null ? GameController.instance.body : null;
         if (body != null && body.gameObject.activeInHierarchy)
         {

@@ -107,10 +107,11 @@ public static class Prefabs
             refs.limbs[l] = new BodyReferences.Limb { name = LimbNames[l], parent = group, rootJoint = joints[0], knees = knees, followScripts = follow };
         }
         refs.armsRenderers = arms.ToArray();
-        refs.wristSpawnPointL = refs.limbs[0].followScripts.transform;
-        refs.wristSpawnPointR = refs.limbs[1].followScripts.transform;
-        refs.ankleSpawnPointL = refs.limbs[2].followScripts.transform;
-        refs.ankleSpawnPointR = refs.limbs[3].followScripts.transform;
+        Transform SpawnPoint(string name, int limb) => Build.Obj(name, refs.limbs[limb].followScripts.transform).transform;
+        refs.wristSpawnPointL = SpawnPoint("WristSpawnPointL", 0);
+        refs.wristSpawnPointR = SpawnPoint("WristSpawnPointR", 1);
+        refs.ankleSpawnPointL = SpawnPoint("AnkleSpawnPointL", 2);
+        refs.ankleSpawnPointR = SpawnPoint("AnkleSpawnPointR", 3);
         refs.GetJointDistance();
         return body;
     }

@@ -204,6 +204,7 @@ public class SfxController : MonoBehaviour
         {
             SfxObject sfxObject = soundData.Test();
             sfxObject.controller = this;
+            onSfxStart();
             sfxFromThisPlayer.Add(sfxObject);
             // Replaces the fade values that Test already copied from the data asset.
             if (overrideFade)

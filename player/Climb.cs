@@ -38,6 +38,22 @@ public static partial class Scenes
     /// <summary>1: the climb. The managers, the camera, the touch target, the body prefab, the dot field and the pages.</summary>
     static void Climb()
     {
+        ClimbCore();
+
+        ClimbField();
+        ClimbTutorialObjects();
+        ClimbCombosAndPoses();
+        ClimbEndOfRun();
+        ClimbShop();
+        ClimbAchievements();
+        ClimbAccount();
+        ClimbSettings();
+        ClimbSound();
+    }
+
+    /// <summary>What scene 1 holds before the jobs' parts; scene 4 is built on it too.</summary>
+    static void ClimbCore()
+    {
         Host.assets.Clear();
         Climbing.cosmetics = Prefabs.Cosmetics();
         Climbing.bank = Build.Asset<Currency>("Bank");
@@ -115,16 +131,6 @@ public static partial class Scenes
             g.followTarget = fingerTarget;
             g.hoverColorTarget = new GameObject[0];
         });
-
-        ClimbField();
-        ClimbTutorialObjects();
-        ClimbCombosAndPoses();
-        ClimbEndOfRun();
-        ClimbShop();
-        ClimbAchievements();
-        ClimbAccount();
-        ClimbSettings();
-        ClimbSound();
     }
 
     /// <summary>The end screen: the run's tallies and the best badges.</summary>

@@ -15,6 +15,7 @@ public class EndPoseDetection : MonoBehaviour
         {
             ChallengeLevelController.instance.StoreHighScore();
             GameController.instance.SetGameEnd();
+            ChallengeLevelController.instance.NextLevel();
         }
     }
 

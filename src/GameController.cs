@@ -167,7 +167,8 @@ public class GameController : MonoBehaviour
         if (GeneralGameController.instance.currentScene != GeneralGameController.Scene.cosmetic)
         {
             // Free climb needs all three: a saved game version, no forced fresh start, and a
-            // finished tutorial. Failing any one of them starts the tutorial.
+            // finished tutorial. Failing any one of them starts the tutorial, except in a time
+            // challenge, which the block below starts as free climb.
             if (SaveLoadHandler.coreData.gameVersion != String.Empty && !GeneralGameController.instance.AlwaysStartFresh && SaveLoadHandler.coreData.doneTutorial)
             {
                 camFollow.camStartPos = camFollow.NormalCameraStartPos;
@@ -181,7 +182,7 @@ public class GameController : MonoBehaviour
                 camFollow.Init();
                 body.limbControl.storePos = startPoseNormal;
             }
-            else
+            else if (GeneralGameController.instance.gameMode != GeneralGameController.GameMode.timeChallenge)
             {
                 camFollow.camStartPos = camFollow.TutorialCameraStartPos;
 

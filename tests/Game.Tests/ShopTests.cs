@@ -1,0 +1,90 @@
+using System.IO;
+using System.Linq;
+using Noodle;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    static void OpenShop()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        Assert.Equal("pressed OpenShop", Commands.Execute("press OpenShop"));
+    }
+
+    static bool Active(string name) => GameObject.Find(name) != null;
+
+    static string Saved(string file) => File.ReadAllText(Path.Combine(Application.persistentDataPath, file));
+
+    [Fact]
+    public void FreeCoinsForAnAdAreSavedAndTheOfferWaitsUntilItsEventComesRound()
+    {
+        OpenShop();
+        int adsShown = NoodleAds.RewardedAdsShown;
+        Assert.True(Active("ShopAlert"));
+
+        AdManager.instance.ShowRewardAd(new GameObject("EndScreen"));
+        Assert.Equal(0, Scenes.Climbing.bank.value);
+
+        Commands.Execute("press FreeCoins");
+        Assert.Equal(adsShown + 2, NoodleAds.RewardedAdsShown);
+        Assert.Equal(100, Scenes.Climbing.bank.value);
+        Assert.Contains("\"currencyPoint\": 100", Saved("CurrencyData.json"));
+        Assert.Contains(NoodleAnalytics.Events, e => e.name == "AcceptRewardAd" && e.parameters["RewardType"] == "FreeCoins");
+        Assert.False(Active("FreeCoinOffer"));
+        Assert.False(Active("ShopAlert"));
+
+        Application.Quit();
+        Play.Start(1);
+        Commands.Execute("press OpenShop");
+        Assert.False(Active("FreeCoinOffer"));
+        Assert.Equal(100, Scenes.Climbing.bank.value);
+
+        // The event's minute has gone by.
+        TimedEventsManager.instance.timedEvents.allEvents[0].eventStartUnix -= 61;
+        Engine.Wait(2.5f);
+        Assert.True(Active("FreeCoinOffer"));
+        Assert.True(Active("ShopAlert"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PacksPaidThroughTheStoreGrantTheirCoinsAndNoAdsGivesFreeCoinsWithoutAnAd()
+    {
+        OpenShop();
+
+        NoodleStore.SucceedNextPurchase();
+        Commands.Execute("press 1500_Coins");
+        Assert.Equal(1500, Scenes.Climbing.bank.value);
+        Assert.Contains("\"currencyPoint\": 1500", Saved("CurrencyData.json"));
+
+        NoodleStore.SucceedNextPurchase();
+        Commands.Execute("press NoAds");
+        Assert.True(SaveLoadHandler.coreData.noAds);
+        Assert.Contains("\"noAds\": true", Saved("CoreData.json"));
+        Assert.False(Active("NoAdsOffer"));
+
+        int adsShown = NoodleAds.RewardedAdsShown;
+        Commands.Execute("press FreeCoins");
+        Assert.Equal(1600, Scenes.Climbing.bank.value);
+        Assert.Equal(adsShown, NoodleAds.RewardedAdsShown);
+    }
+
+    [Fact]
+    public void AnUnpaidPurchaseGrantsNothing()
+    {
+        OpenShop();
+        Assert.Contains("$0.99 1500 <1500_Coins>", Commands.Execute("look"));
+
+        foreach (string product in new[] { "NoAds", "1500_Coins", "9000_Coins", "19000_Coins" })
+        {
+            Commands.Execute("press " + product);
+        }
+
+        Assert.Equal(0, Scenes.Climbing.bank.value);
+        Assert.False(SaveLoadHandler.coreData.noAds);
+        Assert.True(Active("NoAdsOffer"));
+        Assert.Equal(4, NoodleAnalytics.Events.Count(e => e.name == "StartIAP"));
+    }
+}

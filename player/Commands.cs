@@ -22,6 +22,7 @@ public static class Commands
   pause | resume | quit         the app goes to the background, comes back, quits
   load N                        load scene N
   look                          print the screen
+  records                       print what the outside services' stand-ins were asked
   button OBJECT METHOD          run an inspector [Button] method of a named object or asset
   help";
 
@@ -87,6 +88,8 @@ public static class Commands
                     break;
                 case "look":
                     return Look.Screen();
+                case "records":
+                    return Records.Text();
                 case "button":
                     return InspectorButton(w[1], w[2]);
                 case "help":

@@ -22,6 +22,7 @@ public static partial class Scenes
     static void Boot()
     {
         AnalyticsTrigger analytics = Build.Add<AnalyticsTrigger>(Build.Obj("AnalyticsTrigger"));
+        NewsManager();
         Transform canvas = Build.Canvas();
         Transform loading = Build.UI("Loading", canvas).transform;
         Build.Add<StartLoadingScene>(loading.gameObject, s =>

@@ -153,7 +153,7 @@ public class AnalyticsTrigger : MonoBehaviour
     {
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEvent("MoreGamesButtonTapped");
 
-        float time = GeneralGameController.instance.timePlaying;
+        float time = PlayTimeTracker.instance.timePlaying;
         Dictionary<string, object> s = new Dictionary<string, object> {
                 { "TimeElapsed", time }
             };
@@ -163,7 +163,7 @@ public class AnalyticsTrigger : MonoBehaviour
     {
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEvent("LeaderBoardsButtonTapped");
 
-        float time = GeneralGameController.instance.timePlaying;
+        float time = PlayTimeTracker.instance.timePlaying;
         Dictionary<string, object> s = new Dictionary<string, object> {
                 { "TimeElapsed", time }
             };

@@ -20,6 +20,7 @@ public class ShopTests
     [Fact]
     public void FreeCoinsForAnAdAreSavedAndTheOfferWaitsUntilItsEventComesRound()
     {
+        GooglePlayGames.PlayGamesPlatform.AchievementSteps.Clear();
         OpenShop();
         int adsShown = NoodleAds.RewardedAdsShown;
         Assert.True(Active("ShopAlert"));
@@ -34,6 +35,8 @@ public class ShopTests
         Assert.Contains(NoodleAnalytics.Events, e => e.name == "AcceptRewardAd" && e.parameters["RewardType"] == "FreeCoins");
         Assert.False(Active("FreeCoinOffer"));
         Assert.False(Active("ShopAlert"));
+        Engine.Wait(0.1f);
+        Assert.Equal(100, GooglePlayGames.PlayGamesPlatform.AchievementSteps["CgkI_coins_100"]);
 
         Application.Quit();
         Play.Start(1);

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using Noodle;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    /// <summary>Scene 1's achievements, leaderboard, cross-promotion and the start page's buttons for them.</summary>
+    static partial void ClimbAchievements()
+    {
+        List<string> ids = new List<string>();
+        AchievementInfo[] Infos(params (string id, int amount)[] list)
+        {
+            ids.AddRange(list.Select(a => a.id));
+            return list.Select(a => new AchievementInfo { m_achievementID = a.id, m_amountNeededToTriggerAchievement = a.amount }).ToArray();
+        }
+
+        // The achievement scripts sit under the hub, which is kept across scenes.
+        AchievementManager hub = Object.FindObjectOfType<AchievementManager>();
+        T Script<T>(System.Action<T> set) where T : AchievementScript => Build.Add(Build.Obj(typeof(T).Name, hub.transform), set);
+        HeightAchievements heights = Script<HeightAchievements>(h => h.m_heightAchievements = Infos(("Height_2m", 2), ("Height_25m", 25)));
+        PoseAchivements poses = Script<PoseAchivements>(p => p.m_poseAchievements = Infos(("Poses_1", 1)));
+        ComboAchievements combos = Script<ComboAchievements>(c => c.m_comboAchievements = Infos(("Chain_3", 3)));
+        CosmeticAchievements cosmetics = Script<CosmeticAchievements>(c =>
+        {
+            c.achievementDB = Climbing.cosmetics;
+            c.m_skinCosmeticAchievements = Infos(("Skins_2", 2));
+            c.m_headCosmeticsAchievements = Infos(("Hair_2", 2));
+            c.m_bodyCosmeticsAchievements = Infos(("Butt_2", 2));
+            c.m_wristCosmeticsAchievements = Infos(("Wrist_2", 2));
+            c.m_ankleCosmeticsAchievements = Infos(("Ankle_2", 2));
+            c.m_tattooCosmeticsAchievements = Infos(("Tattoo_2", 2));
+        });
+        ReadFromScriptable bankLabel = Build.Add<ReadFromScriptable>(Build.Label("Bank", Climbing.hud).gameObject, r => r.value = Climbing.bank);
+        CurrencyAchievements currency = Script<CurrencyAchievements>(c => { c.m_currencyAchievements = Infos(("Coins_100", 100)); c.rfs = bankLabel; });
+        AchievementInfo Misc(string id) => Infos((id, 1))[0];
+        MiscAchievements misc = Script<MiscAchievements>(m =>
+        {
+            m.m_completedTheTutorial = Misc("Tutorial");
+            m.m_diedForTheFirstTime = Misc("FirstFall");
+            m.m_openedCosmeticsScreen = Misc("Wardrobe");
+            m.m_openedPoseScreen = Misc("PoseDex");
+            m.m_haveACosmeticEquippedOnAllBodyParts = Misc("FullOutfit");
+            m.m_buyADiscountedCosmetic = Misc("Bargain");
+        });
+        hub.m_heightAchievements = heights;
+        hub.m_poseAchievements = poses;
+        hub.m_comboAchievements = combos;
+        hub.m_cosmeticAchievements = cosmetics;
+        hub.m_currencyAchievements = currency;
+        hub.m_miscAchievements = misc;
+        Climbing.game.HeightChangedEvent.AddListener(heights.CheckHeightAchievements);
+        bankLabel.onValueChanged.AddListener(currency.CheckCurrencyAchievements);
+        Climbing.game.OnGameLost.AddListener(misc.DiedForTheFirstTime);
+
+        NoodleSocialIdentifiers identifiers = Build.Asset<NoodleSocialIdentifiers>("NoodleSocialIdentifiers", s =>
+        {
+            s.leaderboards = new[] { new NoodleSocial.NoodleLeaderboard { localIdentifier = "Freeclimb_Height_Leaderboard", googleIdentifier = "CgkI_freeclimb_height" } };
+            s.achievements = ids.Select(id => new NoodleSocial.NoodleAchievement { localIdentifier = id, googleIdentifier = "CgkI_" + id.ToLowerInvariant() }).ToArray();
+        });
+        Build.Add<NoodleSocial>(Build.Obj("NoodleSocial"), s => s.socialIdentifiers = identifiers);
+        NewsManager();
+        GameCentre gameCentre = Build.Add<GameCentre>(Build.Obj("GameCentre"));
+
+        AnalyticsTrigger analytics = Object.FindObjectOfType<AnalyticsTrigger>();
+        Climbing.game.FirstInteractionCompleteEvent.AddListener(() => analytics.FirstInteraction("FirstPin"));
+        Build.Button("Leaderboard", startPage, gameCentre.ShowLeaderboard, analytics.LeaderBoardsButtonTapped);
+        Build.Button("Achievements", startPage, gameCentre.ShowAchievements);
+        Build.Button("MoreGames", startPage, Climbing.game.ShowMoreGames, analytics.MoreGamesButtonTapped);
+        RateBoxTest rate = Build.Add<RateBoxTest>(startPage.gameObject);
+        Build.Button("RateShow", startPage, rate.OnButtonShow);
+        Build.Button("RateForceShow", startPage, rate.OnButtonForceShow);
+    }
+
+    /// <summary>The cross-promotion manager: it counts launches and shows a creative from the second.</summary>
+    static void NewsManager()
+    {
+        Build.Add<NoodleNewsManager>(Build.Obj("NoodleNewsManager"), n => { n.m_ShowCreatives = true; n.m_MinLaunches = 1; });
+    }
+}

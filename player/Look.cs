@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>The screen as text: the active panels with their texts, the climber's limbs and the dots near them.</summary>
+/// <summary>The screen as text: the active panels with their texts, the climber's limbs and the dots, coins and special objects near them.</summary>
 public static class Look
 {
     const float DotsRadius = 4f;
@@ -66,6 +66,14 @@ public static class Look
                     s.Append(" cooling down");
                 }
                 s.AppendLine();
+            }
+            foreach (Collectables coin in Object.FindObjectsOfType<Collectables>().Where(c => Vector2.Distance(c.transform.position, body.transform.position) < DotsRadius))
+            {
+                s.Append("  coin ").Append(Screen(coin.transform.position)).AppendLine();
+            }
+            foreach (SpecialObject special in Object.FindObjectsOfType<SpecialObject>().Where(o => Vector2.Distance(o.transform.position, body.transform.position) < DotsRadius))
+            {
+                s.Append("  ").Append(special.contents.First(c => c.activeSelf).name.ToLower()).Append(' ').Append(Screen(special.transform.position)).AppendLine();
             }
         }
         return s.ToString().TrimEnd();

@@ -169,6 +169,8 @@ public static class Prefabs
         go.layer = Build.DotLayer;
         Build.Add<CircleCollider2D>(go, c => { c.radius = 0.2f; c.isTrigger = true; });
         Build.Add<Collectables>(go);
+        // Saved inactive: a grid makes 30 and shows only as many as its level's density.
+        go.SetActive(false);
         return go;
     }
 

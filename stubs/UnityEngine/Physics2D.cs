@@ -1,7 +1,8 @@
 // Stand-in for Unity's 2D physics: bodies integrate velocity, forces, impulses, gravity and linear
 // drag at fixed steps; enabled hinge joints hold their anchors together (or on a fixed world
-// point) and distance joints their distance; circle, capsule and box colliders answer overlap queries by distance and raise trigger
-// enter messages. No rotation dynamics, friction or collision response.
+// point), distance joints their distance and slider joints their line; circle, capsule and box
+// colliders answer overlap queries by distance and raise trigger enter messages. No rotation
+// dynamics, friction or collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -186,6 +187,23 @@ namespace UnityEngine
         public bool maxDistanceOnly;
     }
 
+    [Serializable]
+    public struct JointTranslationLimits2D
+    {
+        public float min;
+        public float max;
+    }
+
+    /// <summary>Keeps its anchor on a line through the connected anchor, at `angle` degrees from the body's x axis, within `limits` when `useLimits`.</summary>
+    public class SliderJoint2D : AnchoredJoint2D
+    {
+        public float angle;
+        public bool useLimits;
+        public JointTranslationLimits2D limits;
+
+        internal Vector2 Axis => transform.rotation * new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0f);
+    }
+
     public class Collision2D
     {
         public Collider2D collider;
@@ -252,6 +270,11 @@ namespace UnityEngine
                         continue;
                     }
                     Vector2 error = At(c, j.WorldConnectedAnchor) - At(a, j.WorldAnchor);
+                    if (j is SliderJoint2D sj)
+                    {
+                        float along = -Vector2.Dot(error, sj.Axis);
+                        error += sj.Axis * (sj.useLimits ? Mathf.Clamp(along, sj.limits.min, sj.limits.max) : along);
+                    }
                     if (j is DistanceJoint2D dj)
                     {
                         float length = error.magnitude;

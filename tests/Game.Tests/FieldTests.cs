@@ -62,6 +62,7 @@ public class FieldTests
         SpecialObject special = Object.FindObjectsOfType<SpecialObject>().First(s => Mathf.Abs(s.transform.position.y - 12) < 3 && Mathf.Abs(s.transform.position.x) < 3);
         Assert.Single(special.contents, c => c.activeSelf);
         Assert.DoesNotContain(top.GetComponentsInChildren<Dot>(), d => Vector2.Distance(d.transform.position, special.transform.position) < special.spacing);
+        Assert.False(Loaded(Scenes.Field.StartGridScene));
         Assert.Empty(Engine.Exceptions);
     }
 

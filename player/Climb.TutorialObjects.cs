@@ -1,11 +1,10 @@
-using Noodle;
 using UnityEngine;
 
 public static partial class Scenes
 {
     /// <summary>
     /// What scene 1 holds for the tutorial: the cutscene that eases the camera rig to a point above
-    /// the start, the start hint of free climb, the mode events, and the tutorial's achievement.
+    /// the start, the start hint of free climb, the mode events.
     /// </summary>
     static partial void ClimbTutorialObjects()
     {
@@ -34,17 +33,5 @@ public static partial class Scenes
         game.StartAsTutorial.AddListener(() => analytics.TutorialChecks("TutorialStart"));
         game.StartAsNormalFreeClimb.AddListener(() => startHint.SetActive(true));
         game.OnGameStart.AddListener(() => startHint.SetActive(false));
-
-        AchievementManager achievements = Object.FindObjectOfType<AchievementManager>();
-        achievements.m_miscAchievements = Build.Add<MiscAchievements>(Build.Obj("MiscAchievements", achievements.transform), m =>
-        {
-            m.m_completedTheTutorial = new AchievementInfo { m_achievementID = "CompletedTheTutorial" };
-        });
-        NoodleSocialIdentifiers identifiers = Build.Asset<NoodleSocialIdentifiers>("NoodleSocialIdentifiers", i =>
-        {
-            i.leaderboards = new NoodleSocial.NoodleLeaderboard[0];
-            i.achievements = new[] { new NoodleSocial.NoodleAchievement { localIdentifier = "CompletedTheTutorial", googleIdentifier = "achievement_completed_the_tutorial" } };
-        });
-        Build.Add<NoodleSocial>(Build.Obj("NoodleSocial"), s => s.socialIdentifiers = identifiers);
     }
 }

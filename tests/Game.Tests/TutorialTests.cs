@@ -5,7 +5,7 @@ using Xunit;
 
 public class TutorialTests
 {
-    const string TutorialAchievement = "achievement_completed_the_tutorial";
+    const string TutorialAchievement = "CgkI_tutorial";
 
     static TutorialTracker Tracker => Object.FindObjectOfType<TutorialTracker>();
 

@@ -65,6 +65,10 @@ public static class Look
                 {
                     s.Append(" cooling down");
                 }
+                if (dot.comboText != null && dot.comboText.gameObject.activeInHierarchy)
+                {
+                    s.Append(" combo ").Append(dot.comboText.text);
+                }
                 s.AppendLine();
             }
         }

@@ -1,14 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// A pose on a board: it is struck when every one of the pose's dots has a limb pinned to it, and
-/// counts once until the board is enabled again.
+/// A pose on a board: it is struck when each of the pose's dots has its own limb of the pose pinned
+/// to it, and counts once until the board is enabled again.
 /// </summary>
 public class PoseDetection : MonoBehaviour
 {
     public int poseID;
     public bool hasNotification;
     public Dot[] poseDots;
+    /// <summary>
+    /// The limb that must hold each of poseDots, as its index in the body's limbs.
+    /// </summary>
+    public int[] poseLimbs;
 
     public delegate void PoseTriggered(int id);
     public static event PoseTriggered OnPoseTriggered;
@@ -37,9 +41,10 @@ public class PoseDetection : MonoBehaviour
             return;
         }
 
+        BodyReferences body = GameController.instance.body;
         for (int i = 0; i < poseDots.Length; i++)
         {
-            if (poseDots[i].pinnedLimb == null)
+            if (poseDots[i].pinnedLimb != body.limbs[poseLimbs[i]].followScripts)
             {
                 return;
             }

@@ -70,6 +70,10 @@ public static class Look
                 {
                     s.Append(" cooling down");
                 }
+                if (dot.comboText != null && dot.comboText.gameObject.activeInHierarchy)
+                {
+                    s.Append(" combo ").Append(dot.comboText.text);
+                }
                 s.AppendLine();
             }
             foreach (Collectables coin in Object.FindObjectsOfType<Collectables>().Where(c => Vector2.Distance(c.transform.position, body.transform.position) < DotsRadius))

@@ -50,6 +50,7 @@ public static partial class Scenes
         hub.m_currencyAchievements = currency;
         hub.m_miscAchievements = misc;
         Climbing.game.HeightChangedEvent.AddListener(heights.CheckHeightAchievements);
+        Climbing.game.OnPlayerInPose.AddListener(poses.CheckPoseAchievements);
         bankLabel.onValueChanged.AddListener(currency.CheckCurrencyAchievements);
         Climbing.game.OnGameLost.AddListener(misc.DiedForTheFirstTime);
 
@@ -64,12 +65,12 @@ public static partial class Scenes
 
         AnalyticsTrigger analytics = Object.FindObjectOfType<AnalyticsTrigger>();
         Climbing.game.FirstInteractionCompleteEvent.AddListener(() => analytics.FirstInteraction("FirstPin"));
-        Build.Button("Leaderboard", startPage, gameCentre.ShowLeaderboard, analytics.LeaderBoardsButtonTapped);
-        Build.Button("Achievements", startPage, gameCentre.ShowAchievements);
-        Build.Button("MoreGames", startPage, Climbing.game.ShowMoreGames, analytics.MoreGamesButtonTapped);
-        RateBoxTest rate = Build.Add<RateBoxTest>(startPage.gameObject);
-        Build.Button("RateShow", startPage, rate.OnButtonShow);
-        Build.Button("RateForceShow", startPage, rate.OnButtonForceShow);
+        Build.Button("Leaderboard", Climbing.startPage, gameCentre.ShowLeaderboard, analytics.LeaderBoardsButtonTapped);
+        Build.Button("Achievements", Climbing.startPage, gameCentre.ShowAchievements);
+        Build.Button("MoreGames", Climbing.startPage, Climbing.game.ShowMoreGames, analytics.MoreGamesButtonTapped);
+        RateBoxTest rate = Build.Add<RateBoxTest>(Climbing.startPage.gameObject);
+        Build.Button("RateShow", Climbing.startPage, rate.OnButtonShow);
+        Build.Button("RateForceShow", Climbing.startPage, rate.OnButtonForceShow);
     }
 
     /// <summary>The cross-promotion manager: it counts launches and shows a creative from the second.</summary>

@@ -80,15 +80,10 @@ public static partial class Scenes
         Build.Label("Title", dexPage.transform, "Pose dex");
         Build.Button("ClosePoseDex", dexPage.transform, () => dexPage.SetActive(false));
 
-        GameObject startPage = Build.UI("StartPage", canvas);
-        GameObject alert = Build.Label("PoseDexAlert", startPage.transform, "!").gameObject;
-        Build.Add<StartingUIPage>(startPage, s =>
-        {
-            s.poseTileManager = tiles;
-            s.poseDexAlert = alert;
-        });
-        Build.Button("PoseDex", startPage.transform, () => dexPage.SetActive(true));
-        Climbing.game.OnGameStart.AddListener(() => startPage.SetActive(false));
+        StartingUIPage startPage = Climbing.startPage.GetComponent<StartingUIPage>();
+        startPage.poseTileManager = tiles;
+        startPage.poseDexAlert = Build.Label("PoseDexAlert", Climbing.startPage, "!").gameObject;
+        Build.Button("PoseDex", Climbing.startPage, () => dexPage.SetActive(true));
 
         // EndUI and OnPosePage hear the run's events from the start of the scene until it goes.
         GameobjectEvents events = Build.Add<GameobjectEvents>(Build.Obj("RunTallies"));

@@ -6,7 +6,6 @@ using UnityEngine;
 public static partial class Scenes
 {
     /// <summary>The start page (menu before the first move), which the achievements' buttons join.</summary>
-    static Transform startPage;
 
     /// <summary>Scene 1's shop: the free-coin offer on its timed event, the store's products, the start page's shop button.</summary>
     static partial void ClimbShop()
@@ -59,13 +58,7 @@ public static partial class Scenes
         Build.Button("AdsTestSuite", page.transform, ads.HiddenTestSuitePressed);
         Build.Button("CloseShop", page.transform, () => page.SetActive(false));
 
-        startPage = Build.UI("StartPage", Climbing.canvas).transform;
-        Build.Button("OpenShop", startPage, () => page.SetActive(true));
-        Build.Add<StartingUIPage>(startPage.gameObject, s =>
-        {
-            s.shopAlert = Build.Label("ShopAlert", startPage, "free coins!").gameObject;
-            s.poseDexAlert = Build.UI("PoseDexAlert", startPage, false);
-        });
-        Climbing.game.OnGameStart.AddListener(() => startPage.gameObject.SetActive(false));
+        Build.Button("OpenShop", Climbing.startPage, () => page.SetActive(true));
+        Climbing.startPage.GetComponent<StartingUIPage>().shopAlert = Build.Label("ShopAlert", Climbing.startPage, "free coins!").gameObject;
     }
 }

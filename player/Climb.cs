@@ -17,6 +17,7 @@ public static partial class Scenes
         public static Transform fingerTarget;
         public static Transform canvas;
         public static Transform hud;
+        public static Transform startPage;
         public static GeneralGameController general;
         public static GridSpawner spawner;
         public static CameraFollowsBody cameraFollow;
@@ -39,6 +40,9 @@ public static partial class Scenes
     static void Climb()
     {
         ClimbCore();
+        Climbing.startPage = Build.UI("StartPage", Climbing.canvas).transform;
+        Build.Add<StartingUIPage>(Climbing.startPage.gameObject);
+        Climbing.game.OnGameStart.AddListener(() => Climbing.startPage.gameObject.SetActive(false));
 
         ClimbField();
         ClimbTutorialObjects();

@@ -69,5 +69,10 @@ public static class Build
     }
 
     /// <summary>A blank sprite where the art would be.</summary>
-    public static Sprite Blank(string name) => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+    public static Sprite Blank(string name)
+    {
+        Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        sprite.name = name;
+        return sprite;
+    }
 }

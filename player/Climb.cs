@@ -34,6 +34,7 @@ public static partial class Scenes
     static partial void ClimbAccount();
     static partial void ClimbSettings();
     static partial void ClimbSound();
+    static partial void ClimbWardrobe();
 
     /// <summary>1: the climb. The managers, the camera, the touch target, the body prefab, the dot field and the pages.</summary>
     static void Climb()
@@ -125,6 +126,7 @@ public static partial class Scenes
         ClimbAccount();
         ClimbSettings();
         ClimbSound();
+        ClimbWardrobe();
     }
 
     /// <summary>The end screen: the run's tallies and the best badges.</summary>

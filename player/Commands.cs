@@ -15,7 +15,7 @@ public static class Commands
 {
     const string Help = @"commands:
   down X Y | drag X Y | up X Y   touch at screen pixels (the screen is 1080 x 1920, 0 0 bottom left)
-  press NAME                    press the active button (or toggle) named NAME
+  press NAME [N]                press the active button (or toggle) named NAME (the Nth of that name)
   type NAME TEXT                type TEXT into the input field named NAME
   back                          the device's back key
   wait SECONDS                  let that much game time pass
@@ -105,11 +105,28 @@ public static class Commands
 
     static string Press(string name)
     {
-        Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled);
+        // "NAME N" presses the Nth active button of that name, in the order they were made.
+        int nth = 1;
+        string[] words = name.Split(' ');
+        if (words.Length > 1 && int.TryParse(words[^1], out int n) && !Object.FindObjectsOfType<Button>().Any(b => b.name == name))
+        {
+            nth = n;
+            name = string.Join(" ", words[..^1]);
+        }
+        Button button = Object.FindObjectsOfType<Button>().Where(b => b.name == name && b.isActiveAndEnabled).Skip(nth - 1).FirstOrDefault();
         Toggle toggle = Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.name == name && t.isActiveAndEnabled);
         if (button != null && button.interactable)
         {
-            button.onClick.Invoke();
+            // As the EventSystem does, an exception thrown by a click's listener is logged and play goes on.
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (Exception e)
+            {
+                Engine.Exceptions.Add(e);
+                Console.Error.WriteLine("Exception: " + e);
+            }
         }
         else if (toggle != null && toggle.interactable)
         {

@@ -1,5 +1,244 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static partial class Scenes
 {
-    /// <summary>2: the wardrobe.</summary>
-    static void Cosmetic() { }
+    /// <summary>What scene 2 holds, for the tests.</summary>
+    public static class Wardrobe
+    {
+        public static CosmeticController controller;
+        public static UI_CosmeticPanel[] panels;
+    }
+
+    /// <summary>
+    /// 2: the wardrobe. A panel of owned items per part (with the buy slot while the part has locked
+    /// items), the part tabs, the dressed climber in its cosmetic pose and the appearance page.
+    /// GeneralGameController and SaveLoadHandler are kept from scene 1 when it came first; their
+    /// copies here then destroy themselves, and the scene uses the kept controller's assets, as
+    /// Unity shares one asset.
+    /// </summary>
+    static void Cosmetic()
+    {
+        GeneralGameController kept = GeneralGameController.instance;
+        if (kept == null)
+        {
+            Host.assets.Clear();
+        }
+        CustomisationDataBase db = kept != null ? kept.cosDB : Prefabs.Cosmetics();
+        ScriptableInt bank = kept != null ? kept.bank : Build.Asset<Currency>("Bank");
+
+        Build.Add<SaveLoadHandler>(Build.Obj("SaveLoadHandler"));
+        Build.Add<GeneralGameController>(Build.Obj("GeneralGameController"), g =>
+        {
+            g.cosDB = db;
+            g.bank = bank;
+            g.poses = new PoseDetection[0];
+            g.currentScene = GeneralGameController.Scene.cosmetic;
+        });
+        Build.Add<AnalyticsTrigger>(Build.Obj("AnalyticsTrigger"));
+
+        GameObject mainCamera = Build.Obj("Main Camera");
+        mainCamera.tag = "MainCamera";
+        mainCamera.transform.position = new Vector3(0, 0, -10);
+        Build.Add<Camera>(mainCamera, c => c.orthographicSize = 3f);
+        CosmeticSceneCamera zoom = Build.Add<CosmeticSceneCamera>(mainCamera, z =>
+        {
+            z.posZoomedIn = Build.Obj("ZoomedIn").transform;
+            z.posZoomedIn.position = new Vector3(0, 0.4f, -10);
+            z.sizeZoomedIn = 1.5f;
+            z.posZoomedOut = Build.Obj("ZoomedOut").transform;
+            z.posZoomedOut.position = new Vector3(0, 0, -10);
+            z.sizeZoomedOut = 3f;
+        });
+        Transform fingerTarget = Build.Obj("FingerTarget").transform;
+        GameObject body = Prefabs.Body(db, fingerTarget);
+        Build.Add<GameController>(Build.Obj("GameController"), g =>
+        {
+            g.mainCamera = mainCamera;
+            g.bodyPrefab = body;
+            g.startPosCosmetic = Prefabs.Pose("StartPoseCosmetic", body, Vector3.zero, true);
+            g.currencyCollectables = Build.Asset<ScriptableInt>("CollectablesCount");
+            g.followTarget = fingerTarget;
+            g.tutorialObjects = new GameObject[0];
+            g.normalModeObjects = new GameObject[0];
+            g.hoverColorTarget = new GameObject[0];
+        });
+        SceneLoader loader = Build.Add<SceneLoader>(Build.Obj("SceneLoader"), l =>
+        {
+            l.MainScene = 1;
+            l.CosmeticSceneID = 2;
+        });
+
+        Transform canvas = Build.Canvas();
+
+        GameObject itemUI = ItemUI();
+        GameObject slot = SlotPrefab(itemUI);
+        CosmeticPart[] parts = (CosmeticPart[])System.Enum.GetValues(typeof(CosmeticPart));
+        DB_Objects[] lists = { db.skinLists, db.hairLists, db.buttLists, db.wraistLists, db.ankleLists, db.leftShoulderLists, db.rightShoulderLists, db.leftThighLists, db.rightThighLists };
+
+        Transform partsPage = Build.UI("Parts", canvas).transform;
+        ScrollLockCustom tabs = Carousel<ScrollLockCustom>("Tabs", partsPage);
+        Transform slotsPage = Build.UI("Slots", canvas).transform;
+        UI_CosmeticPanel[] panels = new UI_CosmeticPanel[parts.Length];
+        BodyPartSelectionCosmetic.ScrollSets[] sets = new BodyPartSelectionCosmetic.ScrollSets[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
+        {
+            DB_Objects list = lists[i];
+            TextMeshProUGUI tab = Build.Label(parts[i].ToString(), tabs.transform, parts[i].ToString());
+            tab.rectTransform.sizeDelta = new Vector2(200, 100);
+            GameObject badge = Build.Label("New", tab.transform, "New").gameObject;
+            Build.Add<CheckCosmeticNotification>(tab.gameObject, n => { n.CosmeticNotification = badge; n.db_object = list; n.type = CheckCosmeticNotification.Type.part; });
+
+            GameObject title = Build.Label(parts[i] + "Title", slotsPage, parts[i].ToString()).gameObject;
+            GameObject scroll = Build.UI(parts[i] + "Slots", slotsPage);
+            UI_CosmeticPanel panel = panels[i] = Carousel<UI_CosmeticPanel>(parts[i] + "Panel", scroll.transform);
+            panel.slotPrefab = slot;
+            panel.itemPrefab = itemUI;
+            Build.Button("PreviousSlot", scroll.transform, panel.PreviousButton);
+            Build.Button("NextSlot", scroll.transform, panel.NextButton);
+            sets[i] = new BodyPartSelectionCosmetic.ScrollSets { text = title, scroll = scroll, part = parts[i] };
+        }
+
+        CosmeticController controller = Build.Add<CosmeticController>(Build.Obj("CosmeticController"), c =>
+        {
+            c.database = db;
+            c.skinPanel = panels[0];
+            c.hairPanel = panels[1];
+            c.assPanel = panels[2];
+            c.armPanel = panels[3];
+            c.anklePanel = panels[4];
+            c.ShoulderLPanel = panels[5];
+            c.ShoulderRPanel = panels[6];
+            c.ThighLPanel = panels[7];
+            c.ThighRPanel = panels[8];
+            c.buttChance = 50;
+            c.wristChance = 50;
+            c.ankleChance = 50;
+            c.shoulderChance = 50;
+            c.thighChance = 50;
+        });
+        BodyPartSelectionCosmetic selection = Build.Add<BodyPartSelectionCosmetic>(partsPage.gameObject, s => { s.controller = controller; s.scrollSets = sets; });
+        tabs.OnFocusChanged.AddListener(selection.SelectPart);
+        Build.Button("PreviousPart", partsPage, tabs.PreviousButton);
+        Build.Button("NextPart", partsPage, tabs.NextButton);
+
+        GameObject appearance = AppearancePage(canvas, db);
+        Transform menu = Build.UI("Menu", canvas).transform;
+        Build.Button("Back", menu, controller.SaveOutFitToCloud, loader.LoadMainMenu);
+        Build.Button("Random", menu, controller.RandomOutFit);
+        Build.Button("NoOutfit", menu, controller.NoOutFit);
+        Build.Button("ZoomIn", menu, zoom.ZoomIn);
+        Build.Button("ZoomOut", menu, zoom.ZoomOut);
+        Build.Button("Appearance", menu, () => appearance.SetActive(true));
+
+        Wardrobe.controller = controller;
+        Wardrobe.panels = panels;
+    }
+
+    /// <summary>A snapping row (ScrollLockCustom) under a mask, with its centre mark; the row lays out its children.</summary>
+    static T Carousel<T>(string name, Transform parent) where T : ScrollLockCustom
+    {
+        RectTransform mask = (RectTransform)Build.UI(name + "Mask", parent).transform;
+        mask.sizeDelta = new Vector2(1080, 240);
+        RectTransform center = (RectTransform)Build.UI("Center", mask).transform;
+        GameObject row = Build.UI(name, mask);
+        RectTransform rect = (RectTransform)row.transform;
+        rect.sizeDelta = new Vector2(0, 200);
+        Build.Add<HorizontalLayoutGroup>(row);
+        Build.Add<ContentSizeFitter>(row, f => f.horizontalFit = ContentSizeFitter.FitMode.PreferredSize);
+        Build.Add<ScrollRect>(row, s => s.content = rect);
+        return Build.Add<T>(row, s =>
+        {
+            s.panel = rect;
+            s.center = center;
+            s.mask = mask;
+            s.scaleBig = 1f;
+            s.scaleSmall = 0.8f;
+            s.focusRange = 0.005f;
+        });
+    }
+
+    /// <summary>An item's picture: one layer of base and pattern images (AccessoryUI).</summary>
+    static GameObject ItemUI()
+    {
+        using var assets = Engine.Assets();
+        GameObject item = Build.UI("ItemUI", null);
+        GameObject layer = Build.UI("Layer", item.transform);
+        Build.Add<AccessoryUI>(layer, a =>
+        {
+            a.baseImage = Build.Image("Base", layer.transform);
+            a.maskImage = Build.Image("Pattern", layer.transform);
+        });
+        return item;
+    }
+
+    /// <summary>A wardrobe slot: its button, the item picture, the in-use, owned and locked marks, the id, the price and the new-item badge.</summary>
+    static GameObject SlotPrefab(GameObject itemUI)
+    {
+        using var assets = Engine.Assets();
+        GameObject slot = Build.UI("Slot", null);
+        ((RectTransform)slot.transform).sizeDelta = new Vector2(200, 200);
+        Transform spawn = Build.UI("Item", slot.transform).transform;
+        GameObject locked = Build.UI("Locked", slot.transform);
+        AccessorySlotUI ui = Build.Add<AccessorySlotUI>(slot, s =>
+        {
+            s.itemSpawnPoint = spawn;
+            s.useMeUI = Build.Label("InUse", spawn, "In use").gameObject;
+            s.purchasedUI = Build.UI("Owned", slot.transform);
+            s.lockedUI = locked;
+            s.priceTxt = Build.Label("Price", locked.transform);
+            s.idText = Build.Label("Id", slot.transform);
+            GameObject badge = Build.Label("New", slot.transform, "New").gameObject;
+            s.notification = Build.Add<CheckCosmeticNotification>(slot, n => { n.CosmeticNotification = badge; n.type = CheckCosmeticNotification.Type.item; });
+        });
+        Build.Add<Button>(slot).onClick.AddListener(ui.OnClick);
+        return slot;
+    }
+
+    /// <summary>The appearance page: the avatar (CharacterUI) and a slot for each free skin and hair.</summary>
+    static GameObject AppearancePage(Transform canvas, CustomisationDataBase db)
+    {
+        GameObject page = Build.UI("Appearance", canvas, false);
+        GameObject avatar = Build.UI("Avatar", page.transform);
+        GameObject hair = Build.UI("Hair", avatar.transform);
+        AccessoryUI hairLayer = Build.Add<AccessoryUI>(hair, a =>
+        {
+            a.baseImage = Build.Image("Base", hair.transform);
+            a.maskImage = Build.Image("Pattern", hair.transform);
+        });
+        CharacterUI character = Build.Add<CharacterUI>(avatar, c =>
+        {
+            c.skinColorThings = new[] { Build.Image("Face", avatar.transform) };
+            c.hairLayers = new[] { hairLayer };
+        });
+        SelectAppearanceSlots[] Slots(CosmeticPart part, DB_Objects list) => list.list.Where(item => item.free).Select(item =>
+        {
+            Button button = Build.Button(part.ToString() + item.id, page.transform);
+            GameObject layer = Build.UI("Layer", button.transform);
+            Build.Add<AccessoryUI>(layer, a =>
+            {
+                a.baseImage = Build.Image("Base", layer.transform);
+                a.maskImage = Build.Image("Pattern", layer.transform);
+            });
+            SelectAppearanceSlots slot = Build.Add<SelectAppearanceSlots>(button.gameObject, s =>
+            {
+                s.db = db;
+                s.id = item.id;
+                s.part = part;
+                s.selected = Build.Label("Selected", button.transform, "Selected").gameObject;
+            });
+            button.onClick.AddListener(slot.ChooseThis);
+            return slot;
+        }).ToArray();
+        Build.Add<SelectAppearance>(page, s =>
+        {
+            s.characterUI = character;
+            s.skinSlots = Slots(CosmeticPart.Skin, db.skinLists);
+            s.hairSlots = Slots(CosmeticPart.Hair, db.hairLists);
+        });
+        Build.Button("Done", page.transform, () => page.SetActive(false));
+        return page;
+    }
 }

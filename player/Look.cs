@@ -53,6 +53,12 @@ public static class Look
                 }
                 s.AppendLine();
             }
+            string[] worn = body.GetComponentsInChildren<Accessories>().Where(a => a.thisLayer == 0 && a.cosArrayLayered != null)
+                .Select(a => a.cosArrayLayered[a.index].name.Trim()).ToArray();
+            if (worn.Length > 0)
+            {
+                s.Append("  wears ").Append(string.Join(", ", worn)).AppendLine();
+            }
             foreach (Dot dot in Object.FindObjectsOfType<Dot>().Where(d => Vector2.Distance(d.transform.position, body.transform.position) < DotsRadius)
                 .OrderByDescending(d => d.transform.position.y))
             {

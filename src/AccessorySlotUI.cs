@@ -219,7 +219,7 @@ public class AccessorySlotUI : MonoBehaviour
         }
 
         // Clicking clears the item's new-item notification either way.
-        if (thisItemBase != null)
+        if (thisItemBase.id != -1)
         {
             thisItemBase.hasNotification = false;
             notification.OnInteraction();

@@ -30,6 +30,8 @@ public class CosmeticController : MonoBehaviour
 	wriastSlots = new List<AccessorySlotUI>(),
 	ankleSlots = new List<AccessorySlotUI>(),
 	leftShoulderSlots = new List<AccessorySlotUI>(),
+	rightShoulderSlots = new List<AccessorySlotUI>(),
+	leftThighSlots = new List<AccessorySlotUI>(),
 	rightThighSlots = new List<AccessorySlotUI>();
 
 	[Header("RandomOutFitSetting")]
@@ -132,9 +134,9 @@ public class CosmeticController : MonoBehaviour
 
 		if (bodyPart == CosmeticPart.RightShoulder)
 		{
-			scrollSnap = ShoulderLPanel;
-			arr = database.leftShoulderLists.list;
-			listSlots = leftShoulderSlots;
+			scrollSnap = ShoulderRPanel;
+			arr = database.rightShoulderLists.list;
+			listSlots = rightShoulderSlots;
 		}
 
 		if (bodyPart == CosmeticPart.RightThigh)
@@ -146,9 +148,9 @@ public class CosmeticController : MonoBehaviour
 
 		if (bodyPart == CosmeticPart.LeftThigh)
 		{
-			scrollSnap = ThighRPanel;
-			arr = database.rightThighLists.list;
-			listSlots = rightThighSlots;
+			scrollSnap = ThighLPanel;
+			arr = database.leftThighLists.list;
+			listSlots = leftThighSlots;
 		}
 
 		var slotUI = Instantiate(scrollSnap.slotPrefab).GetComponent<AccessorySlotUI>();
@@ -182,6 +184,8 @@ public class CosmeticController : MonoBehaviour
 		AssignToScrollLayered(database.wraistLists.list, armPanel, CosmeticPart.Wrist, wriastSlots);
 		AssignToScrollLayered(database.ankleLists.list, anklePanel, CosmeticPart.Ankle, ankleSlots);
 		AssignToScrollLayered(database.leftShoulderLists.list, ShoulderLPanel, CosmeticPart.LeftShoulder, leftShoulderSlots);
+		AssignToScrollLayered(database.rightShoulderLists.list, ShoulderRPanel, CosmeticPart.RightShoulder, rightShoulderSlots);
+		AssignToScrollLayered(database.leftThighLists.list, ThighLPanel, CosmeticPart.LeftThigh, leftThighSlots);
 		AssignToScrollLayered(database.rightThighLists.list, ThighRPanel, CosmeticPart.RightThigh, rightThighSlots);
 	}
 
@@ -329,6 +333,6 @@ public class CosmeticController : MonoBehaviour
 
 	public void SaveOutFitToCloud()
 	{
-		SaveLoadHandler.SaveCosmeticData();
+		GeneralGameController.instance.SaveOutfit();
 	}
 }

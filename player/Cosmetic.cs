@@ -10,14 +10,16 @@ public static partial class Scenes
     {
         public static CosmeticController controller;
         public static UI_CosmeticPanel[] panels;
+        public static GameObject confirmPage;
+        public static GameObject revealPage;
     }
 
     /// <summary>
     /// 2: the wardrobe. A panel of owned items per part (with the buy slot while the part has locked
-    /// items), the part tabs, the dressed climber in its cosmetic pose and the appearance page.
-    /// GeneralGameController and SaveLoadHandler are kept from scene 1 when it came first; their
-    /// copies here then destroy themselves, and the scene uses the kept controller's assets, as
-    /// Unity shares one asset.
+    /// items), the part tabs, the dressed climber in its cosmetic pose, the confirm panel, the reveal
+    /// and the appearance page. GeneralGameController, SaveLoadHandler, AchievementManager and
+    /// NoodleSocial are kept from scene 1 when it came first; their copies here then destroy
+    /// themselves, and the scene uses the kept controller's assets, as Unity shares one asset.
     /// </summary>
     static void Cosmetic()
     {
@@ -38,6 +40,8 @@ public static partial class Scenes
             g.currentScene = GeneralGameController.Scene.cosmetic;
         });
         Build.Add<AnalyticsTrigger>(Build.Obj("AnalyticsTrigger"));
+        Build.Add<AchievementManager>(Build.Obj("AchievementManager"));
+        CurrencyAchievements currencyAchievements = WardrobeAchievements(db);
 
         GameObject mainCamera = Build.Obj("Main Camera");
         mainCamera.tag = "MainCamera";
@@ -72,6 +76,10 @@ public static partial class Scenes
         });
 
         Transform canvas = Build.Canvas();
+        TextMeshProUGUI coins = Build.Label("Coins", canvas);
+        ReadFromScriptable shown = Build.Add<ReadFromScriptable>(coins.gameObject, r => r.value = bank);
+        currencyAchievements.rfs = shown;
+        shown.onValueChanged.AddListener(currencyAchievements.CheckCurrencyAchievements);
 
         GameObject itemUI = ItemUI();
         GameObject slot = SlotPrefab(itemUI);
@@ -133,8 +141,71 @@ public static partial class Scenes
         Build.Button("ZoomOut", menu, zoom.ZoomOut);
         Build.Button("Appearance", menu, () => appearance.SetActive(true));
 
+        GameObject confirmPage = Build.UI("ConfirmPurchase", canvas, false);
+        GameObject revealPage = Build.UI("Reveal", canvas, false);
+        GameObject notEnough = Build.Label("NotEnough", confirmPage.transform, "Not enough coins").gameObject;
+        notEnough.SetActive(false);
+        ConfirmPurchaseUI confirm = Build.Add<ConfirmPurchaseUI>(confirmPage, p =>
+        {
+            p.DB = db;
+            p.accesorySlot = Headers(confirmPage.transform, "Item");
+            p.priceTxt = Build.Label("Price", confirmPage.transform);
+            p.skinPrefabUI = p.hairStylePrefabUI = p.headPrefabUI = p.buttPrefabUI = p.wraistsPrefabUI = p.anklePrefabUI = itemUI;
+            p.leftShoulderPrefabUI = p.rightShoulderPrefabUI = p.leftThighPrefabUI = p.rightThighPrefabUI = itemUI;
+            p.NotEnoughCoins.AddListener(() => notEnough.SetActive(true));
+            p.FinishPurchaseEvent.AddListener(() => confirmPage.SetActive(false));
+            p.FinishPurchaseEvent.AddListener(() => revealPage.SetActive(true));
+            p.CancelPurchaseEvent.AddListener(() => confirmPage.SetActive(false));
+        });
+        Build.Button("Confirm", confirmPage.transform, confirm.PurchaseThis);
+        Build.Button("Cancel", confirmPage.transform, confirm.CancelPurchase);
+        controller.onConfirmPuchaseEvent.AddListener(() => notEnough.SetActive(false));
+        controller.onConfirmPuchaseEvent.AddListener(() => confirmPage.SetActive(true));
+
+        GotGearCosmetic reveal = RevealPage(revealPage.transform, db, confirm, itemUI);
+        Build.Button("UnlockOneMore", revealPage.transform, reveal.UnlockOneMore);
+        Build.Button("Continue", revealPage.transform, () => revealPage.SetActive(false), controller.JumpToTargetUnlocked);
+        reveal.onEnoughCoins.AddListener(() => revealPage.SetActive(false));
+
         Wardrobe.controller = controller;
         Wardrobe.panels = panels;
+        Wardrobe.confirmPage = confirmPage;
+        Wardrobe.revealPage = revealPage;
+    }
+
+    /// <summary>The achievement scripts that a purchase reaches, and the social ids they report under.</summary>
+    static CurrencyAchievements WardrobeAchievements(CustomisationDataBase db)
+    {
+        AchievementInfo Info(string id, int amount = 0) => new AchievementInfo { m_achievementID = id, m_amountNeededToTriggerAchievement = amount };
+        GameObject go = Build.Obj("Achievements");
+        Build.Add<CosmeticAchievements>(go, a =>
+        {
+            a.achievementDB = db;
+            a.m_skinCosmeticAchievements = new[] { Info("cosmetic_skins_2", 2) };
+            a.m_headCosmeticsAchievements = new[] { Info("cosmetic_hair_2", 2) };
+            a.m_bodyCosmeticsAchievements = new[] { Info("cosmetic_body_2", 2) };
+            a.m_wristCosmeticsAchievements = new[] { Info("cosmetic_wrist_2", 2) };
+            a.m_ankleCosmeticsAchievements = new[] { Info("cosmetic_ankle_2", 2) };
+            a.m_tattooCosmeticsAchievements = new[] { Info("cosmetic_tattoos_3", 3) };
+        });
+        Build.Add<MiscAchievements>(go, a =>
+        {
+            a.m_completedTheTutorial = Info("misc_tutorial");
+            a.m_diedForTheFirstTime = Info("misc_first_death");
+            a.m_openedCosmeticsScreen = Info("misc_opened_cosmetics");
+            a.m_openedPoseScreen = Info("misc_opened_poses");
+            a.m_haveACosmeticEquippedOnAllBodyParts = Info("misc_all_parts");
+            a.m_buyADiscountedCosmetic = Info("misc_discounted_cosmetic");
+        });
+        CurrencyAchievements currency = Build.Add<CurrencyAchievements>(go, a => a.m_currencyAchievements = new[] { Info("currency_500", 500) });
+        string[] ids = { "cosmetic_skins_2", "cosmetic_hair_2", "cosmetic_body_2", "cosmetic_wrist_2", "cosmetic_ankle_2", "cosmetic_tattoos_3", "misc_discounted_cosmetic", "currency_500" };
+        NoodleSocialIdentifiers social = Build.Asset<NoodleSocialIdentifiers>("NoodleSocialIdentifiers", s =>
+        {
+            s.leaderboards = new Noodle.NoodleSocial.NoodleLeaderboard[0];
+            s.achievements = ids.Select(id => new Noodle.NoodleSocial.NoodleAchievement { localIdentifier = id, googleIdentifier = id }).ToArray();
+        });
+        Build.Add<Noodle.NoodleSocial>(Build.Obj("NoodleSocial"), n => n.socialIdentifiers = social);
+        return currency;
     }
 
     /// <summary>A snapping row (ScrollLockCustom) under a mask, with its centre mark; the row lays out its children.</summary>
@@ -195,6 +266,60 @@ public static partial class Scenes
         });
         Build.Add<Button>(slot).onClick.AddListener(ui.OnClick);
         return slot;
+    }
+
+    /// <summary>The item card (EndUIAccesory): its spawn point and a header per kind of part.</summary>
+    static EndUIAccesory Headers(Transform parent, string name)
+    {
+        GameObject card = Build.UI(name, parent);
+        GameObject Header(string text) => Build.Label(text + "Header", card.transform, text).gameObject;
+        return Build.Add<EndUIAccesory>(card, e =>
+        {
+            e.accesarySpawnPoint = Build.UI("Spawn", card.transform).transform;
+            e.SkinHeader = Header("Skin");
+            e.HeadHeader = Header("Head");
+            e.BodyHeader = Header("Body");
+            e.WristHeader = Header("Wrist");
+            e.AnkleHeader = Header("Ankle");
+            e.TattooHeader = Header("Tattoo");
+        });
+    }
+
+    /// <summary>The reveal of a bought item: the card, its kind's banner with the count owned, and the wardrobe's completion.</summary>
+    static GotGearCosmetic RevealPage(Transform page, CustomisationDataBase db, ConfirmPurchaseUI confirm, GameObject itemUI)
+    {
+        EndUIAccesory card = Headers(page, "Item");
+        card.newIcon = Build.Label("NewIcon", card.transform, "New!").gameObject;
+        GameObject[] Banner(string kind, out TextMeshProUGUI count)
+        {
+            GameObject banner = Build.Label(kind + "Banner", page, kind).gameObject;
+            count = Build.Label("Count", banner.transform);
+            banner.SetActive(false);
+            return new[] { banner };
+        }
+        GameObject gear = Build.Obj("GotGearCosmetic");
+        GotGearCosmetic reveal = Build.Add<GotGearCosmetic>(gear, g =>
+        {
+            g.DB = db;
+            g.endUiAccesory = card;
+            g.confirmPanel = confirm;
+            g.skinBannerSet = Banner("Skins", out g.skinBannerCount);
+            g.headBannerSet = Banner("Hair", out g.headBannerCount);
+            g.bodyBannerSet = Banner("Body", out g.bodyBannerCount);
+            g.wristBannerSet = Banner("Wrists", out g.wristBannerCount);
+            g.ankleBannerSet = Banner("Ankles", out g.ankleBannerCount);
+            g.shoulderTattooBannerSet = Banner("ShoulderTattoos", out g.shoulderBannerCount);
+            g.thighTattooBannerSet = Banner("ThighTattoos", out g.thighBannerCount);
+            g.wardrobeCompletionText = Build.Label("Completion", page);
+            g.skinPrefabUI = g.hairStylePrefabUI = g.headPrefabUI = g.buttPrefabUI = g.wraistsPrefabUI = g.anklePrefabUI = itemUI;
+            g.leftShoulderPrefabUI = g.rightShoulderPrefabUI = g.leftThighPrefabUI = g.rightThighPrefabUI = itemUI;
+        });
+        Build.Add<GameobjectEvents>(gear, e =>
+        {
+            e.awake.AddListener(reveal.customAwake);
+            e.destroy.AddListener(reveal.customOnDestroy);
+        });
+        return reveal;
     }
 
     /// <summary>The appearance page: the avatar (CharacterUI) and a slot for each free skin and hair.</summary>

@@ -119,7 +119,7 @@ public class ConfirmPurchaseUI : MonoBehaviour
 		}
 		else if (bodyPart == CosmeticPart.LeftShoulder)
 		{
-			thisItem.arrayLayered = DB.leftThighLists.list;
+			thisItem.arrayLayered = DB.leftShoulderLists.list;
 			thisItem.prefab = leftShoulderPrefabUI;
 			accesorySlot.TattooHeader.SetActive(true);
 		}

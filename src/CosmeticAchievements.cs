@@ -222,11 +222,17 @@ public class CosmeticAchievements : AchievementScript
         int tempCount = 0;
 
 
-        for(int i =0; i <achievementDB.hairLists.list.Length; i++)
+        for(int i =0; i <achievementDB.rightThighLists.list.Length; i++)
         {
-            // An index adds 1 when either tattoo list has it unlocked, so an index unlocked in
-            // both lists still adds only 1.
-            if(!achievementDB.rightThighLists.list[i].locked || !achievementDB.leftShoulderLists.list[i].locked)
+            if(!achievementDB.rightThighLists.list[i].locked)
+            {
+                tempCount++;
+            }
+        }
+
+        for(int i =0; i <achievementDB.leftShoulderLists.list.Length; i++)
+        {
+            if(!achievementDB.leftShoulderLists.list[i].locked)
             {
                 tempCount++;
             }

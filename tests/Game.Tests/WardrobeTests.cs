@@ -41,6 +41,11 @@ public class WardrobeTests
 
     static CosmeticSaveData SavedCosmetics(string folder) => JsonUtility.FromJson<CosmeticSaveData>(File.ReadAllText(Path.Combine(folder, "CosmeticData.json")));
 
+    static int SavedCoins(string folder) => JsonUtility.FromJson<CurrencySaveData>(File.ReadAllText(Path.Combine(folder, "CurrencyData.json"))).currencyPoint;
+
+    /// <summary>An achievement that the game has triggered and recorded as earned.</summary>
+    static bool Earned(string id) => PlayerPrefs.GetInt(id) == 1;
+
     static int Worn(Transform spawnPoint) => spawnPoint.GetComponentsInChildren<Accessories>().Select(a => a.index).DefaultIfEmpty(-1).Single();
 
     [Fact]
@@ -107,5 +112,92 @@ public class WardrobeTests
         Assert.False(butt.notification.CosmeticNotification.activeSelf);
         Assert.False(Badge("Butt").activeSelf);
         Assert.False(SaveLoadHandler.notificationData.buttNotification[0]);
+    }
+
+    [Fact]
+    public void WithEnoughCoinsTheBuySlotSpendsThePriceUnlocksALockedItemAndSavesBoth()
+    {
+        string folder = ReturningPlayer(1000);
+        OpenWardrobe();
+
+        Press("Slot(Clone) 1");
+        Assert.Contains("500", Scenes.Wardrobe.confirmPage.GetComponent<ConfirmPurchaseUI>().priceTxt.text);
+        Press("Confirm");
+
+        Assert.Equal(500, GeneralGameController.instance.bank.value);
+        Assert.Equal(500, SavedCoins(folder));
+        bool[] skins = SavedCosmetics(folder).skinsUnlocked;
+        Assert.Equal(2, skins.Count(s => s));
+        Assert.True(skins[0]);
+        Assert.True(Scenes.Wardrobe.revealPage.activeSelf);
+        Assert.Equal("2/3", GameObject.Find("SkinsBanner").transform.Find("Count").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Contains(Noodle.NoodleAnalytics.Events, e => e.name == "CosmeticsPurchased" && e.parameters["CosmeticPart"] == "Skin");
+        Engine.Wait(1.2f);
+        Assert.True(Earned("cosmetic_skins_2") && Earned("currency_500"));
+        Assert.True(Object.FindObjectOfType<MiscAchievements>().m_buyADiscountedCosmetic.m_hasBeenTriggered);
+        Assert.Equal(3, Slots(CosmeticPart.Skin).Length);
+        Assert.True(skins[Slots(CosmeticPart.Skin)[2].thisItemLayered.id]);
+        Press("Continue");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WithTooFewCoinsThePanelSaysSoAndNothingIsSpentOrUnlocked()
+    {
+        string folder = ReturningPlayer(100);
+        OpenWardrobe();
+
+        Press("Slot(Clone) 1");
+        Press("Confirm");
+
+        Assert.True(Scenes.Wardrobe.confirmPage.transform.Find("NotEnough").gameObject.activeSelf);
+        Assert.False(Scenes.Wardrobe.revealPage.activeSelf);
+        Assert.Equal(100, SavedCoins(folder));
+        Assert.Equal(1, SaveLoadHandler.cosmeticData.skinsUnlocked.Count(s => s));
+        Assert.Equal(1, SavedCosmetics(folder).skinsUnlocked.Count(s => s));
+        Press("Cancel");
+        Assert.False(Scenes.Wardrobe.confirmPage.activeSelf);
+    }
+
+    [Fact]
+    public void APartWithNothingLeftToBuyHasNoBuySlot()
+    {
+        ReturningPlayer();
+        SaveLoadHandler.cosmeticData.hairUnlocked = new[] { true, true, true };
+        SaveLoadHandler.SaveCosmeticData();
+        Play.Start(2);
+        Assert.Empty(Engine.Exceptions);
+
+        Assert.Equal(new[] { 0, 1, 2 }, Slots(CosmeticPart.Hair).Select(s => s.thisItemLayered.id));
+        Assert.True(Slots(CosmeticPart.Hair).All(s => !s.lockedUI.activeSelf));
+        Assert.Equal(-1, Slots(CosmeticPart.Skin)[0].thisItemLayered.id);
+    }
+
+    [Fact]
+    public void ShoulderAndThighPurchasesUnlockTheirOwnSideAndShowInTheirOwnPanel()
+    {
+        string folder = ReturningPlayer(1000);
+        OpenWardrobe();
+        CustomisationDataBase db = GeneralGameController.instance.cosDB;
+        var parts = new[] { (CosmeticPart.LeftShoulder, db.leftShoulderLists), (CosmeticPart.RightShoulder, db.rightShoulderLists), (CosmeticPart.LeftThigh, db.leftThighLists) };
+
+        foreach (var (part, list) in parts)
+        {
+            Click(Slots(part)[0]);
+            Press("Confirm");
+            Engine.Wait(1.2f);
+            AccessorySlotUI added = Slots(part).Last();
+            Assert.Equal(3, Slots(part).Length);
+            Assert.Same(list.list[added.thisItemLayered.id], added.thisItemLayered);
+            Assert.False(added.thisItemLayered.locked);
+            Press("Continue");
+        }
+
+        CosmeticSaveData saved = SavedCosmetics(folder);
+        Assert.Equal(2, saved.leftShoulderAccesariesUnlocked.Count(u => u));
+        Assert.Equal(2, saved.rightShoulderAccesariesUnlocked.Count(u => u));
+        Assert.Equal(2, saved.leftThighAccesariesUnlocked.Count(u => u));
+        Assert.Equal(1, saved.rightThighAccesariesUnlocked.Count(u => u));
+        Assert.True(Earned("cosmetic_tattoos_3"));
     }
 }

@@ -33,7 +33,11 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction listener in listeners.ToArray())
             {
-                listener();
+                // A call wired to an object that has been destroyed is skipped, as in Unity.
+                if (listener.Target is not Object target || target)
+                {
+                    listener();
+                }
             }
         }
     }
@@ -62,7 +66,10 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction<T0> listener in listeners.ToArray())
             {
-                listener(arg0);
+                if (listener.Target is not Object target || target)
+                {
+                    listener(arg0);
+                }
             }
         }
     }

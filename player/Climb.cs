@@ -25,6 +25,7 @@ public static partial class Scenes
     }
 
     // The parts of scene 1 that each job adds, in files of their own (Climb.*.cs).
+    static partial void ClimbCore();
     static partial void ClimbField();
     static partial void ClimbTutorialObjects();
     static partial void ClimbCombosAndPoses();
@@ -116,6 +117,7 @@ public static partial class Scenes
             g.hoverColorTarget = new GameObject[0];
         });
 
+        ClimbCore();
         ClimbField();
         ClimbTutorialObjects();
         ClimbCombosAndPoses();

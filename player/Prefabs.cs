@@ -39,7 +39,7 @@ public static class Prefabs
 
         refs.revivePos = new BodyState { trackObjs = Enumerable.Range(0, 5).Select(_ => new Tran()).ToArray() };
         refs.forceSetting = Enumerable.Range(1, 4).Select(n => new BodyReferences.ForceSettings { name = n + " pinned", followForce = 12f, kneeForce = 2f }).ToArray();
-        refs.tensionAllowed = 1f;
+        refs.tensionAllowed = 0.3f;
         refs.timeOutExplosiveForce = 3f;
         refs.dotDetectRadius = 0.2f;
         refs.collectableDetectRadius = 0.3f;
@@ -70,7 +70,7 @@ public static class Prefabs
                 Vector2 p = limbRoots[l] + dir * JointSpacing * (j + 1);
                 GameObject joint = Build.Obj(LimbNames[l] + "Joint" + j, group, p.x, p.y);
                 joints[j] = joint.transform;
-                Rigidbody2D rb = Build.Add<Rigidbody2D>(joint, r => r.mass = 0.2f);
+                Rigidbody2D rb = Build.Add<Rigidbody2D>(joint, r => r.mass = j == JointsPerLimb - 1 ? 1f : 0.2f);
                 Build.Add<DistanceJoint2D>(joint, d =>
                 {
                     d.connectedBody = previous;

@@ -440,7 +440,7 @@ public class Dot : MonoBehaviour
     /// </summary>
     public void AddExploForce(FollowTarget limb)
     {
-        limb.GetComponent<Rigidbody2D>().AddForce(limb.transform.position - transform.position.normalized * limb.body.timeOutExplosiveForce, ForceMode2D.Impulse);
+        limb.GetComponent<Rigidbody2D>().AddForce((limb.transform.position - transform.position).normalized * limb.body.timeOutExplosiveForce, ForceMode2D.Impulse);
     }
 
     /// <summary>

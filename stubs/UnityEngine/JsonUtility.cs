@@ -1,5 +1,6 @@
 // Stand-in for Unity's JsonUtility over System.Text.Json: the public and [SerializeField] fields of
-// [Serializable] types (and of the object handed in), enums as numbers, arrays and lists.
+// [Serializable] types (and of the object handed in), enums as numbers, arrays and lists; a null
+// field of a [Serializable] class is written as a default one, as Unity's serializer has no null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ namespace UnityEngine
             {
                 return "";
             }
-            return Write(obj, true).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
+            return Write(obj).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
         }
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
@@ -62,7 +63,7 @@ namespace UnityEngine
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t));
         }
 
-        static JsonNode Write(object value, bool top = false)
+        static JsonNode Write(object value)
         {
             switch (value)
             {
@@ -95,7 +96,7 @@ namespace UnityEngine
                 {
                     obj[f.Name] = "";
                 }
-                else if (fieldValue != null || !top)
+                else
                 {
                     obj[f.Name] = fieldValue == null ? new JsonObject() : Write(fieldValue);
                 }

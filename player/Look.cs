@@ -59,7 +59,7 @@ public static class Look
                 s.Append("  dot ").Append(Screen(dot.transform.position)).Append(" colour ").Append(dot.colorID);
                 if (dot.lifetime > 0)
                 {
-                    s.Append(" lifetime ").Append(dot.lifetime).Append(" left ").Append((dot.fill.fillAmount * dot.lifetime * 1.5f).ToString("F1")).Append(" s");
+                    s.Append(" lifetime ").Append(dot.lifetime).Append(" left ").Append((dot.fill.fillAmount * dot.lifetime * 3f).ToString("F1")).Append(" s");
                 }
                 if (!dot.isInteractable)
                 {

@@ -26,6 +26,7 @@ public static partial class Scenes
     }
 
     // The parts of scene 1 that each job adds, in files of their own (Climb.*.cs).
+    static partial void ClimbClimbing();
     static partial void ClimbField();
     static partial void ClimbTutorialObjects();
     static partial void ClimbCombosAndPoses();
@@ -45,6 +46,7 @@ public static partial class Scenes
         Build.Add<StartingUIPage>(Climbing.startPage.gameObject);
         Climbing.game.OnGameStart.AddListener(() => Climbing.startPage.gameObject.SetActive(false));
 
+        ClimbClimbing();
         ClimbField();
         ClimbTutorialObjects();
         ClimbCombosAndPoses();

@@ -1,5 +1,6 @@
 // Stand-in for Unity's JsonUtility over System.Text.Json: the public and [SerializeField] fields of
-// [Serializable] types (and of the object handed in), enums as numbers, arrays and lists.
+// [Serializable] types (and of the object handed in), enums as numbers, arrays and lists; a null
+// field of a [Serializable] class is written as a default one, as Unity's serializer has no null.
 using System;
 using System.Collections;
 using System.Collections.Generic;

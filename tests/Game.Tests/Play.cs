@@ -29,15 +29,23 @@ static class Play
 
     public static Vector2 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
 
-    /// <summary>A finger grabs the limb, drags it to the world point, waits and lets go.</summary>
+    /// <summary>A finger grabs the limb and stays on the world point for a second while the camera moves, then lets go.</summary>
     public static void Move(FollowTarget limb, Vector3 to)
+    {
+        Reach(limb, to);
+        Touches.Up(Screen(to));
+        Engine.Wait(0.3f);
+    }
+
+    public static void Reach(FollowTarget limb, Vector3 to)
     {
         Touches.Down(Screen(limb.transform.position));
         Engine.Step();
-        Touches.Drag(Screen(to));
-        Engine.Wait(1f);
-        Touches.Up(Screen(to));
-        Engine.Wait(0.3f);
+        for (int i = 0; i < 30; i++)
+        {
+            Touches.Drag(Screen(to));
+            Engine.Step();
+        }
     }
 
     public static BodyReferences Body => GameController.instance.body;

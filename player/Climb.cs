@@ -34,6 +34,7 @@ public static partial class Scenes
     static partial void ClimbAccount();
     static partial void ClimbSettings();
     static partial void ClimbSound();
+    static partial void ClimbInspectorTools();
 
     /// <summary>1: the climb. The managers, the camera, the touch target, the body prefab, the dot field and the pages.</summary>
     static void Climb()
@@ -49,6 +50,7 @@ public static partial class Scenes
         ClimbAccount();
         ClimbSettings();
         ClimbSound();
+        ClimbInspectorTools();
     }
 
     /// <summary>What scene 1 holds before the jobs' parts; scene 4 is built on it too.</summary>

@@ -88,7 +88,7 @@ public static class Commands
                 case "look":
                     return Look.Screen();
                 case "button":
-                    return InspectorButton(w[1], w[2]);
+                    return InspectorButton(string.Join(" ", w.Skip(1).SkipLast(1)), w[Math.Max(2, w.Length - 1)]);
                 case "help":
                     return Help;
                 default:
@@ -135,7 +135,15 @@ public static class Commands
             if (method != null)
             {
                 object[] args = method.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
-                method.Invoke(method.IsStatic ? null : target, args);
+                try
+                {
+                    method.Invoke(method.IsStatic ? null : target, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                    return objectName + "." + methodName + " threw: " + e.InnerException.Message;
+                }
                 Engine.Step();
                 return "ran " + objectName + "." + methodName;
             }

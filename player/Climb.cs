@@ -126,28 +126,4 @@ public static partial class Scenes
         ClimbSettings();
         ClimbSound();
     }
-
-    /// <summary>The end screen: the run's tallies and the best badges.</summary>
-    static EndUI EndPage(Transform canvas)
-    {
-        Transform page = Build.UI("EndScreen", canvas).transform;
-        GameObject Badge(string name) => Build.Label(name, page, name).gameObject;
-        EndUI end = Build.Add<EndUI>(page.gameObject, e =>
-        {
-            e.moneyCollectedTxt = Build.Label("Coins", page);
-            e.bestHeight = Badge("BestHeight");
-            e.bestChain = Badge("BestChain");
-            e.bestPose = Badge("BestPose");
-            e.bestCollected = Badge("BestCollected");
-            e.longestChain = Build.Label("LongestChain", page);
-            e.poseReachedText = Build.Label("Poses", page);
-            e.starCollectedText = Build.Label("Stars", page);
-            e.climbCountText = Build.Label("ClimbCount", page);
-            e.collectedCoins = Climbing.collectables;
-            GameObject reward = Build.UI("DoubleReward", page, false);
-            e.doubleReward = Build.Add<CoinReward>(reward, c => c.amountTxt = Build.Label("Amount", reward.transform));
-        });
-        page.gameObject.SetActive(false);
-        return end;
-    }
 }

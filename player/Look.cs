@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>The screen as text: the active panels with their texts, the climber's limbs and the dots near them.</summary>
+/// <summary>The screen as text: the active panels with their texts and part-filled bars, the climber's limbs and the dots near them.</summary>
 public static class Look
 {
     const float DotsRadius = 4f;
@@ -28,7 +28,8 @@ public static class Look
                     s.Append("[").Append(panel.name).Append("]");
                     foreach (Component c in panel.GetComponentsInChildren<Component>())
                     {
-                        string text = c is TMP_Text tmp ? tmp.text : c is Text t ? t.text : c is Button ? "<" + c.name + ">" : c is Toggle tg ? "<" + c.name + (tg.isOn ? " on>" : " off>") : null;
+                        string text = c is TMP_Text tmp ? tmp.text : c is Text t ? t.text : c is Button ? "<" + c.name + ">" : c is Toggle tg ? "<" + c.name + (tg.isOn ? " on>" : " off>")
+                            : c is Image im && im.fillAmount < 1f ? c.name + " " + (im.fillAmount * 100).ToString("F0") + "%" : null;
                         if (!string.IsNullOrEmpty(text))
                         {
                             s.Append(' ').Append(text);

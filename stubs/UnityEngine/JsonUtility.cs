@@ -20,7 +20,7 @@ namespace UnityEngine
             {
                 return "";
             }
-            return Write(obj, true).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
+            return Write(obj).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
         }
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
@@ -62,7 +62,7 @@ namespace UnityEngine
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t));
         }
 
-        static JsonNode Write(object value, bool top = false)
+        static JsonNode Write(object value)
         {
             switch (value)
             {
@@ -95,8 +95,9 @@ namespace UnityEngine
                 {
                     obj[f.Name] = "";
                 }
-                else if (fieldValue != null || !top)
+                else
                 {
+                    // Unity's serializer has no null for a serializable class: it writes an instance.
                     obj[f.Name] = fieldValue == null ? new JsonObject() : Write(fieldValue);
                 }
             }

@@ -1,0 +1,177 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// Scene 1's end of a run: the revive page, the end screen (built by EndPage) with its height,
+    /// double coins and share, the free gear, the height analytics and the buttons that start again.
+    /// </summary>
+    static partial void ClimbEndOfRun()
+    {
+        GameController game = Climbing.game;
+        Transform canvas = Climbing.canvas;
+
+        // What a revive with too few coins opens; the real shop page is the shop's own (ClimbShop).
+        GameObject shop = Build.UI("ShopForRevive", canvas, false);
+        Build.Label("Title", shop.transform, "Shop");
+        Build.Button("CloseShop", shop.transform, () => shop.SetActive(false));
+
+        GameObject died = Build.UI("YouDied", canvas, false);
+        Build.Label("Title", died.transform, "Revive?");
+        YouDiedPage revive = Build.Add<YouDiedPage>(died, y =>
+        {
+            y.priceTag = Build.Label("Price", died.transform);
+            y.timerBar = Build.Image("Countdown", died.transform);
+            y.bank = Climbing.bank;
+            y.shop = shop;
+        });
+        Build.Button("ReviveCoins", died.transform, revive.CoinsReviveRequset);
+        Build.Button("ReviveAd", died.transform, revive.AdReviveRequest);
+
+        EndUI end = Climbing.endUI;
+        Transform endPage = end.transform;
+        TextMeshProUGUI endHeight = endPage.Find("Height").GetComponent<TextMeshProUGUI>();
+        game.height.text = game.height.text.Append(new DynamicVariableInt.TextBlock { textMeshProGui = endHeight, backSymbols = " m" }).ToArray();
+        GameObject shareObject = Build.Obj("ShareManager");
+        end.SM = Build.Add<ShareManagerScript>(shareObject, s =>
+        {
+            s.screenshotTexturePose = new RenderTexture(540, 540, 24);
+            s.polishedScreenshotTexture = new RenderTexture(540, 960, 24);
+            s.screenShotCameraPose = ScreenshotCamera("ScreenShotCameraPose", shareObject.transform, s.screenshotTexturePose);
+            s.screenShotCameraShare = ScreenshotCamera("ScreenShotCameraShare", shareObject.transform, s.polishedScreenshotTexture);
+            s.polishedImageHolder = Build.Image("ShareImage", endPage);
+        });
+        GameObject doubleCoins = Build.Button("DoubleCoins", endPage, end.AdCurrencyRequest).gameObject;
+        end.onRewardAdCompleted.AddListener(() => doubleCoins.SetActive(false));
+        Build.Button("Share", endPage, end.Share);
+        Build.Button("PlayAgain", endPage, game.ReloadScene);
+        Build.Button("Home", endPage, game.ResetGame);
+
+        GameObject gear = Build.UI("FreeGear", canvas, false);
+        Build.Label("Title", gear.transform, "Free gear!");
+        GameObject itemPrefab;
+        using (Engine.Assets())
+        {
+            itemPrefab = Build.UI("ItemUI", null);
+            Build.Add<AccessoryUI>(itemPrefab, a =>
+            {
+                a.baseImage = Build.Image("Base", itemPrefab.transform);
+                a.maskImage = Build.Image("Pattern", itemPrefab.transform);
+            });
+        }
+        GameObject Banner(string name, string title, out TextMeshProUGUI count)
+        {
+            TextMeshProUGUI banner = Build.Label(name, gear.transform, title);
+            count = Build.Label("Count", banner.transform);
+            return banner.gameObject;
+        }
+        GotGearUI got = Build.Add<GotGearUI>(gear, g =>
+        {
+            g.DB = Climbing.cosmetics;
+            g.presetUnlockItems = new[] { new IDWithPart { part = CosmeticPart.Hair, id = 1 }, new IDWithPart { part = CosmeticPart.Skin, id = 1 } };
+            g.firstGear = GearSlot("FirstGear", gear.transform, true);
+            g.bonusGear = GearSlot("BonusGear", gear.transform, false);
+            g.skinBannerSet = Banner("SkinBanner", "Skins", out g.skinBannerCount);
+            g.headBannerSet = Banner("HeadBanner", "Hair", out g.headBannerCount);
+            g.bodyBannerSet = Banner("BodyBanner", "Butts", out g.bodyBannerCount);
+            g.wristBannerSet = Banner("WristBanner", "Wrists", out g.wristBannerCount);
+            g.ankleBannerSet = Banner("AnkleBanner", "Ankles", out g.ankleBannerCount);
+            g.shoulderTattooBannerSet = Banner("ShoulderBanner", "Shoulder tattoos", out g.shoulderBannerCount);
+            g.thighTattooBannerSet = Banner("ThighBanner", "Thigh tattoos", out g.thighBannerCount);
+            g.wardrobeCompletionText = Build.Label("WardrobeCompletion", gear.transform);
+            g.skinPrefabUI = g.hairStylePrefabUI = g.headPrefabUI = g.buttPrefabUI = g.wraistsPrefabUI = g.anklePrefabUI = itemPrefab;
+            g.leftShoulderPrefabUI = g.rightShoulderPrefabUI = g.leftThighPrefabUI = g.rightThighPrefabUI = itemPrefab;
+        });
+        got.getBonusGear = Build.Button("GetBonusGear", gear.transform, got.RewardAdRequest).gameObject;
+        got.getBonusGear.SetActive(false);
+        got.onRewardAdCompleted.AddListener(() => got.getBonusGear.SetActive(false));
+        Build.Button("Reroll", gear.transform, got.Reroll);
+        Build.Button("Wardrobe", gear.transform, () => game.LoadScene(2));
+
+        // The leaderboard that LoseGame reports a new best height to.
+        Build.Add<Noodle.NoodleSocial>(Build.Obj("NoodleSocial"), n => n.socialIdentifiers = Build.Asset<NoodleSocialIdentifiers>("NoodleSocialIdentifiers", i =>
+        {
+            i.leaderboards = new[] { new Noodle.NoodleSocial.NoodleLeaderboard { localIdentifier = "Freeclimb_Height_Leaderboard", googleIdentifier = "freeclimb_height" } };
+            i.achievements = new Noodle.NoodleSocial.NoodleAchievement[0];
+        }));
+        HeightTracker tracker = Build.Add<HeightTracker>(Build.Obj("HeightTracker"), h => h.unitsUntilNextAnalyticSend = 15f);
+
+        game.OnGameReady.AddListener(end.Init);
+        game.OnGameDieing.AddListener(() => died.SetActive(true));
+        game.OnGameDieingNoName.AddListener(() => died.SetActive(false));
+        game.OnGameRevive.AddListener(() => died.SetActive(false));
+        game.OnGameLost.AddListener(() => died.SetActive(false));
+        game.OnGameLost.AddListener(end.onDestroy);
+        game.OnGameLost.AddListener(tracker.EndGameHeightCheck);
+        game.OnGameLost.AddListener(() => end.gameObject.SetActive(true));
+        game.OnGameLost.AddListener(() => gear.SetActive(true));
+    }
+
+    /// <summary>The end screen: the run's height, tallies and coins, each with its new-best badge.</summary>
+    static EndUI EndPage(Transform canvas)
+    {
+        Transform page = Build.UI("EndScreen", canvas, false).transform;
+        TextMeshProUGUI Tally(string name, string caption)
+        {
+            Build.Label(name + "Caption", page, caption);
+            return Build.Label(name, page);
+        }
+        GameObject Badge(string name) => Build.Label(name, page, "New best!").gameObject;
+        return Build.Add<EndUI>(page.gameObject, e =>
+        {
+            Tally("Height", "Height");
+            e.bestHeight = Badge("BestHeight");
+            e.longestChain = Tally("LongestChain", "Longest chain");
+            e.bestChain = Badge("BestChain");
+            e.poseReachedText = Tally("Poses", "Poses");
+            e.bestPose = Badge("BestPose");
+            e.starCollectedText = Tally("Stars", "Stars");
+            e.bestCollected = Badge("BestCollected");
+            e.moneyCollectedTxt = Tally("Coins", "Coins");
+            e.climbCountText = Tally("ClimbCount", "Climb");
+            e.collectedCoins = Climbing.collectables;
+            GameObject reward = Build.UI("DoubleReward", page, false);
+            Build.Label("Caption", reward.transform, "Doubled, added");
+            e.doubleReward = Build.Add<CoinReward>(reward, c => c.amountTxt = Build.Label("Amount", reward.transform));
+        });
+    }
+
+    static Camera ScreenshotCamera(string name, Transform parent, RenderTexture texture)
+    {
+        GameObject go = Build.Obj(name, parent);
+        go.transform.position = new Vector3(0, 0, -10);
+        Build.Add<Camera>(go, c => { c.orthographicSize = 3f; c.targetTexture = texture; });
+        go.SetActive(false);
+        return go.GetComponent<Camera>();
+    }
+
+    /// <summary>A free-gear card: the item's preview, its part's header, the new mark and the equip toggle.</summary>
+    static EndUIAccesory GearSlot(string name, Transform parent, bool active)
+    {
+        GameObject slot = Build.UI(name, parent, active);
+        GameObject Header(string header) => Build.Label(header + "Header", slot.transform, header).gameObject;
+        EndUIAccesory card = Build.Add<EndUIAccesory>(slot, a =>
+        {
+            a.accesarySpawnPoint = Build.UI("Preview", slot.transform).transform;
+            a.SkinHeader = Header("Skin");
+            a.HeadHeader = Header("Hair");
+            a.BodyHeader = Header("Butt");
+            a.WristHeader = Header("Wrist");
+            a.AnkleHeader = Header("Ankle");
+            a.TattooHeader = Header("Tattoo");
+            a.newIcon = Build.Label("New", slot.transform, "New!").gameObject;
+        });
+        foreach (Transform child in slot.transform.Cast<Transform>().Skip(1))
+        {
+            child.gameObject.SetActive(false);
+        }
+        Toggle equip = Build.Add<Toggle>(Build.UI("Equip" + name, slot.transform));
+        equip.onValueChanged.AddListener(card.Equip);
+        card.isWearingEvent.AddListener(() => equip.isOn = true);
+        card.notWearingEvent.AddListener(() => equip.isOn = false);
+        return card;
+    }
+}

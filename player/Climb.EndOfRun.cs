@@ -35,15 +35,9 @@ public static partial class Scenes
         Transform endPage = end.transform;
         TextMeshProUGUI endHeight = endPage.Find("Height").GetComponent<TextMeshProUGUI>();
         game.height.text = game.height.text.Append(new DynamicVariableInt.TextBlock { textMeshProGui = endHeight, backSymbols = " m" }).ToArray();
-        GameObject shareObject = Build.Obj("ShareManager");
-        end.SM = Build.Add<ShareManagerScript>(shareObject, s =>
-        {
-            s.screenshotTexturePose = new RenderTexture(540, 540, 24);
-            s.polishedScreenshotTexture = new RenderTexture(540, 960, 24);
-            s.screenShotCameraPose = ScreenshotCamera("ScreenShotCameraPose", shareObject.transform, s.screenshotTexturePose);
-            s.screenShotCameraShare = ScreenshotCamera("ScreenShotCameraShare", shareObject.transform, s.polishedScreenshotTexture);
-            s.polishedImageHolder = Build.Image("ShareImage", endPage);
-        });
+        // The one share manager, with the pose page's cameras (ClimbCombosAndPoses).
+        end.SM = Object.FindObjectOfType<ShareManagerScript>();
+        end.SM.polishedImageHolder = Build.Image("ShareImage", endPage);
         GameObject doubleCoins = Build.Button("DoubleCoins", endPage, end.AdCurrencyRequest).gameObject;
         end.onRewardAdCompleted.AddListener(() => doubleCoins.SetActive(false));
         Build.Button("Share", endPage, end.Share);
@@ -91,20 +85,12 @@ public static partial class Scenes
         Build.Button("Reroll", gear.transform, got.Reroll);
         Build.Button("Wardrobe", gear.transform, () => game.LoadScene(2));
 
-        // The leaderboard that LoseGame reports a new best height to.
-        Build.Add<Noodle.NoodleSocial>(Build.Obj("NoodleSocial"), n => n.socialIdentifiers = Build.Asset<NoodleSocialIdentifiers>("NoodleSocialIdentifiers", i =>
-        {
-            i.leaderboards = new[] { new Noodle.NoodleSocial.NoodleLeaderboard { localIdentifier = "Freeclimb_Height_Leaderboard", googleIdentifier = "freeclimb_height" } };
-            i.achievements = new Noodle.NoodleSocial.NoodleAchievement[0];
-        }));
         HeightTracker tracker = Build.Add<HeightTracker>(Build.Obj("HeightTracker"), h => h.unitsUntilNextAnalyticSend = 15f);
 
-        game.OnGameReady.AddListener(end.Init);
         game.OnGameDieing.AddListener(() => died.SetActive(true));
         game.OnGameDieingNoName.AddListener(() => died.SetActive(false));
         game.OnGameRevive.AddListener(() => died.SetActive(false));
         game.OnGameLost.AddListener(() => died.SetActive(false));
-        game.OnGameLost.AddListener(end.onDestroy);
         game.OnGameLost.AddListener(tracker.EndGameHeightCheck);
         game.OnGameLost.AddListener(() => end.gameObject.SetActive(true));
         game.OnGameLost.AddListener(() => gear.SetActive(true));
@@ -137,15 +123,6 @@ public static partial class Scenes
             Build.Label("Caption", reward.transform, "Doubled, added");
             e.doubleReward = Build.Add<CoinReward>(reward, c => c.amountTxt = Build.Label("Amount", reward.transform));
         });
-    }
-
-    static Camera ScreenshotCamera(string name, Transform parent, RenderTexture texture)
-    {
-        GameObject go = Build.Obj(name, parent);
-        go.transform.position = new Vector3(0, 0, -10);
-        Build.Add<Camera>(go, c => { c.orthographicSize = 3f; c.targetTexture = texture; });
-        go.SetActive(false);
-        return go.GetComponent<Camera>();
     }
 
     /// <summary>A free-gear card: the item's preview, its part's header, the new mark and the equip toggle.</summary>

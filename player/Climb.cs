@@ -17,6 +17,7 @@ public static partial class Scenes
         public static Transform fingerTarget;
         public static Transform canvas;
         public static Transform hud;
+        public static Transform startPage;
         public static GeneralGameController general;
         public static GridSpawner spawner;
         public static CameraFollowsBody cameraFollow;
@@ -37,6 +38,25 @@ public static partial class Scenes
 
     /// <summary>1: the climb. The managers, the camera, the touch target, the body prefab, the dot field and the pages.</summary>
     static void Climb()
+    {
+        ClimbCore();
+        Climbing.startPage = Build.UI("StartPage", Climbing.canvas).transform;
+        Build.Add<StartingUIPage>(Climbing.startPage.gameObject);
+        Climbing.game.OnGameStart.AddListener(() => Climbing.startPage.gameObject.SetActive(false));
+
+        ClimbField();
+        ClimbTutorialObjects();
+        ClimbCombosAndPoses();
+        ClimbEndOfRun();
+        ClimbShop();
+        ClimbAchievements();
+        ClimbAccount();
+        ClimbSettings();
+        ClimbSound();
+    }
+
+    /// <summary>What scene 1 holds before the jobs' parts; scene 4 is built on it too.</summary>
+    static void ClimbCore()
     {
         Host.assets.Clear();
         Climbing.cosmetics = Prefabs.Cosmetics();
@@ -115,15 +135,5 @@ public static partial class Scenes
             g.followTarget = fingerTarget;
             g.hoverColorTarget = new GameObject[0];
         });
-
-        ClimbField();
-        ClimbTutorialObjects();
-        ClimbCombosAndPoses();
-        ClimbEndOfRun();
-        ClimbShop();
-        ClimbAchievements();
-        ClimbAccount();
-        ClimbSettings();
-        ClimbSound();
     }
 }

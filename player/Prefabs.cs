@@ -107,10 +107,11 @@ public static class Prefabs
             refs.limbs[l] = new BodyReferences.Limb { name = LimbNames[l], parent = group, rootJoint = joints[0], knees = knees, followScripts = follow };
         }
         refs.armsRenderers = arms.ToArray();
-        refs.wristSpawnPointL = refs.limbs[0].followScripts.transform;
-        refs.wristSpawnPointR = refs.limbs[1].followScripts.transform;
-        refs.ankleSpawnPointL = refs.limbs[2].followScripts.transform;
-        refs.ankleSpawnPointR = refs.limbs[3].followScripts.transform;
+        Transform SpawnPoint(string name, int limb) => Build.Obj(name, refs.limbs[limb].followScripts.transform).transform;
+        refs.wristSpawnPointL = SpawnPoint("WristSpawnPointL", 0);
+        refs.wristSpawnPointR = SpawnPoint("WristSpawnPointR", 1);
+        refs.ankleSpawnPointL = SpawnPoint("AnkleSpawnPointL", 2);
+        refs.ankleSpawnPointR = SpawnPoint("AnkleSpawnPointR", 3);
         refs.GetJointDistance();
         return body;
     }
@@ -169,6 +170,8 @@ public static class Prefabs
         go.layer = Build.DotLayer;
         Build.Add<CircleCollider2D>(go, c => { c.radius = 0.2f; c.isTrigger = true; });
         Build.Add<Collectables>(go);
+        // Saved inactive: a grid makes 30 and shows only as many as its level's density.
+        go.SetActive(false);
         return go;
     }
 

@@ -97,8 +97,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    // Unity's serializer has no null for a serializable class: it writes an instance.
-                    obj[f.Name] = fieldValue == null ? new JsonObject() : Write(fieldValue);
+                    // Unity writes a serializable class field that is null as a new one with its defaults.
+                    obj[f.Name] = Write(fieldValue ?? Activator.CreateInstance(f.FieldType, true));
                 }
             }
             return obj;

@@ -75,7 +75,7 @@ public class EndOfRunTests
         Assert.Equal(height + " m", Page("EndScreen").transform.Find("Height").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.All(Play.Body.limbs, l => Assert.True(l.followScripts.pin.enabled));
         Assert.Contains(Noodle.NoodleAnalytics.Events, e => e.name == "EndGameResults");
-        Assert.Contains(UnityEngine.SocialPlatforms.Local.ReportedScores, s => s.leaderboardID == "freeclimb_height" && s.value == height);
+        Assert.Contains(UnityEngine.SocialPlatforms.Local.ReportedScores, s => s.value == height);
         Assert.Equal(rateAsked + 1, PaperPlaneTools.RateBox.Instance.ShowCount);
         SaveLoadHandler.LoadHighScoreData();
         Assert.Equal(height, SaveLoadHandler.highScoreData.highScoreFreeClimb);

@@ -16,8 +16,8 @@ public static partial class Scenes
 
         // What a revive with too few coins opens; the real shop page is the shop's own (ClimbShop).
         GameObject shop = Build.UI("ShopForRevive", canvas, false);
-        Build.Label("Title", shop.transform, "Shop");
-        Build.Button("CloseShop", shop.transform, () => shop.SetActive(false));
+        Build.Label("Title", shop.transform, "Not enough coins: the shop");
+        Build.Button("CloseShopForRevive", shop.transform, () => shop.SetActive(false));
 
         GameObject died = Build.UI("YouDied", canvas, false);
         Build.Label("Title", died.transform, "Revive?");

@@ -127,7 +127,7 @@ public class EndOfRunTests
         Assert.Equal(100 + Scenes.Climbing.collectables.value, Scenes.Climbing.bank.value);
         Assert.Equal(2, GameController.instance.allowRevive);
 
-        Press("CloseShop");
+        Press("CloseShopForRevive");
         Engine.Wait(5.5f);
         Assert.Equal(GameController.GameState.Dead, GameController.instance.gameState);
     }

@@ -76,5 +76,10 @@ public static class Build
     public static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, Mathf.RoundToInt(seconds * 44100), 1, 44100, false);
 
     /// <summary>A blank sprite where the art would be.</summary>
-    public static Sprite Blank(string name) => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+    public static Sprite Blank(string name)
+    {
+        Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        sprite.name = name;
+        return sprite;
+    }
 }

@@ -52,7 +52,7 @@ public class AchievementsTests
         // The run ends as the revive page's time-up ends it.
         GameController.instance.LoseGame();
         Assert.Equal(best, Local.ReportedScores.Last().value);
-        Assert.Equal("CgkI_freeclimb_height", Local.ReportedScores.Last().leaderboardID);
+        Assert.Equal("CgkI_freeclimb_height_leaderboard", Local.ReportedScores.Last().leaderboardID);
         Assert.Equal(prompts + 1, RateBox.Instance.ShowCount);
         Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_firstfall"]);
 

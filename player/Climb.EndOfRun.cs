@@ -46,16 +46,7 @@ public static partial class Scenes
 
         GameObject gear = Build.UI("FreeGear", canvas, false);
         Build.Label("Title", gear.transform, "Free gear!");
-        GameObject itemPrefab;
-        using (Engine.Assets())
-        {
-            itemPrefab = Build.UI("ItemUI", null);
-            Build.Add<AccessoryUI>(itemPrefab, a =>
-            {
-                a.baseImage = Build.Image("Base", itemPrefab.transform);
-                a.maskImage = Build.Image("Pattern", itemPrefab.transform);
-            });
-        }
+        GameObject itemPrefab = ItemUI();
         GameObject Banner(string name, string title, out TextMeshProUGUI count)
         {
             TextMeshProUGUI banner = Build.Label(name, gear.transform, title);
@@ -125,30 +116,20 @@ public static partial class Scenes
         });
     }
 
-    /// <summary>A free-gear card: the item's preview, its part's header, the new mark and the equip toggle.</summary>
+    /// <summary>A free-gear card (the wardrobe's item card, starting blank), its new mark and its equip toggle.</summary>
     static EndUIAccesory GearSlot(string name, Transform parent, bool active)
     {
-        GameObject slot = Build.UI(name, parent, active);
-        GameObject Header(string header) => Build.Label(header + "Header", slot.transform, header).gameObject;
-        EndUIAccesory card = Build.Add<EndUIAccesory>(slot, a =>
-        {
-            a.accesarySpawnPoint = Build.UI("Preview", slot.transform).transform;
-            a.SkinHeader = Header("Skin");
-            a.HeadHeader = Header("Hair");
-            a.BodyHeader = Header("Butt");
-            a.WristHeader = Header("Wrist");
-            a.AnkleHeader = Header("Ankle");
-            a.TattooHeader = Header("Tattoo");
-            a.newIcon = Build.Label("New", slot.transform, "New!").gameObject;
-        });
-        foreach (Transform child in slot.transform.Cast<Transform>().Skip(1))
+        EndUIAccesory card = Headers(parent, name);
+        card.newIcon = Build.Label("New", card.transform, "New!").gameObject;
+        foreach (Transform child in card.transform.Cast<Transform>().Skip(1))
         {
             child.gameObject.SetActive(false);
         }
-        Toggle equip = Build.Add<Toggle>(Build.UI("Equip" + name, slot.transform));
+        Toggle equip = Build.Add<Toggle>(Build.UI("Equip" + name, card.transform));
         equip.onValueChanged.AddListener(card.Equip);
         card.isWearingEvent.AddListener(() => equip.isOn = true);
         card.notWearingEvent.AddListener(() => equip.isOn = false);
+        card.gameObject.SetActive(active);
         return card;
     }
 }

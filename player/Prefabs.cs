@@ -39,7 +39,7 @@ public static class Prefabs
 
         refs.revivePos = new BodyState { trackObjs = Enumerable.Range(0, 5).Select(_ => new Tran()).ToArray() };
         refs.forceSetting = Enumerable.Range(1, 4).Select(n => new BodyReferences.ForceSettings { name = n + " pinned", followForce = 12f, kneeForce = 2f }).ToArray();
-        refs.tensionAllowed = 0.3f;
+        refs.tensionAllowed = 0.5f;
         refs.timeOutExplosiveForce = 3f;
         refs.dotDetectRadius = 0.2f;
         refs.collectableDetectRadius = 0.3f;

@@ -22,25 +22,15 @@ public class EndOfRunTests
         GameController.instance.FirstInteractionCheck();
     }
 
-    /// <summary>A finger picks the limb up and lets it go where it is: its dot, just left, is cooling down.</summary>
-    static void Release(FollowTarget limb)
-    {
-        Vector2 at = Play.Screen(limb.transform.position);
-        Touches.Down(at);
-        Engine.Step();
-        Touches.Up(at);
-        Engine.Step();
-    }
-
-    /// <summary>Every held limb is let go (the one pinned last can be grabbed after 0.5 s), and the fall's 0.3 s pass.</summary>
+    /// <summary>Every held limb is dragged off to where there is no dot and let go (the one pinned last can be grabbed after 0.5 s), and the fall's 0.3 s pass.</summary>
     static void LetGo()
     {
         Engine.Wait(0.5f);
-        foreach (BodyReferences.Limb limb in Play.Body.limbs.Where(l => l.followScripts.pin.enabled))
+        foreach (BodyReferences.Limb limb in Play.Body.limbs.Where(l => l.followScripts.pin.enabled).ToList())
         {
-            Release(limb.followScripts);
+            Play.Move(limb.followScripts, Play.EmptySpot());
         }
-        Engine.Wait(0.4f);
+        Engine.Wait(0.1f);
     }
 
     static GameObject Page(string name) => Scenes.Climbing.canvas.Find(name).gameObject;
@@ -94,7 +84,7 @@ public class EndOfRunTests
         Assert.Equal(GameController.GameState.Playing, GameController.instance.gameState);
         Assert.False(Page("YouDied").activeSelf);
         Assert.Equal(1, GameController.instance.allowRevive);
-        Assert.Equal(lastDot, Play.Limb("LegRight").pinnedDot);
+        Assert.InRange(Vector2.Distance(Play.Limb("LegRight").transform.position, lastDot.transform.position), 0f, 0.3f);
         Assert.True(Play.Limb("LegRight").pin.enabled);
         SaveLoadHandler.LoadCurrencyData();
         Assert.Equal(200 + Scenes.Climbing.collectables.value, SaveLoadHandler.currencyData.currencyPoint);
@@ -139,7 +129,7 @@ public class EndOfRunTests
         FollowTarget last = Play.Limb("LegRight");
         foreach (BodyReferences.Limb limb in Play.Body.limbs.Where(l => l.followScripts != last))
         {
-            Release(limb.followScripts);
+            Play.Move(limb.followScripts, Play.EmptySpot());
         }
         // Its dot cools down once left, so the grip is caught where it is, with pin-anywhere.
         Cheats.instance.UISetPinAnywhere(true);

@@ -147,7 +147,7 @@ public class FieldTests
         Play.Start(1);
         SceneManager.LoadScene(Scenes.Field.BoardsScene, LoadSceneMode.Additive);
         Engine.Wait(0.2f);
-        SliderDot slider = Object.FindObjectOfType<SliderDot>();
+        SliderDot slider = Object.FindObjectsOfType<SliderDot>().First(s => s.name == "Slider");
         Vector3 top = slider.transform.position + new Vector3(0, 1f, 0);
         FollowTarget hand = Play.Limb("ArmRight");
         Vector3 from = top + new Vector3(-0.4f, 0.6f, 0);

@@ -27,7 +27,9 @@ static class Play
         Engine.Wait(0.5f);
     }
 
-    public static Vector2 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+    /// <summary>Where a finger touches a world point: through the end-game camera once the run is over, as LimbsControl maps it.</summary>
+    public static Vector2 Screen(Vector3 world) =>
+        (GameController.instance != null && GameController.instance.gameState == GameController.GameState.Dead ? GameController.instance.endGameCamera : Camera.main).WorldToScreenPoint(world);
 
     /// <summary>A finger grabs the limb and stays on the world point for a second while the camera moves, then lets go.</summary>
     public static void Move(FollowTarget limb, Vector3 to)
@@ -49,6 +51,12 @@ static class Play
     }
 
     public static BodyReferences Body => GameController.instance.body;
+
+    /// <summary>A point near the body with no dot in reach, where a limb let go of hangs loose.</summary>
+    public static Vector3 EmptySpot() => Enumerable.Range(0, 121)
+        .Select(i => Body.transform.position + new Vector3(i % 11 - 5, i / 11 - 5) * 0.4f)
+        .OrderBy(p => Vector2.Distance(p, Body.transform.position))
+        .First(p => Physics2D.OverlapCircle(p, 0.5f, 1 << Build.DotLayer) == null);
 
     public static FollowTarget Limb(string name) => Body.limbs.First(l => l.name == name).followScripts;
 }

@@ -44,12 +44,6 @@ public class TutorialTests
         Assert.True(GameController.instance.normalModeObjects.All(o => o.activeInHierarchy));
     }
 
-    /// <summary>A point near the body with no dot in reach, where a limb let go of hangs loose.</summary>
-    static Vector3 EmptySpot() => Enumerable.Range(0, 49)
-        .Select(i => Play.Body.transform.position + new Vector3(i % 7 - 3, i / 7 - 3) * 0.5f)
-        .OrderBy(p => Vector2.Distance(p, Play.Body.transform.position))
-        .First(p => Physics2D.OverlapCircle(p, 0.6f, 1 << Build.DotLayer) == null);
-
     [Fact]
     public void AFallInTheTutorialRevivesInTheTutorialPoseHangingFromTheRightHand()
     {
@@ -60,7 +54,7 @@ public class TutorialTests
         // The left hand just pinned can't be grabbed again for half a second, so it lets go last.
         foreach (string limb in new[] { "ArmRight", "LegLeft", "LegRight", "ArmLeft" })
         {
-            Play.Move(Play.Limb(limb), EmptySpot());
+            Play.Move(Play.Limb(limb), Play.EmptySpot());
         }
         Engine.Wait(0.5f);
 

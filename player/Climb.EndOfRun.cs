@@ -14,11 +14,6 @@ public static partial class Scenes
         GameController game = Climbing.game;
         Transform canvas = Climbing.canvas;
 
-        // What a revive with too few coins opens; the real shop page is the shop's own (ClimbShop).
-        GameObject shop = Build.UI("ShopForRevive", canvas, false);
-        Build.Label("Title", shop.transform, "Not enough coins: the shop");
-        Build.Button("CloseShopForRevive", shop.transform, () => shop.SetActive(false));
-
         GameObject died = Build.UI("YouDied", canvas, false);
         Build.Label("Title", died.transform, "Revive?");
         YouDiedPage revive = Build.Add<YouDiedPage>(died, y =>
@@ -26,7 +21,6 @@ public static partial class Scenes
             y.priceTag = Build.Label("Price", died.transform);
             y.timerBar = Build.Image("Countdown", died.transform);
             y.bank = Climbing.bank;
-            y.shop = shop;
         });
         Build.Button("ReviveCoins", died.transform, revive.CoinsReviveRequset);
         Build.Button("ReviveAd", died.transform, revive.AdReviveRequest);

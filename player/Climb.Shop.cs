@@ -24,6 +24,8 @@ public static partial class Scenes
         AdManager ads = Object.FindObjectOfType<AdManager>();
 
         GameObject page = Build.UI("Shop", Climbing.canvas, false);
+        // A revive with too few coins opens the shop.
+        Climbing.canvas.Find("YouDied").GetComponent<YouDiedPage>().shop = page;
         TextMeshProUGUI coins = Build.Label("Coins", page.transform);
         Build.Add<ReadFromScriptable>(coins.gameObject, r => r.value = Climbing.bank);
         GameObject freeCoin = Build.UI("FreeCoinOffer", page.transform);

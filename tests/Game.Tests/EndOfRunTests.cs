@@ -110,14 +110,14 @@ public class EndOfRunTests
         LetGo();
         Press("ReviveCoins");
 
-        Assert.True(Page("ShopForRevive").activeSelf);
+        Assert.True(Page("Shop").activeSelf);
         Engine.Wait(6f);
         Assert.Equal(GameController.GameState.Dieing, GameController.instance.gameState);
         Assert.True(Page("YouDied").activeSelf);
         Assert.Equal(100 + Scenes.Climbing.collectables.value, Scenes.Climbing.bank.value);
         Assert.Equal(2, GameController.instance.allowRevive);
 
-        Press("CloseShopForRevive");
+        Press("CloseShop");
         Engine.Wait(5.5f);
         Assert.Equal(GameController.GameState.Dead, GameController.instance.gameState);
     }

@@ -6,7 +6,7 @@ using Utilities;
 
 public static partial class Scenes
 {
-    /// <summary>The climbing field's own scenes, which scene 1 registers.</summary>
+    /// <summary>The climbing field's own scenes, loaded from scene 1.</summary>
     public static class Field
     {
         public const int StartGridScene = 5;
@@ -20,9 +20,6 @@ public static partial class Scenes
     /// </summary>
     static partial void ClimbField()
     {
-        Engine.RegisterScene(Field.StartGridScene, "StartGrid", StartGrid);
-        Engine.RegisterScene(Field.BoardsScene, "Boards", Boards);
-
         GameObject special = SpecialObject();
         GameObject pools = Build.Obj("PoolingManager");
         NewObjectPoolerScript specialPool = Build.Add<NewObjectPoolerScript>(Build.Obj("SpecialObjectPool", pools.transform), p =>

@@ -16,6 +16,8 @@ public static partial class Scenes
         Engine.RegisterScene(2, "Cosmetic", Cosmetic);
         Engine.RegisterScene(3, "Tutorial", Tutorial);
         Engine.RegisterScene(4, "Challenge", Challenge);
+        Engine.RegisterScene(Field.StartGridScene, "StartGrid", StartGrid);
+        Engine.RegisterScene(Field.BoardsScene, "Boards", Boards);
     }
 
     /// <summary>0: the licence check, then the loading screen with its tips while scene 1 loads.</summary>

@@ -47,16 +47,17 @@ public static partial class Scenes
         Build.Add<StartingUIPage>(Climbing.startPage.gameObject);
         Climbing.game.OnGameStart.AddListener(() => Climbing.startPage.gameObject.SetActive(false));
 
+        // The two that change the dot prefab come first, so every dot placed in the scene is the finished prefab.
+        ClimbSound();
+        ClimbCombosAndPoses();
         ClimbClimbing();
         ClimbField();
         ClimbTutorialObjects();
-        ClimbCombosAndPoses();
         ClimbEndOfRun();
         ClimbShop();
         ClimbAchievements();
         ClimbAccount();
         ClimbSettings();
-        ClimbSound();
         ClimbWardrobe();
         ClimbInspectorTools();
     }

@@ -9,15 +9,6 @@ using Xunit;
 
 public class AchievementsTests
 {
-    static void StartFreeClimb()
-    {
-        Play.NewSaveFolder();
-        Play.Start(1);
-        SaveLoadHandler.coreData.doneTutorial = true;
-        SaveLoadHandler.SaveCoreData();
-        Play.Start(1);
-    }
-
     static void Drag(string limb, Vector3 to, float seconds)
     {
         Touches.Down(Play.Screen(Play.Limb(limb).transform.position));
@@ -41,7 +32,7 @@ public class AchievementsTests
     public void ClimbingPastAHeightAchievementUnlocksItOnceAndANewBestReachesTheLeaderboard()
     {
         PlayGamesPlatform.AchievementSteps.Clear();
-        StartFreeClimb();
+        Play.StartFreeClimb();
         int prompts = RateBox.Instance.ShowCount;
 
         PullUp();

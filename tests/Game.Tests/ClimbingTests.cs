@@ -8,21 +8,12 @@ using Xunit;
 public class ClimbingTests
 {
     /// <summary>A player whose save says the tutorial is done: scene 1 starts in free climb, Ready.</summary>
-    static void StartFreeClimb()
-    {
-        Play.NewSaveFolder();
-        Play.Start(1);
-        SaveLoadHandler.coreData.doneTutorial = true;
-        SaveLoadHandler.SaveCoreData();
-        Play.Start(1);
-    }
-
     static Dot DotAt(float x, float y) => Object.FindObjectsOfType<Dot>().First(d => Vector2.Distance(d.transform.position, new Vector2(x, y)) < 0.01f);
 
     [Fact]
     public void FirstPinStartsTheFreeClimbAndClimbingLimbOverLimbRaisesTheHeight()
     {
-        StartFreeClimb();
+        Play.StartFreeClimb();
         GameController game = GameController.instance;
         int firstInteraction = 0, heightChanges = 0, hovers = 0;
         game.FirstInteractionCompleteEvent.AddListener(() => firstInteraction++);
@@ -60,7 +51,7 @@ public class ClimbingTests
     [Fact]
     public void ATimedDotRunsOutDropsItsLimbPushedAwayAndCoolsDown()
     {
-        StartFreeClimb();
+        Play.StartFreeClimb();
         int timedOut = 0;
         GameController.instance.OnUnlock_TimedOut.AddListener(() => timedOut++);
         Dot dot = DotAt(0.7f, -0.6f);
@@ -94,7 +85,7 @@ public class ClimbingTests
     [Fact]
     public void ATouchOnEmptySpaceGrabsNothingAndALimbDroppedBetweenDotsHangsLoose()
     {
-        StartFreeClimb();
+        Play.StartFreeClimb();
         LimbsControl control = Play.Body.limbControl;
         Touches.Down(Play.Screen(new Vector3(0.3f, 1.2f)));
         Engine.Step();
@@ -124,7 +115,7 @@ public class ClimbingTests
     [Fact]
     public void ALimbDroppedOnAHeldDotTakesItAndPushesTheOtherAway()
     {
-        StartFreeClimb();
+        Play.StartFreeClimb();
         Dot dot = DotAt(-0.7f, -0.6f);
         FollowTarget left = Play.Limb("LegLeft"), right = Play.Limb("LegRight");
         Play.Move(left, dot.transform.position);
@@ -147,7 +138,7 @@ public class ClimbingTests
     [Fact]
     public void OverReachingBreaksAStretchedGrip()
     {
-        StartFreeClimb();
+        Play.StartFreeClimb();
         int broken = 0;
         GameController.instance.OnUnlock_TimedOut.AddListener(() => broken++);
 

@@ -5,16 +5,6 @@ using Xunit;
 
 public class CombosAndPosesTests
 {
-    /// <summary>A player past the tutorial, in free climb at the start.</summary>
-    static void FreeClimb()
-    {
-        Play.NewSaveFolder();
-        Play.Start(1);
-        SaveLoadHandler.coreData.doneTutorial = true;
-        SaveLoadHandler.SaveCoreData();
-        Play.Start(1);
-    }
-
     static Dot DotAt(float x, float y) => Object.FindObjectsOfType<Dot>().First(d => Vector2.Distance(d.transform.position, new Vector2(x, y)) < 0.01f);
 
     static string Count(Dot dot) => dot.comboText.gameObject.activeInHierarchy ? dot.comboText.text : null;
@@ -33,7 +23,7 @@ public class CombosAndPosesTests
     [Fact]
     public void ThreePinsOnOneColourMakeAChainOfThreeThatAPinOnAnotherColourEnds()
     {
-        FreeClimb();
+        Play.StartFreeClimb();
         List<string> events = new List<string>();
         ComboDetector.ComboDot start = (l, d) => events.Add("start " + d.colorID);
         ComboDetector.ComboDot more = (l, d) => events.Add("continue " + d.colorID);
@@ -73,7 +63,7 @@ public class CombosAndPosesTests
     [Fact]
     public void APoseStruckIsNewTheFirstTimeAndNotAfterARestart()
     {
-        FreeClimb();
+        Play.StartFreeClimb();
         StrikePose();
 
         Assert.True(Page("PosePage").activeSelf);
@@ -98,7 +88,7 @@ public class CombosAndPosesTests
     [Fact]
     public void TheStartPageShowsANewPoseUntilThePoseDexIsClosed()
     {
-        FreeClimb();
+        Play.StartFreeClimb();
         StrikePose();
         GameController.instance.ReloadScene();
         Engine.Wait(0.5f);
@@ -116,7 +106,7 @@ public class CombosAndPosesTests
     [Fact]
     public void APoseHeldWithTheWrongLimbsIsNotStruck()
     {
-        FreeClimb();
+        Play.StartFreeClimb();
         Play.Move(Play.Limb("LegLeft"), DotAt(1.3f, -0.2f).transform.position);
         Play.Move(Play.Limb("LegRight"), DotAt(-1.3f, -0.2f).transform.position);
 

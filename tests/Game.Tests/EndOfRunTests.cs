@@ -9,10 +9,7 @@ public class EndOfRunTests
     /// <summary>A free climber (tutorial done) with a name and coins, started afresh.</summary>
     static void StartFreeClimb(string name = "Tester", int coins = 0)
     {
-        Play.NewSaveFolder();
-        Play.Start(1);
-        SaveLoadHandler.coreData.doneTutorial = true;
-        SaveLoadHandler.SaveCoreData();
+        Play.StartFreeClimb();
         SaveLoadHandler.nameData.username = name;
         SaveLoadHandler.SaveNameData();
         SaveLoadHandler.currencyData.currencyPoint = coins;

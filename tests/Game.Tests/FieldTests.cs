@@ -24,15 +24,6 @@ public class FieldTests
         .Concat(Object.FindObjectsOfType<SpecialObject>().Select(s => s.contents.First(c => c.activeSelf).name + " " + s.transform.position))
         .OrderBy(s => s));
 
-    static void StartFreeClimb()
-    {
-        Play.NewSaveFolder();
-        Play.Start(1);
-        SaveLoadHandler.coreData.doneTutorial = true;
-        SaveLoadHandler.SaveCoreData();
-        Play.Start(1);
-    }
-
     static bool Loaded(int scene) => Enumerable.Range(0, SceneManager.sceneCount).Any(i => SceneManager.GetSceneAt(i).buildIndex == scene);
 
     static bool Sent(string name, DotsBoard board) =>
@@ -106,7 +97,7 @@ public class FieldTests
     [Fact]
     public void FreeClimbStacksBoardsOnMatchingExitsAndLeavesTheStartBehind()
     {
-        StartFreeClimb();
+        Play.StartFreeClimb();
         Engine.Wait(1.5f);
 
         Assert.True(Loaded(Scenes.Field.StartGridScene));

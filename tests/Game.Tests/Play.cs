@@ -27,6 +27,16 @@ static class Play
         Engine.Wait(0.5f);
     }
 
+    /// <summary>A player whose save says the tutorial is done: scene 1 starts in free climb, Ready.</summary>
+    public static void StartFreeClimb()
+    {
+        NewSaveFolder();
+        Start(1);
+        SaveLoadHandler.coreData.doneTutorial = true;
+        SaveLoadHandler.SaveCoreData();
+        Start(1);
+    }
+
     /// <summary>Where a finger touches a world point: through the end-game camera once the run is over, as LimbsControl maps it.</summary>
     public static Vector2 Screen(Vector3 world) =>
         (GameController.instance != null && GameController.instance.gameState == GameController.GameState.Dead ? GameController.instance.endGameCamera : Camera.main).WorldToScreenPoint(world);

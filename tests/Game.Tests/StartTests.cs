@@ -40,5 +40,6 @@ public class StartTests
         Assert.Equal("Tester", SaveLoadHandler.nameData.username);
         Assert.Equal(new[] { true, false, false }, SaveLoadHandler.cosmeticData.hairUnlocked);
         Assert.NotNull(Play.Body);
+        Assert.Empty(Engine.Exceptions);
     }
 }

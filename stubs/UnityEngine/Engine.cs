@@ -77,6 +77,8 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void Step()
         {
+            // What a command gave to Destroy between frames goes at the end of that frame, before the next load.
+            ProcessDestroys();
             ProcessLoads();
             float dt = Time.frameStep;
             Time.unscaledDeltaTimeValue = dt;
@@ -401,7 +403,8 @@ namespace UnityEngine
         {
             foreach (Component c in unstarted.ToArray())
             {
-                if (c.destroyed)
+                // As in Unity, a component given to Destroy before its first frame is not started.
+                if (c.destroyed || destroyQueue.Any(o => o == c || (o is GameObject g && c.transform.IsChildOf(g.transform))))
                 {
                     unstarted.Remove(c);
                 }

@@ -142,6 +142,28 @@ public class WardrobeTests
     }
 
     [Fact]
+    public void ABoughtItemKeepsItsNewBadgeAfterGoingBackToTheClimbAndARestart()
+    {
+        ReturningPlayer(600);
+        OpenWardrobe();
+        for (int i = 0; i < 2; i++)
+        {
+            Press("NextPart");
+            Engine.Wait(1f);
+        }
+        Press("Slot(Clone) 1");
+        Press("Confirm");
+        Engine.Wait(1.2f);
+        Press("Continue");
+        Press("Back");
+        Engine.Wait(0.5f);
+        Assert.Equal("quit", Commands.Execute("quit"));
+
+        OpenWardrobe();
+        Assert.Contains(Slots(CosmeticPart.Butt), s => s.notification.CosmeticNotification.activeSelf);
+    }
+
+    [Fact]
     public void WithTooFewCoinsThePanelSaysSoAndNothingIsSpentOrUnlocked()
     {
         string folder = ReturningPlayer(100);

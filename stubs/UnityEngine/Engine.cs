@@ -304,6 +304,12 @@ namespace UnityEngine
                     {
                         mb.StopAllCoroutines();
                     }
+                    // Unity takes a deactivated body out of the simulation and brings it back at rest.
+                    if (c is Rigidbody2D rb)
+                    {
+                        rb.velocity = Vector2.zero;
+                        rb.angularVelocity = 0f;
+                    }
                 }
             }
             if (deferDepth > 0)

@@ -101,6 +101,25 @@ public class EndOfRunTests
     }
 
     [Fact]
+    public void ARevivePressedAfterTheFallenBodyIsHiddenHoldsTheClimberOnItsDot()
+    {
+        StartFreeClimb();
+        LetGo();
+        Press("ReviveCoins");
+        Engine.Wait(4.5f);
+        Assert.False(Play.Body.gameObject.activeSelf);
+
+        Press("CloseShop");
+        Press("ReviveAd");
+        Engine.Wait(3f);
+
+        Assert.Equal(GameController.GameState.Playing, GameController.instance.gameState);
+        FollowTarget held = Play.Body.revivePos.lastLimb;
+        Assert.NotNull(held.pinnedDot);
+        Assert.InRange(Vector2.Distance(held.transform.position, held.pinnedDot.transform.position), 0f, 0.3f);
+    }
+
+    [Fact]
     public void TooFewCoinsOpensTheShopAndHoldsTheCountdown()
     {
         StartFreeClimb(coins: 100);

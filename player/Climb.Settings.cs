@@ -9,9 +9,12 @@ public static partial class Scenes
     {
         Transform canvas = Climbing.canvas;
         GameObject ui = Build.Obj("InterfaceHelpers");
+        // First in the scene, so the back key reaches a page's tracker before this one's Update.
+        Build.Add<AndriodBackTracker>(Build.Obj("QuitOnBack", ui.transform), b => b.backEvent.AddListener(b.QuitGame));
 
         GameObject settings = Build.UI("Settings", canvas, false);
-        Toggle QualityToggle(string name) => Build.Add<Toggle>(Build.UI(name, settings.transform));
+        ToggleGroup quality = Build.Add<ToggleGroup>(settings);
+        Toggle QualityToggle(string name) => Build.Add<Toggle>(Build.UI(name, settings.transform), t => t.group = quality);
         Toggle low = QualityToggle("QualityLow"), mid = QualityToggle("QualityMid"), high = QualityToggle("QualityHigh");
         Toggle mute = Build.Add<Toggle>(Build.UI("Mute", settings.transform));
         InputField nameInput = Build.Add<InputField>(Build.UI("SettingsName", settings.transform));
@@ -53,7 +56,6 @@ public static partial class Scenes
         });
         Button resume = Build.Button("Resume", pause.transform, paused.OnUnPause);
         Build.Add<AndriodBackTracker>(pause, b => b.targetButton = resume);
-        Build.Add<AndriodBackTracker>(Build.Obj("QuitOnBack", ui.transform), b => b.backEvent.AddListener(b.QuitGame));
 
         GameObject finger = Build.Obj("FingerDisplay");
         GameObject center = Build.UI("CenterPoint", finger.transform);

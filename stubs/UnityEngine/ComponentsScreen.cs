@@ -10,6 +10,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
+        // A fresh start (Engine.Reset) is at the project's default level, 1.
         private static int level = 1;
 
         public static int GetQualityLevel()

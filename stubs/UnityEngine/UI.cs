@@ -78,8 +78,21 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         private bool m_IsOn;
+        private ToggleGroup m_Group;
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                m_Group?.toggles.Remove(this);
+                m_Group = value;
+                m_Group?.toggles.Add(this);
+            }
+        }
 
         // Setting a new value raises onValueChanged with it; setting the same value does nothing.
+        // Switching one toggle of a group on first switches the others of its group off.
         public bool isOn
         {
             get { return m_IsOn; }
@@ -90,6 +103,16 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_IsOn = value;
+                if (value && m_Group != null)
+                {
+                    foreach (Toggle other in m_Group.toggles.ToArray())
+                    {
+                        if (other != this)
+                        {
+                            other.isOn = false;
+                        }
+                    }
+                }
                 onValueChanged.Invoke(m_IsOn);
             }
         }
@@ -102,6 +125,11 @@ namespace UnityEngine.UI
             }
             isOn = !isOn;
         }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        internal readonly System.Collections.Generic.List<Toggle> toggles = new System.Collections.Generic.List<Toggle>();
     }
 
     public class InputField : Selectable

@@ -24,6 +24,45 @@ public class SettingsTests
     }
 
     [Fact]
+    public void TheBackKeyPressesTheTopPagesButtonAndQuitsOnlyWithNoPageOpen()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        GameController.instance.StartGame();
+        Commands.Execute("press OpenSettings");
+
+        Commands.Execute("back");
+        Engine.Step();
+        Assert.False(Shown("Settings"));
+        Assert.False(Engine.QuitRequested);
+
+        Commands.Execute("pause");
+        Commands.Execute("resume");
+        Commands.Execute("back");
+        Engine.Step();
+        Assert.False(Shown("PauseScreen"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Engine.QuitRequested);
+
+        Commands.Execute("back");
+        Engine.Step();
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void ChoosingAQualityLeavesOnlyItsToggleOn()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        Commands.Execute("press OpenSettings");
+        Commands.Execute("press QualityLow");
+        Commands.Execute("press QualityHigh");
+
+        Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(Object.FindObjectOfType<AccountSettings>().QualityToggles, t => t.isOn));
+        Assert.Equal(2, SaveLoadHandler.coreData.quality);
+    }
+
+    [Fact]
     public void LosingFocusWhilePlayingShowsThePauseScreenUnlessAPageIsOpen()
     {
         Play.NewSaveFolder();

@@ -95,9 +95,6 @@ public static partial class Scenes
         Build.Add<Animator>(Build.Obj("Animated", animated.transform), a => a.cullingMode = AnimatorCullingMode.CullCompletely);
         Build.Add<Animator>(Build.Obj("AnimatedHidden", animated.transform), a => a.cullingMode = AnimatorCullingMode.CullUpdateTransforms).gameObject.SetActive(false);
 
-        Build.Add<TimedEventsManager>(Build.Obj("ToolsTimedEventsManager"), t =>
-            t.timedEvents.allEvents.Add(new TimedEvent { eventTitle = "Daily", days = 1 }));
-
         GameObject mask = Build.UI("ToolsScrollMask", null);
         ((RectTransform)mask.transform).sizeDelta = new Vector2(600, 200);
         RectTransform center = (RectTransform)Build.UI("Center", mask.transform).transform;

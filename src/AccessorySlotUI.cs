@@ -166,8 +166,13 @@ public class AccessorySlotUI : MonoBehaviour
 
     private void ArrayBase_OnEquipItem(ArrayBase objLayered, CosmeticPart bodyPart)
     {
-        // Equipping another item hides this one's marker; equipping this item again while it is
-        // marked acts as a toggle and unequips it.
+        // Each slot hears every equip; only those of its own part move its marker.
+        if (bodyPart != part)
+        {
+            return;
+        }
+        // Equipping another item of the part hides this one's marker; equipping this item again
+        // while it is marked acts as a toggle and unequips it.
         if (useMeUI.activeSelf == false)
         {
             if (objLayered == thisItemLayered)

@@ -94,6 +94,22 @@ public class WardrobeTests
     }
 
     [Fact]
+    public void EquippingAnotherPartKeepsTheWornItemsMarkAndPressingItStillTakesItOff()
+    {
+        ReturningPlayer();
+        Play.Start(2);
+        AccessorySlotUI butt = Slots(CosmeticPart.Butt)[1];
+
+        Click(butt);
+        Click(Slots(CosmeticPart.Wrist)[1]);
+        Assert.True(butt.useMeUI.activeSelf);
+
+        Click(butt);
+        Assert.False(butt.useMeUI.activeSelf);
+        Assert.Equal(-1, Worn(Play.Body.assAccesarySpawnPoint));
+    }
+
+    [Fact]
     public void TheNewItemBadgeShowsOnTheItemAndItsPartAndClearsWhenTheItemIsClicked()
     {
         ReturningPlayer();

@@ -10,8 +10,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        // A fresh start (Engine.Reset) is at the project's default level, 1.
-        private static int level = 1;
+        // The project's default level, where a fresh start (Engine.Reset) puts it back.
+        internal const int DefaultLevel = 1;
+        private static int level = DefaultLevel;
 
         public static int GetQualityLevel()
         {

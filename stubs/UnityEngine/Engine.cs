@@ -144,7 +144,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.Reset();
             PlayerPrefs.Reload();
-            QualitySettings.SetQualityLevel(1);
+            QualitySettings.SetQualityLevel(QualitySettings.DefaultLevel);
         }
 
         public static void KeyDown(KeyCode key) => Input.PressKey(key);

@@ -65,9 +65,11 @@ public static partial class Scenes
     /// <summary>What scene 1 holds before the jobs' parts; scene 4 is built on it too.</summary>
     static void ClimbCore()
     {
-        Host.assets.Clear();
-        Climbing.cosmetics = Prefabs.Cosmetics();
-        Climbing.bank = Build.Asset<Currency>("Bank");
+        // A controller kept from an earlier scene holds the one cosmetic database and bank, as Unity shares one asset.
+        GeneralGameController kept = GeneralGameController.instance;
+        Host.assets.RemoveAll(a => kept == null || (a != kept.cosDB && a != kept.bank));
+        Climbing.cosmetics = kept != null ? kept.cosDB : Prefabs.Cosmetics();
+        Climbing.bank = kept != null ? (Currency)kept.bank : Build.Asset<Currency>("Bank");
         Climbing.collectables = Build.Asset<ScriptableInt>("CollectablesCount");
 
         GameObject managers = Build.Obj("Managers");

@@ -90,4 +90,14 @@ public class ShopTests
         Assert.True(Active("NoAdsOffer"));
         Assert.Equal(4, NoodleAnalytics.Events.Count(e => e.name == "StartIAP"));
     }
+
+    [Fact]
+    public void AReloadedClimbKeepsTheCoinsAndTheLockedItems()
+    {
+        OpenShop();
+        Commands.Execute("press FreeCoins");
+        Commands.Execute("load 1");
+        Assert.Equal(100, Scenes.Climbing.bank.value);
+        Assert.True(Scenes.Climbing.cosmetics.hairLists.list[1].locked);
+    }
 }

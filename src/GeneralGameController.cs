@@ -117,7 +117,7 @@ public class GeneralGameController : MonoBehaviour
             UnlockFreeCosmetcis();
             SaveLoadHandler.coreData.unlockedFreeCosmetics = true;
             SaveLoadHandler.SaveCoreData();
-            SaveLoadHandler.SaveCosmeticData();
+            SaveOutfit();
             SaveLoadHandler.nameData.username = "Nood Climbr";
             SaveLoadHandler.SaveNameData();
         }

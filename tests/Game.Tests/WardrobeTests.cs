@@ -238,4 +238,17 @@ public class WardrobeTests
         Assert.Equal(1, saved.rightThighAccesariesUnlocked.Count(u => u));
         Assert.True(Earned("Tattoo_3"));
     }
+
+    [Fact]
+    public void ANewPlayersFirstAppearancePageDrawsTheAvatarInSkinZero()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        Press("Wardrobe");
+        Engine.Wait(1f);
+        Press("Appearance");
+        Engine.Wait(0.5f);
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(GeneralGameController.instance.cosDB.skinLists.list[0].layers[0].baseColor, GameObject.Find("Face").GetComponent<Image>().color);
+    }
 }

@@ -62,14 +62,22 @@ public static partial class Scenes
         ClimbInspectorTools();
     }
 
+    /// <summary>
+    /// The cosmetic database and bank: those of a GeneralGameController kept from an earlier scene,
+    /// as Unity shares one asset, else new ones. The earlier scene's other assets are let go.
+    /// </summary>
+    static void SharedAssets(out CustomisationDataBase cosmetics, out Currency bank)
+    {
+        GeneralGameController kept = GeneralGameController.instance;
+        Host.assets.RemoveAll(a => kept == null || (a != kept.cosDB && a != kept.bank));
+        cosmetics = kept != null ? kept.cosDB : Prefabs.Cosmetics();
+        bank = kept != null ? (Currency)kept.bank : Build.Asset<Currency>("Bank");
+    }
+
     /// <summary>What scene 1 holds before the jobs' parts; scene 4 is built on it too.</summary>
     static void ClimbCore()
     {
-        // A controller kept from an earlier scene holds the one cosmetic database and bank, as Unity shares one asset.
-        GeneralGameController kept = GeneralGameController.instance;
-        Host.assets.RemoveAll(a => kept == null || (a != kept.cosDB && a != kept.bank));
-        Climbing.cosmetics = kept != null ? kept.cosDB : Prefabs.Cosmetics();
-        Climbing.bank = kept != null ? (Currency)kept.bank : Build.Asset<Currency>("Bank");
+        SharedAssets(out Climbing.cosmetics, out Climbing.bank);
         Climbing.collectables = Build.Asset<ScriptableInt>("CollectablesCount");
 
         GameObject managers = Build.Obj("Managers");

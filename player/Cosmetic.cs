@@ -23,13 +23,7 @@ public static partial class Scenes
     /// </summary>
     static void Cosmetic()
     {
-        GeneralGameController kept = GeneralGameController.instance;
-        if (kept == null)
-        {
-            Host.assets.Clear();
-        }
-        CustomisationDataBase db = kept != null ? kept.cosDB : Prefabs.Cosmetics();
-        ScriptableInt bank = kept != null ? kept.bank : Build.Asset<Currency>("Bank");
+        SharedAssets(out CustomisationDataBase db, out Currency bank);
 
         Build.Add<SaveLoadHandler>(Build.Obj("SaveLoadHandler"));
         Build.Add<GeneralGameController>(Build.Obj("GeneralGameController"), g =>

@@ -37,6 +37,7 @@ public class AccountSettings : MonoBehaviour
             soundToggle.isOn = SaveLoadHandler.coreData.soundMute;
         else
             MuteSound(SaveLoadHandler.coreData.soundMute);
+        SetQuality(SaveLoadHandler.coreData.quality, false);
     }
 
     private void Start()

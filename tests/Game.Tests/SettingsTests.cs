@@ -50,7 +50,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void ChoosingAQualityLeavesOnlyItsToggleOn()
+    public void ChoosingAQualityLeavesOnlyItsToggleOnAndIsPutBackAfterARestart()
     {
         Play.NewSaveFolder();
         Play.Start(1);
@@ -58,8 +58,11 @@ public class SettingsTests
         Commands.Execute("press QualityLow");
         Commands.Execute("press QualityHigh");
 
+        Play.Start(1);
+        Commands.Execute("press OpenSettings");
+
         Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(Object.FindObjectOfType<AccountSettings>().QualityToggles, t => t.isOn));
-        Assert.Equal(2, SaveLoadHandler.coreData.quality);
+        Assert.Equal(2, QualitySettings.GetQualityLevel());
     }
 
     [Fact]

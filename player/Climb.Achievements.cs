@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Noodle;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -16,7 +17,11 @@ public static partial class Scenes
         bankLabel.onValueChanged.AddListener(currency.CheckCurrencyAchievements);
         Climbing.game.HeightChangedEvent.AddListener(((HeightAchievements)hub.m_heightAchievements).CheckHeightAchievements);
         Climbing.game.OnPlayerInPose.AddListener(((PoseAchivements)hub.m_poseAchievements).CheckPoseAchievements);
-        Climbing.game.OnGameLost.AddListener(((MiscAchievements)hub.m_miscAchievements).DiedForTheFirstTime);
+        MiscAchievements misc = (MiscAchievements)hub.m_miscAchievements;
+        Climbing.game.OnGameLost.AddListener(misc.DiedForTheFirstTime);
+        // The pose dex's and the free-gear card's wardrobe buttons, built before this part, earn theirs.
+        Climbing.startPage.Find("PoseDex").GetComponent<Button>().onClick.AddListener(misc.OpenedPoseScreen);
+        Climbing.canvas.Find("FreeGear/Wardrobe").GetComponent<Button>().onClick.AddListener(misc.OpenedCosmeticsScreen);
         NewsManager();
         GameCentre gameCentre = Build.Add<GameCentre>(Build.Obj("GameCentre"));
 

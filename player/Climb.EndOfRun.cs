@@ -68,7 +68,7 @@ public static partial class Scenes
         got.getBonusGear.SetActive(false);
         got.onRewardAdCompleted.AddListener(() => got.getBonusGear.SetActive(false));
         Build.Button("Reroll", gear.transform, got.Reroll);
-        Build.Button("Wardrobe", gear.transform, () => game.LoadScene(2));
+        Build.Button("Wardrobe", gear.transform, () => Object.FindObjectOfType<SceneLoader>().LoadCosmeticScene());
 
         HeightTracker tracker = Build.Add<HeightTracker>(Build.Obj("HeightTracker"), h => h.unitsUntilNextAnalyticSend = 15f);
 

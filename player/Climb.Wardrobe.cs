@@ -12,7 +12,7 @@ public static partial class Scenes
             l.CosmeticSceneID = 2;
             l.preloadMainSceneOnAwake = false;
         });
-        Button button = Build.Button("Wardrobe", Climbing.hud, loader.LoadCosmeticScene);
+        Button button = Build.Button("Wardrobe", Climbing.hud, Object.FindObjectOfType<MiscAchievements>().OpenedCosmeticsScreen, loader.LoadCosmeticScene);
         GameObject badge = Build.Label("New", button.transform, "New").gameObject;
         Build.Add<CheckCosmeticNotification>(button.gameObject, n =>
         {

@@ -109,4 +109,25 @@ public class AchievementsTests
         Assert.Equal(prompts + 1, RateBox.Instance.ShowCount);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void OpeningThePoseDexAndTheWardrobeUnlocksTheirAchievements()
+    {
+        PlayGamesPlatform.AchievementSteps.Clear();
+        Play.StartFreeClimb();
+
+        Commands.Execute("press PoseDex");
+        Commands.Execute("press Wardrobe");
+        Engine.Step();
+        Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_posedex"]);
+        Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_wardrobe"]);
+
+        // The end of a run's free-gear card opens the wardrobe too, through the scene loader.
+        Play.StartFreeClimb();
+        PlayGamesPlatform.AchievementSteps.Clear();
+        Scenes.Climbing.canvas.Find("FreeGear/Wardrobe").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Engine.Wait(0.5f);
+        Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_wardrobe"]);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -91,6 +91,7 @@ public class MiscAchievements : AchievementScript
         {
             TriggerAchievement(m_completedTheTutorial.m_achievementID);
             m_completedTheTutorial.m_hasBeenTriggered = true;
+            PlayerPrefs.SetInt(m_completedTheTutorial.m_achievementID, 1);
         }
     }
 
@@ -104,6 +105,7 @@ public class MiscAchievements : AchievementScript
         {
             TriggerAchievement(m_diedForTheFirstTime.m_achievementID);
             m_diedForTheFirstTime.m_hasBeenTriggered = true;
+            PlayerPrefs.SetInt(m_diedForTheFirstTime.m_achievementID, 1);
         }
     }
 
@@ -117,6 +119,7 @@ public class MiscAchievements : AchievementScript
         {
             TriggerAchievement(m_openedCosmeticsScreen.m_achievementID);
             m_openedCosmeticsScreen.m_hasBeenTriggered = true;
+            PlayerPrefs.SetInt(m_openedCosmeticsScreen.m_achievementID, 1);
         }
     }
 
@@ -130,6 +133,7 @@ public class MiscAchievements : AchievementScript
         {
             TriggerAchievement(m_openedPoseScreen.m_achievementID);
             m_openedPoseScreen.m_hasBeenTriggered = true;
+            PlayerPrefs.SetInt(m_openedPoseScreen.m_achievementID, 1);
         }
     }
 
@@ -142,6 +146,7 @@ public class MiscAchievements : AchievementScript
         {
             TriggerAchievement(m_haveACosmeticEquippedOnAllBodyParts.m_achievementID);
             m_haveACosmeticEquippedOnAllBodyParts.m_hasBeenTriggered = true;
+            PlayerPrefs.SetInt(m_haveACosmeticEquippedOnAllBodyParts.m_achievementID, 1);
         }
     }
 
@@ -154,6 +159,7 @@ public class MiscAchievements : AchievementScript
         {
             TriggerAchievement(m_buyADiscountedCosmetic.m_achievementID);
             m_buyADiscountedCosmetic.m_hasBeenTriggered = true;
+            PlayerPrefs.SetInt(m_buyADiscountedCosmetic.m_achievementID, 1);
         }
     }
 

@@ -87,8 +87,8 @@ public class AchievementsTests
         Assert.False(NoodleSocial.Instance.IsSignedIn());
         Commands.Execute("press Achievements");
         Assert.True(NoodleSocial.Instance.IsSignedIn());
-        GameController.instance.LoseGame();
-        Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_firstfall"]);
+        Commands.Execute("press PoseDex");
+        Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_posedex"]);
     }
 
     [Fact]
@@ -122,12 +122,14 @@ public class AchievementsTests
         Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_posedex"]);
         Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_wardrobe"]);
 
-        // The end of a run's free-gear card opens the wardrobe too, through the scene loader.
-        Play.StartFreeClimb();
+        // A restart's new scene opens the wardrobe through the free-gear card's button, and the
+        // stored earned flag keeps it from being reported again.
+        Play.Start(1);
         PlayGamesPlatform.AchievementSteps.Clear();
         Scenes.Climbing.canvas.Find("FreeGear/Wardrobe").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Engine.Wait(0.5f);
-        Assert.Equal(100, PlayGamesPlatform.AchievementSteps["CgkI_wardrobe"]);
+        Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        Assert.False(PlayGamesPlatform.AchievementSteps.ContainsKey("CgkI_wardrobe"));
         Assert.Empty(Engine.Exceptions);
     }
 }

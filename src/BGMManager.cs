@@ -133,7 +133,7 @@ public class BGMManager : MonoBehaviour
             m_musicIndex++;
             m_musicBGMs[m_musicIndex].bgm.Play();
         }
-        else if(m_currIndex < m_nextIndex)
+        else if(m_currIndex < m_nextIndex && m_musicIndex + 1 < m_musicBGMs.Length)
         {
             // Every other track is faded out and only the next one loops, so just one climb track
             // plays at a time.

@@ -80,6 +80,7 @@ public class SaveLoadHandler : MonoBehaviour
         SaveCurrencyData();
 
         SaveCosmeticData();
+        SavePoseDexData();
         SaveNotificationData();
     }
 
@@ -99,6 +100,7 @@ public class SaveLoadHandler : MonoBehaviour
         File.Delete(Path.Combine(Application.persistentDataPath, "CoreData.json"));
         File.Delete(Path.Combine(Application.persistentDataPath, "NameData.json"));
         File.Delete(Path.Combine(Application.persistentDataPath, "HighScoreData.json"));
+        File.Delete(Path.Combine(Application.persistentDataPath, "CurrencyData.json"));
         File.Delete(Path.Combine(Application.persistentDataPath, "CosmeticData.json"));
         File.Delete(Path.Combine(Application.persistentDataPath, "PoseDexData.json"));
         File.Delete(Path.Combine(Application.persistentDataPath, "NotificationData.json"));
@@ -204,9 +206,9 @@ public class SaveLoadHandler : MonoBehaviour
                 OnCurrencySaved.Invoke(currencyData);
             }
         }
-        catch
+        catch (System.Exception)
         {
-
+            throw;
         }
     }
 

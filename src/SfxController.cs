@@ -109,8 +109,8 @@ public class SfxController : MonoBehaviour
             }
 
             // The roll is an integer from 0 to 99. For example, a chance of 50 passes on rolls 0
-            // through 50, which is 51 of 100, and any chance of 99 or more always passes.
-            if (chance >= Random.Range(0, 100))
+            // through 49, which is 50 of 100, and any chance of 100 or more always passes.
+            if (chance > Random.Range(0, 100))
             {
                 // Coroutines cannot be started on an inactive object, so a play triggered while
                 // inactive sets no cooldown.
@@ -200,7 +200,7 @@ public class SfxController : MonoBehaviour
 
     void StartPlay(bool looping)
     {
-        if (soundData != null)
+        if (soundData != null && soundData.clips.Length > 0)
         {
             SfxObject sfxObject = soundData.Test();
             sfxObject.controller = this;

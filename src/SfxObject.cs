@@ -88,11 +88,9 @@ public class SfxObject : MonoBehaviour
             // objects.
             if (loop)
             {
-               
-                controller.Playloop();
-                
                 if (controller != null)
                 {
+                    controller.Playloop();
                     if(debugMode)Debug.Log("OnSfxEnd");
                     controller.onSfxEnd();
                 }

@@ -101,6 +101,7 @@ public class TimedEventsManager : MonoBehaviour
                 //Call the reset event so all items/objects complete
                 if (!timedEvents.allEvents[i].completed && OnTimedEventComplete != null)
                     OnTimedEventComplete(timedEvents.allEvents[i]);
+                timedEvents.allEvents[i].completed = true;
 
                 //If the timed event is repeating, reset the start time
                 if (timedEvents.allEvents[i].repeating)

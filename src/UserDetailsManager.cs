@@ -72,8 +72,10 @@ public class UserDetailsManager : MonoBehaviour
     {
         LoginSaveData newData = new LoginSaveData();
 
-        // This needs a CheckInTracker entry. The reward UI is shown and the data passed on only
-        // after it parses.
+        // A new account has no CheckInTracker entry yet, and then there is nothing to show. The
+        // reward UI is shown and the data passed on only after it parses.
+        if (!result.Data.ContainsKey("CheckInTracker"))
+            return;
         newData = JsonUtility.FromJson<LoginSaveData>(result.Data["CheckInTracker"].Value);
         PlayFabReferenceUI.instance.loginStreakReward.gameObject.SetActive(true);
         CloudSaveManager.instance.CloudSaveLoginData(newData);

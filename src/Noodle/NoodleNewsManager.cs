@@ -42,21 +42,24 @@ public class NoodleNewsManager : NoodleSingleton<NoodleNewsManager>
         m_IsTV = false;
         // TV check through JNI: compares UiModeManager.getCurrentModeType() with
         // Configuration.UI_MODE_TYPE_TELEVISION. This runs only on Android.
-        AndroidJavaClass upc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject activity = upc.GetStatic<AndroidJavaObject>("currentActivity");
-
-        AndroidJavaClass cls_Context = new AndroidJavaClass("android.content.Context");
-        AndroidJavaObject objStr = cls_Context.GetStatic<AndroidJavaObject> ("UI_MODE_SERVICE");
-
-        AndroidJavaObject obj_uiMode = activity.Call<AndroidJavaObject>("getSystemService", objStr);
-        AndroidJavaClass cls_Configuration = new AndroidJavaClass("android.content.res.Configuration");
-
-        int i_UiModeTypeTV = cls_Configuration.GetStatic<int> ("UI_MODE_TYPE_TELEVISION");
-        int i_UiModeType = obj_uiMode.Call<int> ("getCurrentModeType");
-
-        if (i_UiModeTypeTV == i_UiModeType) 
+        if (Application.platform == RuntimePlatform.Android)
         {
-            m_IsTV = true;
+            AndroidJavaClass upc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject activity = upc.GetStatic<AndroidJavaObject>("currentActivity");
+
+            AndroidJavaClass cls_Context = new AndroidJavaClass("android.content.Context");
+            AndroidJavaObject objStr = cls_Context.GetStatic<AndroidJavaObject> ("UI_MODE_SERVICE");
+
+            AndroidJavaObject obj_uiMode = activity.Call<AndroidJavaObject>("getSystemService", objStr);
+            AndroidJavaClass cls_Configuration = new AndroidJavaClass("android.content.res.Configuration");
+
+            int i_UiModeTypeTV = cls_Configuration.GetStatic<int> ("UI_MODE_TYPE_TELEVISION");
+            int i_UiModeType = obj_uiMode.Call<int> ("getCurrentModeType");
+
+            if (i_UiModeTypeTV == i_UiModeType) 
+            {
+                m_IsTV = true;
+            }
         }
 
         if (m_DebugMode) 

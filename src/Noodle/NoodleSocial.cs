@@ -103,7 +103,7 @@ public class NoodleSocial : NoodleSingleton<NoodleSocial>
             {
                 // Example: local 120, remote 95 gives 120. Before any remote load, remoteScore is
                 // 0, so the local score wins.
-                return (long) Mathf.Max(localScore, remoteScore);       // Return the highest of localScore and remoteScore
+                return Math.Max(localScore, remoteScore);       // Return the highest of localScore and remoteScore
             }
         }
 

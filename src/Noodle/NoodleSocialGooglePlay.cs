@@ -84,7 +84,13 @@ public class NoodleSocialGooglePlay : NoodleSocial.NoodleSocialBaseImplementatio
             {
                 if (authed)
                     Social.ReportScore(score, leaderboardIdentifier, callback);
+                else if (callback != null)
+                    callback(false);
             });
+        }
+        else if (callback != null)
+        {
+            callback(false);
         }
     }
 
@@ -101,11 +107,15 @@ public class NoodleSocialGooglePlay : NoodleSocial.NoodleSocialBaseImplementatio
             {
                 if (authed)
                     PlayGamesPlatform.Instance.IncrementAchievement(achievementIdentifier, (int) increment, callback);
+                else if (callback != null)
+                    callback(false);
             });
         }
         else
         {
             Debug.Log("[NoodleSocial] Did not submit achievement, should not sign in.");
+            if (callback != null)
+                callback(false);
         }
     }
 

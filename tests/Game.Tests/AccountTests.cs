@@ -59,12 +59,28 @@ public class AccountTests
         Assert.Equal("Nood Climbr", SaveLoadHandler.nameData.username);
 
         cloud["CoreData"] = JsonUtility.ToJson(new CoreData { timePlayed = 500, doneTutorial = true });
+        cloud["PoseDexData"] = JsonUtility.ToJson(new PoseDexSaveData { saveCurCount = 3 });
         UserDetailsManager.CheckUserHasCloudData();
         Assert.True(raised);
         Assert.Equal("Cloudy", SaveLoadHandler.nameData.username);
         SaveLoadHandler.LoadAll();
         Assert.True(SaveLoadHandler.coreData.doneTutorial);
         Assert.Equal("Cloudy", SaveLoadHandler.nameData.username);
+        Assert.Equal(3, SaveLoadHandler.poseDexData.saveCurCount);
+    }
+
+    [Fact]
+    public void TheLoginStreakRewardShowsOnlyForAnAccountWithAStreak()
+    {
+        StartLoggedIn();
+        GameObject reward = PlayFabReferenceUI.instance.loginStreakReward.gameObject;
+        UserDetailsManager.GetLoginStreakData();
+        Assert.False(reward.activeSelf);
+
+        PlayFabServer.CurrentPlayer.ReadOnlyData["CheckInTracker"] = JsonUtility.ToJson(new LoginSaveData());
+        UserDetailsManager.GetLoginStreakData();
+        Assert.True(reward.activeSelf);
+        Assert.True(PlayFabServer.CurrentPlayer.Data.ContainsKey("CheckInTracker"));
     }
 
     [Fact]

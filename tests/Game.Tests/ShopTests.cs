@@ -53,6 +53,22 @@ public class ShopTests
     }
 
     [Fact]
+    public void ADueEventThatDoesNotRepeatCompletesOnce()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        TimedEvent once = new TimedEvent { eventTitle = "Once", repeating = false, eventStartUnix = 0 };
+        TimedEventsManager.instance.timedEvents.allEvents.Add(once);
+        int raised = 0;
+        TimedEventsManager.WithTimedEvent count = t => raised += t == once ? 1 : 0;
+        TimedEventsManager.OnTimedEventComplete += count;
+        Engine.Wait(4.5f);
+        TimedEventsManager.OnTimedEventComplete -= count;
+
+        Assert.Equal(1, raised);
+    }
+
+    [Fact]
     public void PacksPaidThroughTheStoreGrantTheirCoinsAndNoAdsGivesFreeCoinsWithoutAnAd()
     {
         OpenShop();

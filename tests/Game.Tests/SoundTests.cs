@@ -6,6 +6,16 @@ public class SoundTests
 {
     static SfxObject[] Playing(string name) => Object.FindObjectsOfType<SfxObject>().Where(s => s.name == "SFX - " + name).ToArray();
 
+    static void Lift(float height)
+    {
+        Vector3 lift = Vector3.up * height;
+        Play.Body.transform.position += lift;
+        foreach (BodyReferences.Limb limb in Play.Body.limbs)
+        {
+            limb.followScripts.pin.connectedAnchor += (Vector2)lift;
+        }
+    }
+
     [Fact]
     public void PinningALimbPlaysThePinSoundWhichEndsAndGoesAfterItsClip()
     {
@@ -50,14 +60,26 @@ public class SoundTests
         Engine.Wait(7f);
         Assert.Single(Playing("Band0"));
 
-        Vector3 lift = Vector3.up * 8;
-        Play.Body.transform.position += lift;
-        foreach (BodyReferences.Limb limb in Play.Body.limbs)
-        {
-            limb.followScripts.pin.connectedAnchor += (Vector2)lift;
-        }
+        Lift(8);
         Engine.Wait(4.5f);
 
         Assert.NotEmpty(Playing("Band1"));
+    }
+
+    [Fact]
+    public void ClimbingOnDuringTheLastClimbTrackKeepsToThatTrack()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        GameController.instance.StartGame();
+        BGMManager music = Object.FindObjectOfType<BGMManager>();
+        for (int i = 0; i < 4; i++)
+        {
+            Lift(8);
+            Engine.Wait(4f);
+        }
+
+        Assert.Equal(music.m_musicBGMs.Length - 1, music.m_musicIndex);
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -156,7 +156,7 @@ public class AccessorySlotUI : MonoBehaviour
             //hide using.
             useMeUI.SetActive(false);
         }
-        else if (bodyPart == CosmeticPart.Hair || bodyPart == CosmeticPart.Skin)
+        else if (bodyPart == part && (bodyPart == CosmeticPart.Hair || bodyPart == CosmeticPart.Skin))
         {
             //default equip, if unequip.
             if (thisItemBase.id == 0)
@@ -293,6 +293,7 @@ public class AccessorySlotUI : MonoBehaviour
     public void AssignItemUILayered(AccesariesLayeredDB[] array, int id, CosmeticPart cosPart)
     {
         thisItemList = array;
+        part = cosPart;
 
         // -1 marks an empty placeholder slot: a locked dummy item with no images.
         if (id != -1)
@@ -321,8 +322,6 @@ public class AccessorySlotUI : MonoBehaviour
 
             CheckLocked(true);
         }
-
-        part = cosPart;
 
         //show id
         if (idText != null)

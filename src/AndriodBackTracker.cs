@@ -24,12 +24,17 @@ public class AndriodBackTracker : MonoBehaviour
 
     public static event Tracker OnBackTrackerIsOn;
     public static event Tracker OnBackTrackerIsOff;
+    // The frame whose back press a tracker has already taken, so the one below it does not take it
+    // too once it is uncovered.
+    static int backTakenFrame = -1;
 
     private void OnEnable()
     {
         // Every tracker keeps its own copy of the stack, built from the static events; trackers
         // that were switched on before this one was enabled are not in it.
         backTrackers.Clear();
+        if (isOn)
+            backTrackers.Add(this);
         // Events are not allows in backTrackers prefab because it can not be destroyed on its death.
         OnBackTrackerIsOn += AndriodBackTracker_OnBackTrackerIsOn;
         OnBackTrackerIsOff += AndriodBackTracker_OnBackTrackerIsOff;
@@ -60,10 +65,11 @@ public class AndriodBackTracker : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && backTakenFrame != Time.frameCount)
             if (isOn == true)
                 if (backTrackers[backTrackers.Count - 1] == this)
                 {
+                    backTakenFrame = Time.frameCount;
                     BackFunction();
                 }
 

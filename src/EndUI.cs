@@ -65,6 +65,9 @@ public class EndUI : MonoBehaviour
         bestPose.SetActive(false);
 bestCollected.SetActive(false);
 
+        comboCount = 0;
+        poseReached = 0;
+        starCollected = 0;
         longestChain.text = "0";
         poseReachedText.text = "0";
         starCollectedText.text = "0";

@@ -38,7 +38,8 @@ public class GotGearUI : MonoBehaviour
         if (debugMode) { Debug.Log("onEquipItem  " + name + "  " + bodyPart.ToString()); }
 
 
-        objLayered.EquipThis();
+        if (objLayered != null)
+            objLayered.EquipThis();
 
     }
 
@@ -176,6 +177,7 @@ public class GotGearUI : MonoBehaviour
                 if (presetCosmetic != null && presetCosmetic.item.locked)
                 {
                     TempUnlock(presetCosmetic, uiSlot);
+                    itemList.RemoveAll(x => x.item == presetCosmetic.item);
                     seenAll = false;
                     // Only one preset is granted per call; seenAll stays true when every remaining
                     // preset is already unlocked, falling through to the random pick.

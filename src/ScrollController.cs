@@ -114,9 +114,9 @@ public class ScrollController : MonoBehaviour
             // The distance is clamped to 1/focusRange and then scaled, so it runs from 0 to 1.
             // Example: focusRange 0.001, scaleBig 1, scaleSmall 0.6. At a distance of 200, 1 -
             // 0.2*0.4 = 0.92; at 1000 or more, 0.6.
-            float offsetValue = Mathf.Abs(obj.position.x - enlargeOffset / 2);
+            float offsetValue = Mathf.Abs(obj.position.x - enlargeOffset);
             offsetValue = Mathf.Clamp(offsetValue, 0, 1f / focusRange) * focusRange;
-            float value = scaleBig - offsetValue * (1 - scaleSmall);
+            float value = scaleBig - offsetValue * (scaleBig - scaleSmall);
 
             // The largest scale marks the item closest to the focus x; ties keep the earlier item.
             if (value > maxScale)
@@ -230,8 +230,9 @@ public class ScrollController : MonoBehaviour
     }
 
     /// <summary>
-    /// Sums each item's width plus one spacing. Example: three items 300 wide with spacing 20 give
-    /// 960. The content rect is resized to that width.
+    /// Sums each item's width plus one spacing, and the layout's left and right padding. Example:
+    /// three items 300 wide with spacing 20 and no padding give 960. The content rect is resized to
+    /// that width.
     /// </summary>
     public float FindContentWidth()
     {
@@ -245,6 +246,7 @@ public class ScrollController : MonoBehaviour
             contentWidth = contentWidth + ContentWidth + spacing;
         }
 
+        contentWidth = contentWidth + paddingLeft + paddingRight;
         contentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, contentWidth);
         return contentWidth;
     }

@@ -99,10 +99,8 @@ public class ScrollLockCustom : MonoBehaviour
                 // the centre up to 1 at focusRange units or more. With focusRange 0.01, a button
                 // 50 units away gives 0.5.
                 distanceLerp = Mathf.Clamp(distanceLerp, 0, 1/ focusRange) * focusRange;
-                // A button at the centre gets scaleBig; one at full range gets scaleBig - (1 -
-                // scaleSmall). With scaleBig 1.2 and scaleSmall 0.8, the far scale is 1.0, not
-                // 0.8.
-                distanceLerp = scaleBig - (distanceLerp * (1 - scaleSmall));
+                // A button at the centre gets scaleBig; one at full range gets scaleSmall.
+                distanceLerp = scaleBig - (distanceLerp * (scaleBig - scaleSmall));
                 Vector3 localScale = new Vector3(distanceLerp, distanceLerp, distanceLerp);
 
                 if (bttn[i].transform.localScale != localScale)
@@ -152,7 +150,7 @@ public class ScrollLockCustom : MonoBehaviour
                 scrollRect.inertia = false;
                 float calculatedPosition = ScrollingBarStart_Position - targetLerp * bttnDistance;
 
-                if (minDistance >= 0.1f)
+                if (distance[targetLerp] >= 0.1f)
                 {
                     //Lerp
                     LerpToBttn(calculatedPosition);
@@ -320,6 +318,7 @@ public class ScrollLockCustom : MonoBehaviour
         {
             Destroy(transform.GetChild(i).gameObject);
         }
+        bttn.Clear();
     }
 
     public void NextButton()

@@ -82,8 +82,8 @@ public class YouDiedPage : MonoBehaviour
         }
 
         // This is checked every frame, so the timer pauses while the shop is open or an ad plays,
-        // and resumes once both are clear.
-        if (!shop.activeSelf && !playingAd)
+        // and resumes once both are clear, unless the time is already up.
+        if (!shop.activeSelf && !playingAd && currentTime > 0)
         {
             countingDown = true;
         }
@@ -95,6 +95,7 @@ public class YouDiedPage : MonoBehaviour
     
     void TimesUp()
     {
+        onTimesUp.Invoke();
         // An empty name or the default name goes to GameDieingNoName instead of LoseGame.
         if (SaveLoadHandler.nameData.username == string.Empty ||
             SaveLoadHandler.nameData.username == "Nood Climbr")

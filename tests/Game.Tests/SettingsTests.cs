@@ -36,8 +36,14 @@ public class SettingsTests
         Assert.False(Shown("Settings"));
         Assert.False(Engine.QuitRequested);
 
+        // The settings opened over the pause screen close alone.
         Commands.Execute("pause");
         Commands.Execute("resume");
+        Commands.Execute("press OpenSettings");
+        Commands.Execute("back");
+        Engine.Step();
+        Assert.False(Shown("Settings"));
+        Assert.True(Shown("PauseScreen"));
         Commands.Execute("back");
         Engine.Step();
         Assert.False(Shown("PauseScreen"));

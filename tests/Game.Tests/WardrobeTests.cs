@@ -53,11 +53,16 @@ public class WardrobeTests
     {
         string folder = ReturningPlayer();
         OpenWardrobe();
-        for (int i = 0; i < 2; i++)
-        {
-            Press("NextPart");
-            Engine.Wait(1f);
-        }
+        RectTransform tabs = Object.FindObjectsOfType<ScrollLockCustom>().First(s => s.name == "Tabs").panel;
+        float start = tabs.anchoredPosition.x;
+        Press("NextPart");
+        Engine.Step();
+        float firstFrame = tabs.anchoredPosition.x - start;
+        Engine.Wait(1f);
+        // The tabs ease over to the next part: one frame goes only a part of the way.
+        Assert.InRange(firstFrame / (tabs.anchoredPosition.x - start), 0.01f, 0.5f);
+        Press("NextPart");
+        Engine.Wait(1f);
         Assert.Equal(CosmeticPart.Butt, Scenes.Wardrobe.controller.selectedBodyPart);
 
         Press("Slot(Clone) 2");
@@ -78,6 +83,7 @@ public class WardrobeTests
     public void PressingAWornItemAgainTakesItOffButTheDefaultHairStaysOn()
     {
         ReturningPlayer();
+        GeneralGameController.instance.cosDB.hairLists.list[1].Unlock();
         Play.Start(2);
         AccessorySlotUI butt = Slots(CosmeticPart.Butt)[1];
         AccessorySlotUI hair = Slots(CosmeticPart.Hair)[1];
@@ -91,6 +97,14 @@ public class WardrobeTests
         Assert.Equal(-1, GeneralGameController.instance.cosmetics.Butt);
         Assert.True(hair.useMeUI.activeSelf);
         Assert.Equal(0, Worn(Play.Body.hairSpawnPoint));
+
+        // Taking off another hair marks the default hair again, and no other part's first item.
+        AccessorySlotUI otherHair = Slots(CosmeticPart.Hair)[2];
+        Click(otherHair);
+        Click(otherHair);
+        Assert.True(hair.useMeUI.activeSelf);
+        Assert.False(otherHair.useMeUI.activeSelf);
+        Assert.False(butt.useMeUI.activeSelf);
     }
 
     [Fact]

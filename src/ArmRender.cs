@@ -39,7 +39,7 @@ public class ArmRender : MonoBehaviour
     }
     public void RenderArm()
     {
-        if (points == null || points.Length == 0)
+        if (points == null || points.Length != pointCount)
             points = new Vector3[pointCount];
 
         for (int i = 0; i < points.Length; i++)
@@ -49,8 +49,6 @@ public class ArmRender : MonoBehaviour
             // waypoints, point 5 samples t = 2.
             points[i] = CatmullRomSpline.GetPosition(WP, ((t / points.Length) * WP.Count));
         }
-        // Uses pointCount, which can differ from points.Length if the field was edited after the
-        // array was made.
         line.positionCount = pointCount;
         line.SetPositions(points);
     }

@@ -137,7 +137,7 @@ public class BoardsGenerator : MonoBehaviour
             }
             // After 100 failed attempts the copy is left inactive and is removed later in
             // Generate.
-            if (watchdog <= 0)
+            if (!found)
             {
                 Debug.Log("INFINITE LOOP  specialObjects");
                 tempPref.SetActive(false);

@@ -447,7 +447,7 @@ public class BodyReferences : MonoBehaviour
         if (bodyLegRot < 0)
             bodyLegRot += 360;
 
-        if (bodyXRot > 300 || bodyXRot > 20)
+        if (bodyXRot > 300 || bodyXRot < 20)
         {
             if (bodyLegRot > 20 && bodyLegRot < 70)
             {
@@ -456,9 +456,9 @@ public class BodyReferences : MonoBehaviour
                     if (transform.position.y > 10)
                     {
                         // Random.Range with ints excludes the upper bound, giving a roll from 0 to
-                        // 99; with <= a poopChance of 0 still fires on a roll of 0.
+                        // 99; a poopChance of 0 never fires.
                         int roll = UnityEngine.Random.Range(0, 100);
-                        if (roll <= poopChance)
+                        if (roll < poopChance)
                         {
                             if (poopParticle != null)
                             {

@@ -54,7 +54,7 @@ public class BodyState
 
     public void ApplyPosition(BodyReferences body)
     {
-        Rigidbody2D[] bodyRig = body.GetComponentsInChildren<Rigidbody2D>();
+        Rigidbody2D[] bodyRig = body.GetComponentsInChildren<Rigidbody2D>(true);
         for(int rig = 0;rig<bodyRig.Length;rig++)
         {
             // Velocities are cleared so the restored pose does not drift with momentum left over

@@ -254,23 +254,24 @@ public class Dot : MonoBehaviour
         if (giveRandomColorOnStart)
         {
             filteredColorList.Clear();
-            for (int i = 0; i < (randomColors.Length - 1); i++)
+            for (int i = 0; i < randomColors.Length; i++)
             {
                 filteredColorList.Add(randomColors[i]);
             }
 
-            for (int i = 0; i < (filteredColorList.Count); i++)
+            for (int i = filteredColorList.Count - 1; i >= 0; i--)
             {
                 for (int j = 0; j < ignoreTheseColorsOnRandom.Length; j++)
                 {
                     if (filteredColorList[i] == ignoreTheseColorsOnRandom[j])
                     {
                         filteredColorList.Remove(filteredColorList[i]);
+                        break;
                     }
                 }
             }
 
-            colorID = UnityEngine.Random.Range(0, filteredColorList.Count - 1);
+            colorID = UnityEngine.Random.Range(0, filteredColorList.Count);
 
             // Maps the picked colour back to its index in randomColors, so colorID refers to the
             // full palette used by SetColor and combo matching.

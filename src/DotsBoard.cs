@@ -220,7 +220,7 @@ public class DotsBoard : MonoBehaviour
 
         
         List<SliderDot> lst = new List<SliderDot>();
-        foreach (SliderDot sd in transform.GetComponentsInChildren<SliderDot>())
+        foreach (SliderDot sd in transform.GetComponentsInChildren<SliderDot>(true))
         {
             lst.Add(sd);
              

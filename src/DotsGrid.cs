@@ -196,6 +196,11 @@ public class DotsGrid : MonoBehaviour
             }
         }
 
+        for (int i = 0; i < collectableList.Count; i++)
+        {
+            collectableList[i].gameObject.SetActive(false);
+        }
+
         currentLevel = GS.FindLevelByHeight(transform.position.y);
 
         if (currentLevel != null) { 
@@ -245,7 +250,7 @@ public class DotsGrid : MonoBehaviour
                             
                             }
 
-                            if (maxLoop <= 0)
+                            if (!closeToOtherObject)
                             {
 
                                 uDebug.Log("INFINITE LOOP  specialObjects");

@@ -77,16 +77,25 @@ public class FollowTarget : MonoBehaviour
             {
                 if (touchingDot != touchingDotCollider.gameObject.GetComponent<Dot>())
                 {
-                    if (touchingDot != null)
+                    // Moving straight from one dot to another leaves the old dot as a gap would,
+                    // so the new dot gets its own hover colour and hover events.
+                    if (touchingDot != null && wasTouchingDot == true)
                     {
-                        touchingDot.OnHoverExit_ControlledLimb.Invoke();
+                        if (follow)
+                        {
+                            touchingDot.OnHoverExit_ControlledLimb.Invoke();
+                            body.limbControl.onHoverControlledLimbExit(this, touchingDot);
+                        }
+                        else
+                        {
+                            touchingDot.OnHoverExit_LoseLimb.Invoke();
+                            body.limbControl.onHoverLoseLimbExit(this, touchingDot);
+                        }
+                        wasTouchingDot = false;
                     }
 
                     touchingDot = touchingDotCollider.gameObject.GetComponent<Dot>();
 
-                    // The hover colour and hover events fire only on the first dot touched after a
-                    // gap. Moving straight from one dot to another swaps touchingDot without
-                    // firing them again.
                     if(wasTouchingDot == false)
                     {
                         body.hoveringDotColor = touchingDot.randomColors[touchingDot.colorID];

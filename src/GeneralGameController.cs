@@ -133,6 +133,8 @@ public class GeneralGameController : MonoBehaviour
             {
                 UnlockFreeCosmetcis();
                 SaveLoadHandler.SaveCosmeticData();
+                SaveLoadHandler.coreData.unlockedFreeCosmetics = true;
+                SaveLoadHandler.SaveCoreData();
             }
         }
 
@@ -237,9 +239,10 @@ public class GeneralGameController : MonoBehaviour
         {
             if (PlayTimeTracker.instance != null)
             {
-                // Adds this session's time to the total; the tracker is reset on resume, so each
-                // span between resume and pause is added once.
+                // Adds this session's time to the total and resets the tracker, so each span is
+                // added once, even when the app is quit while paused.
                 SaveLoadHandler.coreData.timePlayed += PlayTimeTracker.instance.timePlaying;
+                PlayTimeTracker.instance.timePlaying = 0;
                 SaveLoadHandler.SaveCoreData();
             }
             SaveLoadHandler.SaveNotificationData();

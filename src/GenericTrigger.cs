@@ -7,11 +7,11 @@ public class GenericTrigger : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col2D)
     {
-        // Fires only for objects tagged "Player".
-        if (col2D.tag == "Player")
+        // Fires only for objects tagged "Player", and only once: trigger callbacks still reach a
+        // disabled script, so the check reads enabled.
+        if (col2D.tag == "Player" && enabled)
         {
             OnTrigger.Invoke();
-            // Disabling the script does not stop trigger callbacks, so this may fire again.
             enabled = false;
         }
     }

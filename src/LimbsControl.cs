@@ -333,9 +333,10 @@ public class LimbsControl : MonoBehaviour
                         { 
                             FirstInteraction = true;
 
-                            if (limb != null && limb.touchingDot != null)
+                            // PinDown has cleared limb; lastLimb is the limb it just pinned.
+                            if (lastLimb != null && lastLimb.touchingDot != null)
                             { 
-                                onFirstInteractionComplete(limb, limb.touchingDot);
+                                onFirstInteractionComplete(lastLimb, lastLimb.touchingDot);
                             }
                             else
                             { 
@@ -599,6 +600,7 @@ public class LimbsControl : MonoBehaviour
 
             targetLimb.pin.enabled = false;
             targetLimb.pin.connectedBody = null;
+            Dot releasedDot = targetLimb.pinnedDot;
             targetLimb.pinnedDot = null;
 
             for (int i = 0; i < targetLimb.transform.parent.childCount; i++)
@@ -608,7 +610,7 @@ public class LimbsControl : MonoBehaviour
                 rigidBodyOfChild.drag = linearDragWhenLoose;
             }
 
-            onUnlockTimedOut(targetLimb, targetLimb.pinnedDot);
+            onUnlockTimedOut(targetLimb, releasedDot);
         }
 
         // involving all the constant up forces ?

@@ -86,6 +86,7 @@ public class LineDrawer : MonoBehaviour
         // Needs at least one child; with none, GetChild(-1) throws.
         DestroyImmediate(linePointParent.GetChild(linePointParent.childCount - 1).gameObject);
         Refresh();
+        lineR.positionCount = 0;
     }
 
     [Button]
@@ -103,6 +104,7 @@ public class LineDrawer : MonoBehaviour
 
     void Update()
     {
+        Refresh();
         // Example: smoothCount 100 and showAmount 0.5 give 50 points. The spline parameter is i /
         // smoothCount * dotsList.Count, so with 4 dots the 50 points cover t 0 to about 2, the
         // first half of the path.

@@ -136,6 +136,31 @@ public class ClimbingTests
     }
 
     [Fact]
+    public void ALimbSweptStraightFromOneDotOntoAnotherLeavesTheFirstAndHoversTheSecond()
+    {
+        Play.StartFreeClimb();
+        Dot first = DotAt(-0.7f, -0.6f), second = DotAt(-0.6f, -1.3f);
+        FollowTarget left = Play.Limb("LegLeft");
+        Play.Move(left, first.transform.position);
+        Engine.Wait(0.5f);
+        Play.Reach(left, first.transform.position);
+        int hovered = 0, exited = 0;
+        LimbsControl.HoverControlledLimb hover = (limb, dot) => hovered += dot == second ? 1 : 0;
+        LimbsControl.HoverControlledLimbExit exit = (limb, dot) => exited += dot == first ? 1 : 0;
+        LimbsControl.OnHoverControlledLimb += hover;
+        LimbsControl.OnHoverControlledLimbExit += exit;
+        left.transform.position = second.transform.position;
+        Touches.Drag(Play.Screen(second.transform.position));
+        Engine.Step();
+        LimbsControl.OnHoverControlledLimb -= hover;
+        LimbsControl.OnHoverControlledLimbExit -= exit;
+
+        Assert.Same(second, left.touchingDot);
+        Assert.Equal(1, exited);
+        Assert.Equal(1, hovered);
+    }
+
+    [Fact]
     public void OverReachingBreaksAStretchedGrip()
     {
         Play.StartFreeClimb();

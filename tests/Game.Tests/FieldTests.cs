@@ -107,6 +107,12 @@ public class FieldTests
         Assert.Equal(Vector3.zero, first.transform.position);
         Assert.Equal(1, first.numEntrances);
         Assert.True(Sent("LevelStart", first));
+        // Leaving the first board's entrance and coming back does not start it again.
+        Lift(0, 5);
+        Engine.Wait(0.3f);
+        Lift(0, -5);
+        Engine.Wait(0.3f);
+        Assert.Single(Noodle.NoodleAnalytics.Events, e => e.name == "LevelStart" && e.parameters["LevelName"] == first.name);
 
         Lift(0, 10);
         Engine.Wait(1.2f);

@@ -50,6 +50,26 @@ public class InspectorToolsTests
     }
 
     [Fact]
+    public void TheLineDrawerRedrawsWhenAPointIsAddedOrRemovedInTheHierarchy()
+    {
+        Play.NewSaveFolder();
+        Play.Start(1);
+        LineDrawer line = Object.FindObjectOfType<LineDrawer>();
+        Vector3[] drawn = line.pos;
+
+        Transform added = Object.Instantiate(line.dotPrefab, line.linePointParent).transform;
+        added.localPosition = new Vector3(4, 0);
+        Engine.Step();
+        Assert.NotEqual(drawn, line.pos);
+
+        Object.Destroy(added.gameObject);
+        Engine.Step();
+        Engine.Step();
+        Assert.Equal(drawn, line.pos);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void BoardsGeneratorFillsItsAreaWithSpacedTimedDotsAndDeletesThem()
     {
         Play.NewSaveFolder();
@@ -73,6 +93,22 @@ public class InspectorToolsTests
             Assert.True(dot.lifetime == -1 || dot.lifetime >= 4 && dot.lifetime < 10, "lifetime " + dot.lifetime);
         }
         Assert.Contains(dots, d => d.lifetime > 0);
+
+        // The dots take every palette colour but those the prefab leaves out.
+        Dot prefab = generator.objectsToBePlaced[0].prefabs[0].GetComponent<Dot>();
+        int[] Colours()
+        {
+            HashSet<int> ids = new HashSet<int>();
+            for (int i = 0; i < 6; i++)
+            {
+                Commands.Execute("button ToolsBoardsGenerator Generate");
+                ids.UnionWith(generator.spawnParent.GetComponentsInChildren<Dot>(true).Select(d => d.colorID));
+            }
+            return ids.OrderBy(id => id).ToArray();
+        }
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Colours());
+        prefab.ignoreTheseColorsOnRandom = new[] { prefab.randomColors[4], prefab.randomColors[1] };
+        Assert.Equal(new[] { 0, 2, 3 }, Colours());
 
         Commands.Execute("button ToolsBoardsGenerator DeleteAll");
         Assert.Equal(0, generator.spawnParent.childCount);

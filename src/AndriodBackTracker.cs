@@ -24,9 +24,8 @@ public class AndriodBackTracker : MonoBehaviour
 
     public static event Tracker OnBackTrackerIsOn;
     public static event Tracker OnBackTrackerIsOff;
-    // The frame whose back press a tracker has already taken, so the one below it does not take it
-    // too once it is uncovered.
-    static int backTakenFrame = -1;
+    // The frame in which a tracker in this one's list went off; that frame's back press was its.
+    int uncoveredFrame = -1;
 
     private void OnEnable()
     {
@@ -56,6 +55,7 @@ public class AndriodBackTracker : MonoBehaviour
     private void AndriodBackTracker_OnBackTrackerIsOff(AndriodBackTracker tracker)
     {
         backTrackers.Remove(tracker);
+        uncoveredFrame = Time.frameCount;
     }
 
     private void AndriodBackTracker_OnBackTrackerIsOn(AndriodBackTracker tracker)
@@ -65,11 +65,10 @@ public class AndriodBackTracker : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && backTakenFrame != Time.frameCount)
+        if (Input.GetKeyDown(KeyCode.Escape) && uncoveredFrame != Time.frameCount)
             if (isOn == true)
                 if (backTrackers[backTrackers.Count - 1] == this)
                 {
-                    backTakenFrame = Time.frameCount;
                     BackFunction();
                 }
 

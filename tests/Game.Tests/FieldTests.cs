@@ -6,17 +6,6 @@ using Xunit;
 
 public class FieldTests
 {
-    /// <summary>Moves the climber, and the points its pinned limbs hold, as if it had climbed there.</summary>
-    static void Lift(float dx, float dy)
-    {
-        Vector3 by = new Vector3(dx, dy, 0);
-        Play.Body.transform.position += by;
-        foreach (BodyReferences.Limb limb in Play.Body.limbs)
-        {
-            limb.followScripts.pin.connectedAnchor += (Vector2)by;
-        }
-    }
-
     /// <summary>The grid's dots, coins and special objects as they are laid out.</summary>
     static string Layout() => string.Join("\n",
         Scenes.Climbing.spawner.GetComponentsInChildren<Dot>().Select(d => "dot " + d.transform.position + " " + d.colorID + " " + d.lifetime)
@@ -41,7 +30,7 @@ public class FieldTests
         Assert.Equal(first, Layout());
         Assert.Equal(new[] { -6f, 0f, 6f }, Scenes.Climbing.spawner.gridList.Select(g => g.transform.position.y).Distinct().OrderBy(y => y));
 
-        Lift(0, 7);
+        Play.Lift(0, 7);
         Engine.Wait(0.6f);
 
         GridSpawner spawner = Scenes.Climbing.spawner;
@@ -108,13 +97,13 @@ public class FieldTests
         Assert.Equal(1, first.numEntrances);
         Assert.True(Sent("LevelStart", first));
         // Leaving the first board's entrance and coming back does not start it again.
-        Lift(0, 5);
+        Play.Lift(0, 5);
         Engine.Wait(0.3f);
-        Lift(0, -5);
+        Play.Lift(0, -5);
         Engine.Wait(0.3f);
         Assert.Single(Noodle.NoodleAnalytics.Events, e => e.name == "LevelStart" && e.parameters["LevelName"] == first.name);
 
-        Lift(0, 10);
+        Play.Lift(0, 10);
         Engine.Wait(1.2f);
 
         DotsBoard second = loader.GetComponentsInChildren<DotsBoard>().Single(b => b.thisLevelID == 1);
@@ -127,7 +116,7 @@ public class FieldTests
         Assert.All(first.dotsList, d => Assert.InRange(Vector3.Distance(body, d.transform.position), 0f, 4.5f));
         Assert.All(first.dotsList, d => Assert.Equal(ObjectPooler.SharedInstance.transform, d.transform.parent));
 
-        Lift(0, 7);
+        Play.Lift(0, 7);
         Engine.Wait(1.2f);
 
         Assert.True(Sent("LevelExit", first));
@@ -148,7 +137,7 @@ public class FieldTests
         Vector3 top = slider.transform.position + new Vector3(0, 1f, 0);
         FollowTarget hand = Play.Limb("ArmRight");
         Vector3 from = top + new Vector3(-0.4f, 0.6f, 0);
-        Lift(from.x - hand.transform.position.x, from.y - hand.transform.position.y);
+        Play.Lift(from.x - hand.transform.position.x, from.y - hand.transform.position.y);
 
         Play.Move(hand, top);
         Engine.Wait(0.5f);

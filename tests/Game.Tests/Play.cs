@@ -62,6 +62,17 @@ static class Play
 
     public static BodyReferences Body => GameController.instance.body;
 
+    /// <summary>Moves the climber, and the points its pinned limbs hold, as if it had climbed there.</summary>
+    public static void Lift(float dx, float dy)
+    {
+        Vector3 by = new Vector3(dx, dy, 0);
+        Body.transform.position += by;
+        foreach (BodyReferences.Limb limb in Body.limbs)
+        {
+            limb.followScripts.pin.connectedAnchor += (Vector2)by;
+        }
+    }
+
     /// <summary>A point near the body with no dot in reach, where a limb let go of hangs loose.</summary>
     public static Vector3 EmptySpot() => Enumerable.Range(0, 121)
         .Select(i => Body.transform.position + new Vector3(i % 11 - 5, i / 11 - 5) * 0.4f)

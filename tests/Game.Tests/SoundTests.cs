@@ -6,16 +6,6 @@ public class SoundTests
 {
     static SfxObject[] Playing(string name) => Object.FindObjectsOfType<SfxObject>().Where(s => s.name == "SFX - " + name).ToArray();
 
-    static void Lift(float height)
-    {
-        Vector3 lift = Vector3.up * height;
-        Play.Body.transform.position += lift;
-        foreach (BodyReferences.Limb limb in Play.Body.limbs)
-        {
-            limb.followScripts.pin.connectedAnchor += (Vector2)lift;
-        }
-    }
-
     [Fact]
     public void PinningALimbPlaysThePinSoundWhichEndsAndGoesAfterItsClip()
     {
@@ -60,7 +50,7 @@ public class SoundTests
         Engine.Wait(7f);
         Assert.Single(Playing("Band0"));
 
-        Lift(8);
+        Play.Lift(0, 8);
         Engine.Wait(4.5f);
 
         Assert.NotEmpty(Playing("Band1"));
@@ -75,7 +65,7 @@ public class SoundTests
         BGMManager music = Object.FindObjectOfType<BGMManager>();
         for (int i = 0; i < 4; i++)
         {
-            Lift(8);
+            Play.Lift(0, 8);
             Engine.Wait(4f);
         }
 

@@ -71,8 +71,7 @@ namespace TalbeLio
             Vector3 b = p2 - p0;
             Vector3 c = 2.0f * p0 - 5.0f * p1 + 4 * p2 - p3;
             Vector3 d = -p0 + 3.0f * p1 - 3.0f * p2 + p3;
-            Vector3 pos = 0.5f * (a + (b * t) + (c * t * t) + (d * t * t * t));
-            return pos;
+            return 0.5f * (a + (b * t) + (c * t * t) + (d * t * t * t));
         }
 
         #endregion

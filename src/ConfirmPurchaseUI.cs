@@ -64,17 +64,17 @@ public class ConfirmPurchaseUI : MonoBehaviour
 	/// </summary>
 	public void AccessorySlotUI_OnReadyPurchase(AccesariesLayeredDB[] thisItemList, CosmeticPart bodyPart)
 	{
-		List<AccesariesLayeredDB> tempObtainedItems = new List<AccesariesLayeredDB>();
+		List<AccesariesLayeredDB> lockedItems = new List<AccesariesLayeredDB>();
 		for(int i = 0; i < thisItemList.Length; i++)
 		{
 			if (thisItemList[i].locked)
 			{
-				tempObtainedItems.Add(thisItemList[i]);
+				lockedItems.Add(thisItemList[i]);
 			}
 		}
 
 		// Random.Range with int bounds excludes the max, so the index stays within 0..Count-1.
-		var item = tempObtainedItems[Random.Range(0, tempObtainedItems.Count)];
+		var item = lockedItems[Random.Range(0, lockedItems.Count)];
 
 		thisItem.part = bodyPart;
 		thisItem.id = item.id;

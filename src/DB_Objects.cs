@@ -50,13 +50,13 @@ public class DB_Objects : ScriptableObject
 
     public int unlockedCount()
     {
-        int j=0;
+        int count=0;
         for (int a=0;a<list.Length;a++)
         {
             if (!list[a].locked)
-                j+=1;
+                count+=1;
         }
-        return j;
+        return count;
     }
 
     public bool canUnlockSomething()
@@ -91,21 +91,21 @@ public class DB_Objects : ScriptableObject
     {
         if (objLayered!=null)
         {
-            string name1=string.Empty;
-            string name2=string.Empty;
+            string baseName=string.Empty;
+            string patternName=string.Empty;
             if (objLayered.layers.Length>0)
             {
                 if (objLayered.layers[0].baseImage!=null)
-                    name1=objLayered.layers[0].baseImage.name;
+                    baseName=objLayered.layers[0].baseImage.name;
                 if (objLayered.layers[0].patternImage!=null)
-                    name2=objLayered.layers[0].patternImage.name;
+                    patternName=objLayered.layers[0].patternImage.name;
 
-                if (name1==name2)
-                    name2=string.Empty;
+                if (baseName==patternName)
+                    patternName=string.Empty;
             }
             
             // A missing image still leaves the space, so the name can end or start with a blank.
-            objLayered.name=name1 + " " +name2;
+            objLayered.name=baseName + " " +patternName;
         }
     }
 
@@ -121,16 +121,16 @@ public class DB_Objects : ScriptableObject
                 unlocked.Add(list[a]);
         }
         // Random.Range with ints excludes the upper bound, giving 0 to Count-1.
-        int rangen=Random.Range(0,unlocked.Count);
-        AccesariesLayeredDB objReturn=null;
-        if (rangen<unlocked.Count && unlocked.Count!=0)
+        int randomIndex=Random.Range(0,unlocked.Count);
+        AccesariesLayeredDB picked=null;
+        if (randomIndex<unlocked.Count && unlocked.Count!=0)
         {
-            objReturn=unlocked[rangen];
+            picked=unlocked[randomIndex];
         }
         
         unlocked.Clear();
-        if (objReturn!=null)
-            return objReturn.id;
+        if (picked!=null)
+            return picked.id;
 
         return -1;
     }

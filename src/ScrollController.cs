@@ -33,7 +33,7 @@ public class ScrollController : MonoBehaviour
     private HorizontalLayoutGroup layout;
 
     private float[] points;
-    private float ContentWidth;
+    private float itemWidth;
     private int previousItemIndex;
 
     #endregion
@@ -242,8 +242,8 @@ public class ScrollController : MonoBehaviour
         float spacing = layout.spacing;
         for (int i = 0; i < objList.Count; i++)
         {
-            ContentWidth = objList[i].GetComponent<RectTransform>().rect.width;
-            contentWidth = contentWidth + ContentWidth + spacing;
+            itemWidth = objList[i].GetComponent<RectTransform>().rect.width;
+            contentWidth = contentWidth + itemWidth + spacing;
         }
 
         contentWidth = contentWidth + paddingLeft + paddingRight;

@@ -270,10 +270,9 @@ public class ScrollLockCustom : MonoBehaviour
             // Only active children are counted, so bttn indices can differ from the sibling
             // indices.
             AddChildToList();
-            int bttnLenght = bttn.Count;
             // The distance array is resized along with bttn. Update indexes it with bttn.Count, so
             // the two must stay in step.
-            distance = new float[bttnLenght];
+            distance = new float[bttn.Count];
 
             if (bttn.Count > 1)
             {

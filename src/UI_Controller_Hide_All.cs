@@ -78,12 +78,12 @@ public class UI_Controller_Hide_All : MonoBehaviour
         {
             // Copy of the index for the closures, since capturing i would give every closure its
             // final value.
-            int e = i;
+            int index = i;
             uiStateList[i] = new UI_State();
             uiStateList[i].controller = list[i];
             // Each Init call adds another listener pair to every controller.
-            list[i].onShow.AddListener(()=> { onShowFromList(uiStateList[e]); });
-            list[i].onHide.AddListener(() => { onHideFromList(uiStateList[e]); });
+            list[i].onShow.AddListener(()=> { onShowFromList(uiStateList[index]); });
+            list[i].onHide.AddListener(() => { onHideFromList(uiStateList[index]); });
         }
         doneInit = true;
     }
@@ -130,15 +130,15 @@ public class UI_Controller_Hide_All : MonoBehaviour
         // event.
         source.show = true;
         source.hide = false;
-        bool flagShow = true;
+        bool allShown = true;
         for (int i = 0; i < uiStateList.Length; i++)
         {
             if (uiStateList[i].show == false)
             {
-                flagShow = false;
+                allShown = false;
             }
         }
-        if (flagShow)
+        if (allShown)
         {
             // This fires on every show event while all children are shown, not just once.
             onAllChildDoneShow.Invoke();
@@ -152,15 +152,15 @@ public class UI_Controller_Hide_All : MonoBehaviour
     {
         source.show = false;
         source.hide = true;
-        bool flagHide = true;
+        bool allHidden = true;
         for (int i = 0; i < uiStateList.Length; i++)
         {
             if (uiStateList[i].hide == false)
             {
-                flagHide = false;
+                allHidden = false;
             }
         }
-        if (flagHide)
+        if (allHidden)
         {
             onAllChildDoneHide.Invoke();
             OnAllChildDoneHide?.Invoke();

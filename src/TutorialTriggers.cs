@@ -25,40 +25,40 @@ public class TutorialTriggers : MonoBehaviour
     {
         if (allowTrigger && myTurn)
         {
-            bool limb = false;
+            bool limbMatches = false;
 
             // With other ticked the limb check is skipped whether or not a dot is assigned.
             if (myDot == null && other == true)
-                limb = true;
+                limbMatches = true;
             else if (other == true)
-                limb = true;
+                limbMatches = true;
             else
             {
                 //find the limb in the Dot
-                FollowTarget limbGrouop = myDot.pinnedLimb;
+                FollowTarget pinnedLimb = myDot.pinnedLimb;
                 // Compares against the limb group's parent name, so renaming the
                 // ArmLeft/ArmRight/LegLeft/LegRight objects silently makes every step fail.
-                switch (limbGrouop.transform.parent.name)
+                switch (pinnedLimb.transform.parent.name)
                 {
                     case "ArmLeft":
-                        limb = leftArm;
+                        limbMatches = leftArm;
                         break;
                     case "ArmRight":
-                        limb = rightArm;
+                        limbMatches = rightArm;
                         break;
                     case "LegLeft":
-                        limb = leftLeg;
+                        limbMatches = leftLeg;
                         break;
                     case "LegRight":
-                        limb = rightLeg;
+                        limbMatches = rightLeg;
                         break;
                     default:
-                        limb = false;
+                        limbMatches = false;
                         break;
                 }
             }
 
-            if (limb)
+            if (limbMatches)
             {
                 // Only a successful trigger consumes the one shot; a wrong limb leaves it armed.
                 if (triggerOnce)

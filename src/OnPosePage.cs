@@ -48,14 +48,14 @@ public class OnPosePage : MonoBehaviour
         SM.onPosePageScreenShot.Invoke();
         SM.screenShotCameraPose.gameObject.SetActive(true);
         SM.screenShotCameraShare.gameObject.SetActive(true);
-        BodyReferences player = GameController.instance.body;
+        BodyReferences body = GameController.instance.body;
 
 
-        if (player != null)
+        if (body != null)
         {
             // Centres on the player in x and y but keeps the camera's own depth; with no body the
             // camera stays where it was.
-            SM.screenShotCameraPose.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, SM.screenShotCameraPose.transform.position.z);
+            SM.screenShotCameraPose.transform.position = new Vector3(body.transform.position.x, body.transform.position.y, SM.screenShotCameraPose.transform.position.z);
         }
 
         // Two end-of-frame waits so the newly enabled, repositioned cameras have rendered before

@@ -26,9 +26,9 @@ public class ButtonCoolDown : MonoBehaviour
         }
     }
 
-    IEnumerator CoolDownButton(float cd)
+    IEnumerator CoolDownButton(float duration)
     {
-        yield return new WaitForSeconds(cd);
+        yield return new WaitForSeconds(duration);
         GetComponent<Button>().interactable = true;
     }
 

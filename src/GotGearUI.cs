@@ -193,20 +193,20 @@ public class GotGearUI : MonoBehaviour
             if (itemList.Count > 0)
             {
                 bool isFound = false;
-                int random = 0;
+                int randomIndex = 0;
                 // Up to 100 random draws look for an item whose part is still in
                 // tempUnlockedParts; if none match, the last draw is kept anyway.
-                for (int j = 100; isFound == false && j > 0; j--)
+                for (int triesLeft = 100; isFound == false && triesLeft > 0; triesLeft--)
                 {
-                    random = Random.Range(0, itemList.Count);
+                    randomIndex = Random.Range(0, itemList.Count);
 
-                    uiSlot.thisItem = itemList[random];
+                    uiSlot.thisItem = itemList[randomIndex];
 
                     if (tempUnlockedParts.Count > 0)
                     {
                         for (int i = 0; i < tempUnlockedParts.Count; i++)
                         {
-                            if (tempUnlockedParts[i] == itemList[random].part)
+                            if (tempUnlockedParts[i] == itemList[randomIndex].part)
                             {
                                 isFound = true;
                                 // Removing the matched part means each listed part is preferred at

@@ -104,11 +104,11 @@ public class DotsGrid : MonoBehaviour
                 }
                 else
                 {
-                    float _height = FindLevelByHeight(transform.position.y);
-                    if (_height != -1)
+                    float markerHeight = FindLevelByHeight(transform.position.y);
+                    if (markerHeight != -1)
                     {
                         heightLine.SetActive(true);
-                        heightTxt.text = _height.ToString();
+                        heightTxt.text = markerHeight.ToString();
                     }
                 }
             }
@@ -216,7 +216,7 @@ public class DotsGrid : MonoBehaviour
                     for (int j = 0; j < count; j++)
                     {
 
-                        bool closeToOtherObject = false;
+                        bool foundFreeSpot = false;
                         int maxLoop = 100;
                         GameObject specialObject = null;
                     
@@ -229,7 +229,7 @@ public class DotsGrid : MonoBehaviour
                             specialObjectScript.ShowRandomContent(newSeed);
                             // Tries up to 100 random spots for one with no whatIsDot collider
                             // within spacing. If all fail, the object stays inactive.
-                            while (!closeToOtherObject && maxLoop > 0)
+                            while (!foundFreeSpot && maxLoop > 0)
                             {
                                 maxLoop--;
                                 float x = Random.Range(-GS.data.gridSize + GS.data.padding, GS.data.gridSize - GS.data.padding);
@@ -243,14 +243,14 @@ public class DotsGrid : MonoBehaviour
                                 if (colInRange == null)
                                 {
                                     
-                                    closeToOtherObject = true;
+                                    foundFreeSpot = true;
                                     specialObjects.Add(specialObject);
                                     specialObject.SetActive(true);
                                 }
                             
                             }
 
-                            if (!closeToOtherObject)
+                            if (!foundFreeSpot)
                             {
 
                                 uDebug.Log("INFINITE LOOP  specialObjects");
@@ -266,10 +266,10 @@ public class DotsGrid : MonoBehaviour
                 for (int i = 0; i < currentLevel.dotsDensity; i++)
                 {
 
-                    bool closeToOtherObject = false;
+                    bool foundFreeSpot = false;
 
                     int maxLoop = 100;
-                    while (!closeToOtherObject && maxLoop > 0)
+                    while (!foundFreeSpot && maxLoop > 0)
                     {
                         maxLoop--;
                         float x = Random.Range(-GS.data.gridSize + GS.data.padding, GS.data.gridSize - GS.data.padding);
@@ -281,7 +281,7 @@ public class DotsGrid : MonoBehaviour
                         Collider2D colInRange = Physics2D.OverlapCircle(dotsList[i].position, currentLevel.dotSpacing, whatIsDot);
                         if (colInRange == null)
                         {
-                            closeToOtherObject = true;
+                            foundFreeSpot = true;
                             dotsList[i].gameObject.SetActive(true);
 
                             // The integer range gives 1 to 99, so a hasLifeTimeChance of 99 or
@@ -321,7 +321,7 @@ public class DotsGrid : MonoBehaviour
             for (int i = 0; i < currentLevel.collectableDensity; i++)
             {
 
-                bool closeToOtherObject = false;
+                bool foundFreeSpot = false;
 
                 int maxLoop = 100;
 
@@ -331,7 +331,7 @@ public class DotsGrid : MonoBehaviour
 
                 float spacing = currentLevel.collectableSpacing[typeID];
 
-                while (!closeToOtherObject && maxLoop > 0)
+                while (!foundFreeSpot && maxLoop > 0)
                 {
                     maxLoop--;
                     float x = Random.Range(-GS.data.gridSize + GS.data.padding, GS.data.gridSize - GS.data.padding);
@@ -341,7 +341,7 @@ public class DotsGrid : MonoBehaviour
                     Collider2D colInRange = Physics2D.OverlapCircle(collectableList[i].position, spacing, whatIsDot);
                     if (colInRange == null)
                     {
-                        closeToOtherObject = true;
+                        foundFreeSpot = true;
                         collectableList[i].gameObject.SetActive(true);
                     }
 

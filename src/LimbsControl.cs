@@ -313,15 +313,15 @@ public class LimbsControl : MonoBehaviour
                     { 
                         // if there is a pinned dot, force release it...
 
-                        Dot lastDot = limb.touchingDot;
-                        FollowTarget lastLimb = limb.touchingDot.pinnedLimb;
+                        Dot sharedDot = limb.touchingDot;
+                        FollowTarget displacedLimb = limb.touchingDot.pinnedLimb;
 
                         Release(false, limb.touchingDot.pinnedLimb);
-                        lastLimb.OnSwapDettach.Invoke();
+                        displacedLimb.OnSwapDettach.Invoke();
 
 
-                        // add the last limb an explosive force outside pinned radius...
-                        lastDot.AddExploForce(lastLimb);
+                        // add the displaced limb an explosive force outside pinned radius...
+                        sharedDot.AddExploForce(displacedLimb);
                     }
 
                     PinDown();
@@ -493,7 +493,7 @@ public class LimbsControl : MonoBehaviour
 
             if (touchIndicator != null)
             { 
-                touchIndicator.transform.transform.position = (targetPosition - gyroOffset);
+                touchIndicator.transform.position = (targetPosition - gyroOffset);
             }
         }
     }

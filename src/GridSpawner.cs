@@ -68,12 +68,11 @@ public class GridSpawner : MonoBehaviour
         }
         // All nine grids share one seed so moved grids regenerate with the same pattern.
         seed = GetNewSeedInt();
-        int max = 9;
-        for (int i = 0; i < max; i++)
+        for (int i = 0; i < 9; i++)
         {
-            GameObject tempObj = Instantiate(grid, transform);
-            tempObj.name = "Grid " + i.ToString();
-            DotsGrid newGrid = tempObj.GetComponent<DotsGrid>();
+            GameObject gridObject = Instantiate(grid, transform);
+            gridObject.name = "Grid " + i.ToString();
+            DotsGrid newGrid = gridObject.GetComponent<DotsGrid>();
             gridList.Add(newGrid);
             gridPool.Add(newGrid);
             newGrid.GS = this;
@@ -218,7 +217,6 @@ public class GridSpawner : MonoBehaviour
     public static int GetNewSeedInt()
     {
         // Range excludes the upper bound for integers.
-        int tempSeed = Random.Range(-9999999, 9999999);
-        return tempSeed;
+        return Random.Range(-9999999, 9999999);
     }
 }

@@ -108,9 +108,9 @@ public class LineDrawer : MonoBehaviour
         // Example: smoothCount 100 and showAmount 0.5 give 50 points. The spline parameter is i /
         // smoothCount * dotsList.Count, so with 4 dots the 50 points cover t 0 to about 2, the
         // first half of the path.
-        int cachedcount = Mathf.RoundToInt((float)smoothCount * showAmount);
+        int pointCount = Mathf.RoundToInt(smoothCount * showAmount);
 
-        pos = new Vector3[cachedcount];
+        pos = new Vector3[pointCount];
 
         if (lineR != null && dotsList.Count > 0)
         {
@@ -121,7 +121,7 @@ public class LineDrawer : MonoBehaviour
                 float index = i;
 
                 pos[i] = TalbeLio.CatmullRomSpline.GetPositionLocal(dotsList,
-                    (index / smoothCount) * (float)dotsList.Count);
+                    (index / smoothCount) * dotsList.Count);
             }
 
             lineR.positionCount = pos.Length;
@@ -133,9 +133,6 @@ public class LineDrawer : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        float minDesiredDistance = MinDesiredDistance;
-        float maxDesiredDistance = MaxDesiredDistance;
-
         for (int i = 0; i < dotsList.Count - 1; i++)
         {
             var pointA = dotsList[i];
@@ -147,7 +144,7 @@ public class LineDrawer : MonoBehaviour
 
             // Gizmo segments turn red when the spacing between two dots falls outside the min/max
             // range.
-            if (distanceAB > maxDesiredDistance || distanceAB < minDesiredDistance)
+            if (distanceAB > MaxDesiredDistance || distanceAB < MinDesiredDistance)
             {
                 lineColor = Color.red;
             }

@@ -18,7 +18,7 @@ public class GameController : MonoBehaviour
     [Header("Settings")]
     public GameState gameState;
 
-    float TimeScale;
+    float startTimeScale;
     
     public LayerMask dotLayer;
     public Camera endGameCamera;
@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour
         }
         instance = this;
 
-        TimeScale = Time.timeScale;
+        startTimeScale = Time.timeScale;
 
         UserDetailsManager.OnCloudSaveFoundForNewPlayer += UserDetailsManager_OnCloudSaveFoundForNewPlayer;
     }
@@ -152,7 +152,7 @@ public class GameController : MonoBehaviour
 
         // Restores the time scale captured in Awake, so a scale left changed by an earlier scene
         // does not carry into this match.
-        Time.timeScale = TimeScale;
+        Time.timeScale = startTimeScale;
         heightRecord.count = SaveLoadHandler.highScoreData.highScoreFreeClimb;
 
         if (gyro == null)

@@ -14,10 +14,10 @@ public class AdjustLimbsLength : MonoBehaviour
     [PropertyTooltip("Change Length"), Button(ButtonSizes.Small)]
     public void ChangeLength()
     {
-        BodyReferences reff = this.GetComponent<BodyReferences>();
+        BodyReferences body = this.GetComponent<BodyReferences>();
 
         //Go through datas:
-        for (int i = 0; i < reff.limbs.Length; i++)
+        for (int i = 0; i < body.limbs.Length; i++)
         {
             //joints
             for (int j = 0; j < 10; j++)
@@ -38,11 +38,11 @@ public class AdjustLimbsLength : MonoBehaviour
                 {
                     // Joint j sits j spacings from the parent, e.g. j = 3 at 0.15 gives x offset
                     // -0.45.
-                    reff.limbs[i].parent.GetChild(j).position = reff.limbs[i].parent.position + new Vector3(jointDistance * -j, 0, 0);
+                    body.limbs[i].parent.GetChild(j).position = body.limbs[i].parent.position + new Vector3(jointDistance * -j, 0, 0);
                 }
                 else//right
                 {
-                    reff.limbs[i].parent.GetChild(j).position = reff.limbs[i].parent.position + new Vector3(jointDistance * j, 0, 0);
+                    body.limbs[i].parent.GetChild(j).position = body.limbs[i].parent.position + new Vector3(jointDistance * j, 0, 0);
                 }
             }
         }

@@ -52,8 +52,8 @@ public class SpawnStartNodes : MonoBehaviour
         // The dot goes at the last child of the limb group, so each limb's final joint must be its
         // last child in the hierarchy.
         Vector3 spawnPos = target.GetChild(target.childCount - 1).position;
-        GameObject newPos = Instantiate(m_dotPrefab, spawnPos, Quaternion.identity);
-        Dot spawnPin = newPos.GetComponent<Dot>();
+        GameObject newDot = Instantiate(m_dotPrefab, spawnPos, Quaternion.identity);
+        Dot spawnPin = newDot.GetComponent<Dot>();
         if (spawnPin != null)
         {
             // Pinned is called with null here because no limb has grabbed this starting dot yet.

@@ -22,12 +22,12 @@ public class TimerScript : MonoBehaviour
             // StartTimer(false) holds the value rather than resetting it.
             timer += Time.deltaTime;
             // Truncates toward zero, so 2.9 seconds shows as "2s".
-            int _timer = (int)timer;
+            int seconds = (int)timer;
             //set text
             if (timerText != null)
-                timerText.text = _timer + "s";
+                timerText.text = seconds + "s";
             if (timerTxtTMP != null)
-                timerTxtTMP.text = _timer + "s";
+                timerTxtTMP.text = seconds + "s";
         }
     }
 }

@@ -85,12 +85,11 @@ public class BoardLoader : MonoBehaviour
             loadedBoards[levelID].gameObject.SetActive(true);
             return;
         }
-        List<DotsBoard> tempBoardList = new List<DotsBoard>();
-        tempBoardList = sortedBoards[entrancesCount-1].sortedEntrances[exitsCount-1].boardList;
+        List<DotsBoard> matchingBoards = sortedBoards[entrancesCount-1].sortedEntrances[exitsCount-1].boardList;
         // Throws if no prefab has this entrance and exit combination.
-        int random = Random.Range(0, tempBoardList.Count);
+        int random = Random.Range(0, matchingBoards.Count);
         Vector3 spawnPos = new Vector3(0, levelID * boardsHeight, 0);
-        DotsBoard board = Instantiate(tempBoardList[random], spawnPos, Quaternion.identity, this.transform).GetComponent<DotsBoard>();
+        DotsBoard board = Instantiate(matchingBoards[random], spawnPos, Quaternion.identity, this.transform).GetComponent<DotsBoard>();
         board.loader = this;
         board.thisLevelID = levelID;
         // Time to minus for the board

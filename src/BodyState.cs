@@ -54,12 +54,12 @@ public class BodyState
 
     public void ApplyPosition(BodyReferences body)
     {
-        Rigidbody2D[] bodyRig = body.GetComponentsInChildren<Rigidbody2D>(true);
-        for(int rig = 0;rig<bodyRig.Length;rig++)
+        Rigidbody2D[] rigidbodies = body.GetComponentsInChildren<Rigidbody2D>(true);
+        for(int i = 0;i<rigidbodies.Length;i++)
         {
             // Velocities are cleared so the restored pose does not drift with momentum left over
             // from before.
-            bodyRig[rig].velocity = Vector2.zero;
+            rigidbodies[i].velocity = Vector2.zero;
         }
         for (int i = 0; i < trackObjs.Length; i++)
         {

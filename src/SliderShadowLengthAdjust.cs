@@ -19,13 +19,13 @@ public class SliderShadowLengthAdjust : MonoBehaviour
     [Button(ButtonSizes.Small)]
     public void SetLength()
     {
-        var sprender = GetComponent<SpriteRenderer>();
-        CapsuleCollider2D c = GetComponentInParent<SliderDot>().GetComponent<CapsuleCollider2D>();
-        if(c != null)
+        var shadowSprite = GetComponent<SpriteRenderer>();
+        CapsuleCollider2D sliderCollider = GetComponentInParent<SliderDot>().GetComponent<CapsuleCollider2D>();
+        if(sliderCollider != null)
         {
             // Height scales with collider length. For example, a collider height of 6.06 gives
             // 5.05 * 6.06 / 3.03 = 10.1.
-            sprender.size = new Vector2(originalWidth, originalHeight * c.size.y / (originalLength));
+            shadowSprite.size = new Vector2(originalWidth, originalHeight * sliderCollider.size.y / originalLength);
         }
 
     }

@@ -192,10 +192,10 @@ public class StorePositionsOfChildren : ScriptableObject
             }
 
             // Limbs with an ArmRender redraw to match the new child transforms.
-            var ar = targets[j].target.GetComponent<ArmRender>();
-            if (ar!= null)
+            var armRender = targets[j].target.GetComponent<ArmRender>();
+            if (armRender!= null)
             {
-                ar.RenderArm();
+                armRender.RenderArm();
             }
         }
     }

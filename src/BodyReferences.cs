@@ -606,7 +606,7 @@ public class BodyReferences : MonoBehaviour
     /// Clears the spawn point, then spawns the prefab only when id is a valid index, so any id
     /// outside the list just removes the accessory.
     /// </summary>
-    void ApplyLayeredAccesaries(AccesariesLayeredDB[] array, GameObject objPrefab, Transform spawnPoint, int id)
+    void ApplyLayeredAccesaries(AccesariesLayeredDB[] array, GameObject prefab, Transform spawnPoint, int id)
     {
         if (spawnPoint.childCount > 0)
         {
@@ -620,13 +620,13 @@ public class BodyReferences : MonoBehaviour
 
         if (id >= 0 && id < array.Length)
         {
-            GameObject go = Instantiate(objPrefab, spawnPoint);
-            LayeredAccessories layeredscr = go.GetComponent<LayeredAccessories>();
+            GameObject go = Instantiate(prefab, spawnPoint);
+            LayeredAccessories accessory = go.GetComponent<LayeredAccessories>();
             // Resets the local position so the accessory sits exactly on the spawn point.
-            layeredscr.transform.localPosition = Vector3.zero;
-            for (int i = 0; i < layeredscr.layers.Length; i++)
+            accessory.transform.localPosition = Vector3.zero;
+            for (int i = 0; i < accessory.layers.Length; i++)
             {
-                layeredscr.layers[i].SetWithLayers(array, id, i);
+                accessory.layers[i].SetWithLayers(array, id, i);
             }
         }
     }

@@ -219,16 +219,15 @@ public class DotsBoard : MonoBehaviour
     {
 
         
-        List<SliderDot> lst = new List<SliderDot>();
-        foreach (SliderDot sd in transform.GetComponentsInChildren<SliderDot>(true))
+        List<SliderDot> sliders = new List<SliderDot>();
+        foreach (SliderDot slider in transform.GetComponentsInChildren<SliderDot>(true))
         {
-            lst.Add(sd);
+            sliders.Add(slider);
              
         }
-        for (int i = 0; i < lst.Count; i++)
+        for (int i = 0; i < sliders.Count; i++)
         {
-            int time = lst[i].lifetime;
-            lst[i].lifetime = CalculateDotsTimer(time,timeToRemove);
+            sliders[i].lifetime = CalculateDotsTimer(sliders[i].lifetime,timeToRemove);
         }
         
     }

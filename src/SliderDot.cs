@@ -19,8 +19,7 @@ public class SliderDot : Dot
             // The limb is joined to the movable hinge body, and the hinge is moved onto the limb
             // so the joint starts with no offset.
             pinnedLimb.pin.connectedBody = hingePoint;
-            Vector2 ppos = pinnedLimb.transform.position;
-            hingePoint.position = ppos;
+            hingePoint.position = pinnedLimb.transform.position;
         }
     }
     public override void UnPinnedEffect()

@@ -7,12 +7,12 @@ public class ObjectPoolItem
     public int amountToPool;
     public bool shouldExpand = true;
 
-    public ObjectPoolItem(GameObject obj, int amt, bool exp = true)
+    public ObjectPoolItem(GameObject prefab, int amount, bool expand = true)
     {
-        objectToPool = obj;
+        objectToPool = prefab;
         // Each pool gets at least 2 objects: a request for 0 yields 2. This applies only through
         // the constructor, not to inspector values.
-        amountToPool = Mathf.Max(amt, 2);
-        shouldExpand = exp;
+        amountToPool = Mathf.Max(amount, 2);
+        shouldExpand = expand;
     }
 }

@@ -147,10 +147,10 @@ public class DotsGrid : MonoBehaviour
             for (int i = 0; i < 20; i++)
             {
                 GameObject dot = GameObject.Instantiate(GS.data.dotPrefab, transform);
-                Dot _dot = dot.GetComponent<Dot>();
+                Dot newDot = dot.GetComponent<Dot>();
                 // Draws from the seeded random state, so colors repeat for the same seed.
-                _dot.colorID = Random.Range(0, _dot.randomColors.Length);
-                _dot.giveRandomColorOnStart = false;
+                newDot.colorID = Random.Range(0, newDot.randomColors.Length);
+                newDot.giveRandomColorOnStart = false;
                 dot.transform.localScale = new Vector3(GS.data.dotScale, GS.data.dotScale, GS.data.dotScale);
                 dotsList.Add(dot.transform);
                 dot.transform.parent = dotParent;

@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Keeps every save slot as static state with a SHA-256 hash per file in HashData.json, so a file
 /// whose hash no longer matches is rejected on load and replaced with defaults. Save and load call
-/// instance.Encrypt, so Awake must have run first.
+/// instance.ComputeHash, so Awake must have run first.
 /// </summary>
 public class SaveLoadHandler : MonoBehaviour
 {
@@ -729,18 +729,18 @@ public class SaveLoadHandler : MonoBehaviour
         string json = JsonUtility.ToJson(dataObj, true);
         File.WriteAllText(path, json);
 
-        hashString = instance.Encrypt(json);
+        hashString = instance.ComputeHash(json);
     }
 
     /// <summary>
-    /// This is a hash, not encryption. The SHA-256 of the UTF-8 text is returned as 64 uppercase
+    /// The SHA-256 of the UTF-8 text is returned as 64 uppercase
     /// hex characters (32 bytes, "X2" each), so it can be compared by plain string equality.
     /// </summary>
-    string Encrypt(string jsonData)
+    string ComputeHash(string jsonData)
     {
-        SHA256Managed sm = new SHA256Managed();
+        SHA256Managed sha256 = new SHA256Managed();
         string hash = string.Empty;
-        byte[] hashValue = sm.ComputeHash(
+        byte[] hashValue = sha256.ComputeHash(
             Encoding.UTF8.GetBytes(jsonData),
             0, Encoding.UTF8.GetByteCount(jsonData)
             );
@@ -762,18 +762,18 @@ public class SaveLoadHandler : MonoBehaviour
     {
         string json;
 
-        //Retrieving json core data
+        //Retrieving the saved json
         string path = Path.Combine(Application.persistentDataPath, saveFileName);
         json = File.ReadAllText(path);
 
-        string encryptedHash = instance.Encrypt(json);
-        if (encryptedHash == saveHash)
+        string generatedHash = instance.ComputeHash(json);
+        if (generatedHash == saveHash)
         {
             return json;
         }
         else
         {
-            HashError(encryptedHash, saveHash);
+            HashError(generatedHash, saveHash);
             return string.Empty;
         }
     }

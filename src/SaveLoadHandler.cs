@@ -117,15 +117,12 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SaveCoreData");
             }
 
-            // This copies the reference, not the object. SaveData writes the new hash into this
-            // same HashSaveData, so the HashData.json write below already contains it.
-            var savetmp = hashData;
             // The data file must be written and hashed before HashData.json is written. In the
             // other order the stored hash would be the previous one, and the next load would reset
             // this slot.
             SaveData(coreData, "CoreData.json", ref hashData.coreSaveHash);
             // The hash file itself is not verified, so its own hash goes into a throwaway field.
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnCoreDataSaved != null)
             {
@@ -148,9 +145,8 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SaveNameData");
             }
 
-            var savetmp = hashData;
             SaveData(nameData, "NameData.json", ref hashData.nameSaveHash);
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnNameDataSaved != null)
             {
@@ -172,10 +168,9 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SaveHighScoreData");
             }
 
-            var savetmp = hashData;
             SaveData(highScoreData, "HighScoreData.json", ref hashData.highScoreSaveHash);
             Debug.Log(highScoreData.highScoreFreeClimb);
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnHighScoreSaved != null)
             {
@@ -197,9 +192,8 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SaveCurrencyData");
             }
 
-            var savetmp = hashData;
             SaveData(currencyData, "CurrencyData.json", ref hashData.currencySaveHash);
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnCurrencySaved != null)
             {
@@ -221,9 +215,8 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SaveCosmeticData");
             }
 
-            var savetmp = hashData;
             SaveData(cosmeticData, "CosmeticData.json", ref hashData.cosmeticSaveHash);
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnCosmeticSaved != null)
             {
@@ -245,9 +238,8 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SavePoseDexData");
             }
 
-            var savetmp = hashData;
             SaveData(poseDexData, "PoseDexData.json", ref hashData.poseDexSaveHash);
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnPoseDexSaved != null)
             {
@@ -269,9 +261,8 @@ public class SaveLoadHandler : MonoBehaviour
                 Debug.Log("SaveNotificationData");
             }
 
-            var savetmp = hashData;
             SaveData(notificationData, "NotificationData.json", ref hashData.notificationSaveHash);
-            SaveData(savetmp, "HashData.json", ref dummyRef);
+            SaveData(hashData, "HashData.json", ref dummyRef);
 
             if (OnNotificationSaved != null)
             {

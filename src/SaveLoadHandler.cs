@@ -571,9 +571,9 @@ public class SaveLoadHandler : MonoBehaviour
     {
         try
         {
-            string poseDexHashPath = Path.Combine(Application.persistentDataPath, "HashData.json");
-            string poseDexHashString = File.ReadAllText(poseDexHashPath);
-            hashData = JsonUtility.FromJson<HashSaveData>(poseDexHashString);
+            string notificationHashPath = Path.Combine(Application.persistentDataPath, "HashData.json");
+            string notificationHashString = File.ReadAllText(notificationHashPath);
+            hashData = JsonUtility.FromJson<HashSaveData>(notificationHashString);
 
             var pJson = GetSavedJsonData("NotificationData.json", ref hashData.notificationSaveHash);
             if (pJson != string.Empty)

@@ -336,11 +336,11 @@ public class SaveLoadHandler : MonoBehaviour
             // a stale copy would overwrite their hashes in HashData.json.
             hashData = JsonUtility.FromJson<HashSaveData>(coreDataHashString);
 
-            var pJson = GetSavedJsonData("CoreData.json", ref hashData.coreSaveHash);
+            var savedJson = GetSavedJsonData("CoreData.json", ref hashData.coreSaveHash);
 
-            if (pJson != string.Empty)
+            if (savedJson != string.Empty)
             {
-                coreData = JsonUtility.FromJson<CoreData>(pJson);
+                coreData = JsonUtility.FromJson<CoreData>(savedJson);
             }
             else
             {
@@ -364,10 +364,10 @@ public class SaveLoadHandler : MonoBehaviour
             hashData = JsonUtility.FromJson<HashSaveData>(nameDataHashString);
 
 
-            var pJson = GetSavedJsonData("NameData.json", ref hashData.nameSaveHash);
-            if (pJson != string.Empty)
+            var savedJson = GetSavedJsonData("NameData.json", ref hashData.nameSaveHash);
+            if (savedJson != string.Empty)
             {
-                nameData = JsonUtility.FromJson<NameSaveData>(pJson);
+                nameData = JsonUtility.FromJson<NameSaveData>(savedJson);
             }
             else
             {
@@ -391,10 +391,10 @@ public class SaveLoadHandler : MonoBehaviour
             hashData = JsonUtility.FromJson<HashSaveData>(highScoreHashString);
 
 
-            var pJson = GetSavedJsonData("HighScoreData.json", ref hashData.highScoreSaveHash);
-            if (pJson != string.Empty)
+            var savedJson = GetSavedJsonData("HighScoreData.json", ref hashData.highScoreSaveHash);
+            if (savedJson != string.Empty)
             {
-                highScoreData = JsonUtility.FromJson<HighScoreSaveData>(pJson);
+                highScoreData = JsonUtility.FromJson<HighScoreSaveData>(savedJson);
             }
             else
             {
@@ -417,10 +417,10 @@ public class SaveLoadHandler : MonoBehaviour
             string currencyHashString = File.ReadAllText(currencyHashPath);
             hashData = JsonUtility.FromJson<HashSaveData>(currencyHashString);
 
-            var pJson = GetSavedJsonData("CurrencyData.json", ref hashData.currencySaveHash);
-            if (pJson != string.Empty)
+            var savedJson = GetSavedJsonData("CurrencyData.json", ref hashData.currencySaveHash);
+            if (savedJson != string.Empty)
             {
-                currencyData = JsonUtility.FromJson<CurrencySaveData>(pJson);
+                currencyData = JsonUtility.FromJson<CurrencySaveData>(savedJson);
             }
             else
             {
@@ -447,10 +447,10 @@ public class SaveLoadHandler : MonoBehaviour
             string cosmeticHashString = File.ReadAllText(cosmeticHashPath);
             hashData = JsonUtility.FromJson<HashSaveData>(cosmeticHashString);
 
-            var pJson = GetSavedJsonData("CosmeticData.json", ref hashData.cosmeticSaveHash);
-            if (pJson != string.Empty)
+            var savedJson = GetSavedJsonData("CosmeticData.json", ref hashData.cosmeticSaveHash);
+            if (savedJson != string.Empty)
             {
-                cosmeticData = JsonUtility.FromJson<CosmeticSaveData>(pJson);
+                cosmeticData = JsonUtility.FromJson<CosmeticSaveData>(savedJson);
 
                 // Fills only the arrays that deserialized as null and keeps the rest, so unlocks
                 // already stored survive.
@@ -539,10 +539,10 @@ public class SaveLoadHandler : MonoBehaviour
             string poseDexHashString = File.ReadAllText(poseDexHashPath);
             hashData = JsonUtility.FromJson<HashSaveData>(poseDexHashString);
 
-            var pJson = GetSavedJsonData("PoseDexData.json", ref hashData.poseDexSaveHash);
-            if (pJson != string.Empty)
+            var savedJson = GetSavedJsonData("PoseDexData.json", ref hashData.poseDexSaveHash);
+            if (savedJson != string.Empty)
             {
-                poseDexData = JsonUtility.FromJson<PoseDexSaveData>(pJson);
+                poseDexData = JsonUtility.FromJson<PoseDexSaveData>(savedJson);
                 // PoseTileManager may not exist in the current scene. When it does, it is
                 // refreshed from the data just loaded.
                 if (PoseTileManager.instance != null)
@@ -575,10 +575,10 @@ public class SaveLoadHandler : MonoBehaviour
             string notificationHashString = File.ReadAllText(notificationHashPath);
             hashData = JsonUtility.FromJson<HashSaveData>(notificationHashString);
 
-            var pJson = GetSavedJsonData("NotificationData.json", ref hashData.notificationSaveHash);
-            if (pJson != string.Empty)
+            var savedJson = GetSavedJsonData("NotificationData.json", ref hashData.notificationSaveHash);
+            if (savedJson != string.Empty)
             {
-                notificationData = JsonUtility.FromJson<NotificationSaveData>(pJson);
+                notificationData = JsonUtility.FromJson<NotificationSaveData>(savedJson);
 
                 // Checked before any field is touched, so the null checks below cannot dereference
                 // a null object.

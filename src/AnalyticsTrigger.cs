@@ -9,7 +9,7 @@ using UnityEngine;
 public class AnalyticsTrigger : MonoBehaviour
 {
     public static AnalyticsTrigger instance;
-    private string s = "FirstInteractionComplete";
+    private string firstInteractionKey = "FirstInteractionComplete";
 
     void Awake()
     {
@@ -33,9 +33,9 @@ public class AnalyticsTrigger : MonoBehaviour
     {
 	    // Seeds the flag with 0 only on first run, so a value stored by an earlier session is
 	    // never overwritten.
-	    if (!PlayerPrefs.HasKey(s))
+	    if (!PlayerPrefs.HasKey(firstInteractionKey))
         {
-            PlayerPrefs.SetInt(s, 0);
+            PlayerPrefs.SetInt(firstInteractionKey, 0);
         }
     }
 
@@ -48,8 +48,6 @@ public class AnalyticsTrigger : MonoBehaviour
 
     public void TutorialChecks(string _name)
     {
-        // This local dictionary shadows the field of the same name; the field holds the
-        // PlayerPrefs key.
         Dictionary<string, string> s = new Dictionary<string, string>();
         s.Add("LevelName", _name);
         // Sends the same event name as EnterALevel, with LevelName only and no LevelID.
@@ -103,7 +101,7 @@ public class AnalyticsTrigger : MonoBehaviour
             // The event is sent only while the stored flag is 0. Nothing in this class sets it to
             // anything else, so it fires on every tutorial interaction until some other code
             // changes the key.
-            if (PlayerPrefs.GetInt(s) == 0)
+            if (PlayerPrefs.GetInt(firstInteractionKey) == 0)
             {
                 Dictionary<string, string> s2 = new Dictionary<string, string> { { "Name", _name } };
                 Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("FirstInteraction", s2);

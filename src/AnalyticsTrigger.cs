@@ -48,35 +48,35 @@ public class AnalyticsTrigger : MonoBehaviour
 
     public void TutorialChecks(string _name)
     {
-        Dictionary<string, string> s = new Dictionary<string, string>();
-        s.Add("LevelName", _name);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters.Add("LevelName", _name);
         // Sends the same event name as EnterALevel, with LevelName only and no LevelID.
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelStart", s);
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelStart", parameters);
     }
 
     public void EnterALevel(int _i, string _name)
     {
-        Dictionary<string, string> s = new Dictionary<string, string>();
-        s.Add("LevelName", _name);
-        s.Add("LevelID", "" + _i);
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelStart", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters.Add("LevelName", _name);
+        parameters.Add("LevelID", "" + _i);
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelStart", parameters);
     }
 
     public void ExitALevel(int _i, string _name)
     {
-        Dictionary<string, string> s = new Dictionary<string, string>();
-        s.Add("LevelName", _name);
-        s.Add("LevelID", "" + _i);
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelExit", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters.Add("LevelName", _name);
+        parameters.Add("LevelID", "" + _i);
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelExit", parameters);
     }
 
 
     public void LogHeight(float _height)
     {
-        Dictionary<string, string> s = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
         // Height is rounded to the nearest whole unit before sending, so 12.6 is reported as "13".
-        s.Add("Height", Mathf.RoundToInt(_height).ToString());
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("HeightReached", s);
+        parameters.Add("Height", Mathf.RoundToInt(_height).ToString());
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("HeightReached", parameters);
 
         Dictionary<string, object> t = new Dictionary<string, object> {
                 { "Height", _height }
@@ -85,9 +85,9 @@ public class AnalyticsTrigger : MonoBehaviour
 
     public void CosmeticsPurchased(string _cosmeticBodyPart)
     {
-        Dictionary<string, string> s = new Dictionary<string, string>();
-        s.Add("CosmeticPart", _cosmeticBodyPart);
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("CosmeticsPurchased", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters.Add("CosmeticPart", _cosmeticBodyPart);
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("CosmeticsPurchased", parameters);
     }
 
     /// <summary>
@@ -103,8 +103,8 @@ public class AnalyticsTrigger : MonoBehaviour
             // changes the key.
             if (PlayerPrefs.GetInt(firstInteractionKey) == 0)
             {
-                Dictionary<string, string> s2 = new Dictionary<string, string> { { "Name", _name } };
-                Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("FirstInteraction", s2);
+                Dictionary<string, string> parameters = new Dictionary<string, string> { { "Name", _name } };
+                Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("FirstInteraction", parameters);
             }
         }        
     }
@@ -140,11 +140,11 @@ public class AnalyticsTrigger : MonoBehaviour
             _scoreBoard = "0-15";
         }
         // The bucketed height is sent under the key "TimeElapsed".
-        Dictionary<string, string> s = new Dictionary<string, string>
+        Dictionary<string, string> parameters = new Dictionary<string, string>
                 {
                     { "TimeElapsed", _scoreBoard }
                 };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("EndGameResults", s);
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("EndGameResults", parameters);
     }
 
     public void MoreGamesButtonTapped()
@@ -152,7 +152,7 @@ public class AnalyticsTrigger : MonoBehaviour
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEvent("MoreGamesButtonTapped");
 
         float time = PlayTimeTracker.instance.timePlaying;
-        Dictionary<string, object> s = new Dictionary<string, object> {
+        Dictionary<string, object> parameters = new Dictionary<string, object> {
                 { "TimeElapsed", time }
             };
     }
@@ -162,7 +162,7 @@ public class AnalyticsTrigger : MonoBehaviour
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEvent("LeaderBoardsButtonTapped");
 
         float time = PlayTimeTracker.instance.timePlaying;
-        Dictionary<string, object> s = new Dictionary<string, object> {
+        Dictionary<string, object> parameters = new Dictionary<string, object> {
                 { "TimeElapsed", time }
             };
     }
@@ -172,22 +172,22 @@ public class AnalyticsTrigger : MonoBehaviour
         // Returns null if the value is not a named member of RewardAdType, and that null is then
         // sent as the parameter.
         string typeString = Enum.GetName(typeof(RewardAdType), type);
-        Dictionary<string, string> s = new Dictionary<string, string> { { "RewardType", typeString } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("PromptRewardAd", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "RewardType", typeString } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("PromptRewardAd", parameters);
     }
 
     public void RejectRewardAd(RewardAdType type)
     {
         string typeString = Enum.GetName(typeof(RewardAdType), type);
-        Dictionary<string, string> s = new Dictionary<string, string> { { "RewardType", typeString } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("RejectRewardAd", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "RewardType", typeString } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("RejectRewardAd", parameters);
     }
 
     public void AcceptRewardAd(RewardAdType type)
     {
         string typeString = Enum.GetName(typeof(RewardAdType), type);
-        Dictionary<string, string> s = new Dictionary<string, string> { { "RewardType", typeString } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("AcceptRewardAd", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "RewardType", typeString } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("AcceptRewardAd", parameters);
     }
 
     /// <summary>
@@ -221,27 +221,27 @@ public class AnalyticsTrigger : MonoBehaviour
 
     public static void StartIAP(string IAPname)
     {
-        Dictionary<string, string> s = new Dictionary<string, string> { { "IAP name", IAPname } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("StartIAP", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "IAP name", IAPname } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("StartIAP", parameters);
     }
 
     public static void SuccessIAP(string IAPname)
     {
-        Dictionary<string, string> s = new Dictionary<string, string> { { "IAP name", IAPname } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("SuccessIAP", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "IAP name", IAPname } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("SuccessIAP", parameters);
     }
 
     public static void FailIAP(string IAPname)
     {
-        Dictionary<string, string> s = new Dictionary<string, string> { { "IAP name", IAPname } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("FailIAP", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "IAP name", IAPname } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("FailIAP", parameters);
     }
 
     private void AdManager_OnIncentivizedCallBack(bool wasSuccessful, GameObject arg2)
     {
         // Only the success flag is reported; the GameObject argument is ignored.
-        Dictionary<string, string> s = new Dictionary<string, string> { { "Arg", wasSuccessful.ToString() } };
-        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("Ad_OnIncentivizedCallBack", s);
+        Dictionary<string, string> parameters = new Dictionary<string, string> { { "Arg", wasSuccessful.ToString() } };
+        Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("Ad_OnIncentivizedCallBack", parameters);
     }
 
     public void PirateDetected()

@@ -31,17 +31,17 @@ public class CosmeticAchievements : AchievementScript
     // Start is called before the first frame update
     void Start()
     {
-        DoThePlayerPrefsThing(ref m_skinCosmeticAchievements);
+        LoadTriggeredFlags(ref m_skinCosmeticAchievements);
         
-        DoThePlayerPrefsThing(ref m_headCosmeticsAchievements);
+        LoadTriggeredFlags(ref m_headCosmeticsAchievements);
 
-        DoThePlayerPrefsThing(ref m_bodyCosmeticsAchievements);
+        LoadTriggeredFlags(ref m_bodyCosmeticsAchievements);
 
-        DoThePlayerPrefsThing(ref m_wristCosmeticsAchievements);
+        LoadTriggeredFlags(ref m_wristCosmeticsAchievements);
 
-        DoThePlayerPrefsThing(ref m_ankleCosmeticsAchievements);
+        LoadTriggeredFlags(ref m_ankleCosmeticsAchievements);
 
-        DoThePlayerPrefsThing(ref m_tattooCosmeticsAchievements);
+        LoadTriggeredFlags(ref m_tattooCosmeticsAchievements);
         
     }
 
@@ -50,20 +50,20 @@ public class CosmeticAchievements : AchievementScript
     /// Same load rule for every array: a stored 1 marks the achievement earned, and a missing key
     /// is created as 0. Any other stored value leaves the flag unchanged.
     /// </summary>
-    private void DoThePlayerPrefsThing(ref AchievementInfo[] _ai)
+    private void LoadTriggeredFlags(ref AchievementInfo[] achievements)
     {
-        for (int i = 0; i < _ai.Length; i++)
+        for (int i = 0; i < achievements.Length; i++)
         {
-            if (PlayerPrefs.HasKey(_ai[i].m_achievementID))
+            if (PlayerPrefs.HasKey(achievements[i].m_achievementID))
             {
-                if (PlayerPrefs.GetInt(_ai[i].m_achievementID) == 1)
+                if (PlayerPrefs.GetInt(achievements[i].m_achievementID) == 1)
                 {
-                    _ai[i].m_hasBeenTriggered = true;
+                    achievements[i].m_hasBeenTriggered = true;
                 }
             }
             else
             {
-                PlayerPrefs.SetInt(_ai[i].m_achievementID, 0);
+                PlayerPrefs.SetInt(achievements[i].m_achievementID, 0);
             }
         }
     }

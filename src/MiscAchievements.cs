@@ -60,18 +60,18 @@ public class MiscAchievements : AchievementScript
     /// A stored 1 marks the achievement earned. A missing key is created as 0 so later reads find
     /// it, and other values leave the flag as it was.
     /// </summary>
-    private void CheckPlayerPrefs(AchievementInfo _ai)
+    private void CheckPlayerPrefs(AchievementInfo achievement)
     {
-        if(PlayerPrefs.HasKey(_ai.m_achievementID))
+        if(PlayerPrefs.HasKey(achievement.m_achievementID))
         {
-            if(PlayerPrefs.GetInt(_ai.m_achievementID) == 1)
+            if(PlayerPrefs.GetInt(achievement.m_achievementID) == 1)
             {
-                _ai.m_hasBeenTriggered = true;
+                achievement.m_hasBeenTriggered = true;
             }
         }
         else
         {
-            PlayerPrefs.SetInt(_ai.m_achievementID, 0);
+            PlayerPrefs.SetInt(achievement.m_achievementID, 0);
         }
     }
 

@@ -8,23 +8,23 @@ public class BoardAnalytics : MonoBehaviour
 {
     public void BoardEntered()
     {
-        AnalyticsTrigger trig = AnalyticsTrigger.instance;
-        DotsBoard def = GetComponent<DotsBoard>();
+        AnalyticsTrigger analytics = AnalyticsTrigger.instance;
+        DotsBoard board = GetComponent<DotsBoard>();
         // Analytics are skipped silently when no AnalyticsTrigger exists. The DotsBoard is still
         // required, since a missing one throws inside this branch.
-        if (trig != null)
+        if (analytics != null)
         {
-            trig.EnterALevel(def.thisLevelID, gameObject.name);
+            analytics.EnterALevel(board.thisLevelID, gameObject.name);
         }
     }
 
     public void BoardExit()
     {
-        AnalyticsTrigger trig = AnalyticsTrigger.instance;
-        DotsBoard def = GetComponent<DotsBoard>();
-        if (trig != null)
+        AnalyticsTrigger analytics = AnalyticsTrigger.instance;
+        DotsBoard board = GetComponent<DotsBoard>();
+        if (analytics != null)
         {
-            trig.ExitALevel(def.thisLevelID, gameObject.name);
+            analytics.ExitALevel(board.thisLevelID, gameObject.name);
         }
     }
 }

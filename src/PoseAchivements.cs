@@ -50,15 +50,15 @@ public class PoseAchivements : AchievementScript
     {
         // Looked up on every call, so no reference is kept. In a scene without a PoseTileManager
         // this is null and nothing is checked.
-        PoseTileManager ptm = FindObjectOfType<PoseTileManager>();
+        PoseTileManager poseTileManager = FindObjectOfType<PoseTileManager>();
 
-        if(ptm != null)
+        if(poseTileManager != null)
         {
             for (int i = 0; i < m_poseAchievements.Length; i++)
             {
                 // currentCount must equal a threshold exactly, e.g. a count of 5 unlocks only the
                 // entry needing 5.
-                if (ptm.currentCount == m_poseAchievements[i].m_amountNeededToTriggerAchievement && !m_poseAchievements[i].m_hasBeenTriggered)
+                if (poseTileManager.currentCount == m_poseAchievements[i].m_amountNeededToTriggerAchievement && !m_poseAchievements[i].m_hasBeenTriggered)
                 {
                     TriggerAchievement(m_poseAchievements[i].m_achievementID);
                     m_poseAchievements[i].m_hasBeenTriggered = true;

@@ -32,9 +32,9 @@ public class ShareManagerScript : MonoBehaviour
         RenderTexture.active = texture;
         screenshot.ReadPixels(new Rect(0, 0, texture.width, texture.height), 0, 0);
         screenshot.Apply();
-        var encodedJpg = screenshot.EncodeToPNG();
+        var encodedPng = screenshot.EncodeToPNG();
         filePath = Path.Combine(Application.temporaryCachePath, "shared img.png");
-        System.IO.File.WriteAllBytes(filePath, encodedJpg);
+        System.IO.File.WriteAllBytes(filePath, encodedPng);
         // Destroying the texture frees its native copy, which would otherwise linger until assets
         // are unloaded.
         Destroy(screenshot);

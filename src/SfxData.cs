@@ -62,9 +62,9 @@ public class SfxData : ScriptableObject
     {
         if (clips.Length > 0)
         {
-            GameObject temp = new GameObject();
-            AudioSource newSource = temp.AddComponent<AudioSource>();
-            SfxObject sfxObject = temp.AddComponent<SfxObject>();
+            GameObject sfxGameObject = new GameObject();
+            AudioSource newSource = sfxGameObject.AddComponent<AudioSource>();
+            SfxObject sfxObject = sfxGameObject.AddComponent<SfxObject>();
             sfxObject.AS = newSource;
             sfxObject.AS.playOnAwake = false;
             sfxObject.gameObject.name = "SFX - " + this.name;

@@ -29,9 +29,9 @@ public class AchievementManager : MonoBehaviour {
         }
     }
 
-    public void ATriggerAchievement(string _s)
+    public void ATriggerAchievement(string achievementId)
     {
         // 100 reports the achievement at full progress.
-        GameCentre.DoAchievement(_s, 100);
+        GameCentre.DoAchievement(achievementId, 100);
     }
 }

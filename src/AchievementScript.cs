@@ -3,13 +3,13 @@ using UnityEngine;
 public class AchievementScript : MonoBehaviour {
 	
 
-    public void TriggerAchievement(string _s)
+    public void TriggerAchievement(string achievementId)
     {
         // The hub is searched for on every call; without one, the unlock is only logged.
         AchievementManager achManager = FindObjectOfType<AchievementManager>();
         if(achManager != null)
         {
-            achManager.ATriggerAchievement(_s);
+            achManager.ATriggerAchievement(achievementId);
         }
         else
         {

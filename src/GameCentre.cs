@@ -42,9 +42,9 @@ public class GameCentre : MonoBehaviour
         }
     }
 
-    public static void DoAchievement(string _aid, double _aprogress)
+    public static void DoAchievement(string achievementId, double progress)
     {
-        Noodle.NoodleSingleton<Noodle.NoodleSocial>.Instance.UnlockAchievementIncrement(_aid, _aprogress, null);
+        Noodle.NoodleSingleton<Noodle.NoodleSocial>.Instance.UnlockAchievementIncrement(achievementId, progress, null);
     }
 
     public static void SetScore(int score)

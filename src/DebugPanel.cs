@@ -15,7 +15,7 @@ public class DebugPanel : MonoBehaviour
     public GameObject button;
     public GameObject panel;
 
-    float t=5;
+    float timeLeft=5;
     int count=0;
     bool doingCountDown=false;
 
@@ -44,7 +44,7 @@ public class DebugPanel : MonoBehaviour
                 StartCoroutine(CountDown());
             }
             // Each tap adds half a second, so steady tapping stretches the window.
-            t+=0.5f;
+            timeLeft+=0.5f;
             if (count>=ClickHowManyTimesToOpen)
             {
                 panel.SetActive(true);
@@ -54,12 +54,12 @@ public class DebugPanel : MonoBehaviour
     IEnumerator CountDown()
     {
         // Starts at withinHowManySeconds, so the extra time from the first tap is discarded.
-        t=withinHowManySeconds;
+        timeLeft=withinHowManySeconds;
         doingCountDown=true;
-        while(t>0 && count <ClickHowManyTimesToOpen)
+        while(timeLeft>0 && count <ClickHowManyTimesToOpen)
         {
             // Unscaled time keeps the window running while the game is paused.
-            t-=Time.unscaledDeltaTime;
+            timeLeft-=Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         // The count resets whether the window ran out or the panel opened.

@@ -80,13 +80,13 @@ public class CosmeticAchievements : AchievementScript
     public void CheckSkinCosmetics()
     {
         // Number of unlocked skins, e.g. 3 unlocked out of 10 gives 3.
-        int tempCount = 0;
+        int unlockedCount = 0;
 
         for (int i =0; i < achievementDB.skinLists.list.Length; i ++) 
         {
             if(!achievementDB.skinLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
@@ -95,7 +95,7 @@ public class CosmeticAchievements : AchievementScript
             // Only a threshold equal to the current count fires. With thresholds 1, 5 and 10, a
             // count of 3 unlocks nothing, so a check has to run after each unlock to land on every
             // threshold.
-            if (m_skinCosmeticAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_skinCosmeticAchievements[i].m_hasBeenTriggered)
+            if (m_skinCosmeticAchievements[i].m_amountNeededToTriggerAchievement == unlockedCount && !m_skinCosmeticAchievements[i].m_hasBeenTriggered)
             {
                 // Storing 1 after triggering stops it firing again after a restart.
                 TriggerAchievement(m_skinCosmeticAchievements[i].m_achievementID);
@@ -111,20 +111,20 @@ public class CosmeticAchievements : AchievementScript
     /// </summary>
     public void CheckHeadCosmetics()
     {
-        int tempCount = 0;
+        int unlockedCount = 0;
         
 
         for (int i = 0; i < achievementDB.hairLists.list.Length; i++) 
         {
             if (!achievementDB.hairLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
         for(int i =0; i < m_headCosmeticsAchievements.Length; i++)
         {
-            if(m_headCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_headCosmeticsAchievements[i].m_hasBeenTriggered)
+            if(m_headCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == unlockedCount && !m_headCosmeticsAchievements[i].m_hasBeenTriggered)
             {
                 TriggerAchievement(m_headCosmeticsAchievements[i].m_achievementID);
                 m_headCosmeticsAchievements[i].m_hasBeenTriggered = true;
@@ -138,20 +138,20 @@ public class CosmeticAchievements : AchievementScript
     /// </summary>
     public void CheckBodyCosmetics()
     {
-        int tempCount = 0;
+        int unlockedCount = 0;
 
 
         for(int i = 0; i < achievementDB.buttLists.list.Length; i++)
         {
             if(!achievementDB.buttLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
         for(int i =0; i < m_bodyCosmeticsAchievements.Length; i ++)
         {
-            if(m_bodyCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_bodyCosmeticsAchievements[i].m_hasBeenTriggered)
+            if(m_bodyCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == unlockedCount && !m_bodyCosmeticsAchievements[i].m_hasBeenTriggered)
             {
                 TriggerAchievement(m_bodyCosmeticsAchievements[i].m_achievementID);
                 m_bodyCosmeticsAchievements[i].m_hasBeenTriggered = true;
@@ -166,21 +166,21 @@ public class CosmeticAchievements : AchievementScript
     /// </summary>
     public void CheckWristsCosmetics()
     {
-        int tempCount = 0;
+        int unlockedCount = 0;
 
 
         for(int i =0; i < achievementDB.wraistLists.list.Length; i++)
         {
             if(!achievementDB.wraistLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
 
         for(int i =0; i < m_wristCosmeticsAchievements.Length; i++)
         {
-            if (m_wristCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_wristCosmeticsAchievements[i].m_hasBeenTriggered)
+            if (m_wristCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == unlockedCount && !m_wristCosmeticsAchievements[i].m_hasBeenTriggered)
             {
                 TriggerAchievement(m_wristCosmeticsAchievements[i].m_achievementID);
                 m_wristCosmeticsAchievements[i].m_hasBeenTriggered = true;
@@ -195,20 +195,20 @@ public class CosmeticAchievements : AchievementScript
     /// </summary>
     public void CheckAnkleCosmetics()
     {
-        int tempCount = 0;
+        int unlockedCount = 0;
 
 
         for(int i =0; i < achievementDB.ankleLists.list.Length; i++)
         {
             if(!achievementDB.ankleLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
         for(int i =0; i < m_ankleCosmeticsAchievements.Length; i++)
         {
-            if(m_ankleCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_ankleCosmeticsAchievements[i].m_hasBeenTriggered)
+            if(m_ankleCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == unlockedCount && !m_ankleCosmeticsAchievements[i].m_hasBeenTriggered)
             {
                 TriggerAchievement(m_ankleCosmeticsAchievements[i].m_achievementID);
                 m_ankleCosmeticsAchievements[i].m_hasBeenTriggered = true;
@@ -219,14 +219,14 @@ public class CosmeticAchievements : AchievementScript
 
     public void CheckTattooCosmetics()
     {
-        int tempCount = 0;
+        int unlockedCount = 0;
 
 
         for(int i =0; i <achievementDB.rightThighLists.list.Length; i++)
         {
             if(!achievementDB.rightThighLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
@@ -234,13 +234,13 @@ public class CosmeticAchievements : AchievementScript
         {
             if(!achievementDB.leftShoulderLists.list[i].locked)
             {
-                tempCount++;
+                unlockedCount++;
             }
         }
 
         for(int i= 0; i < m_tattooCosmeticsAchievements.Length; i++)
         {
-            if(m_tattooCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == tempCount && !m_tattooCosmeticsAchievements[i].m_hasBeenTriggered)
+            if(m_tattooCosmeticsAchievements[i].m_amountNeededToTriggerAchievement == unlockedCount && !m_tattooCosmeticsAchievements[i].m_hasBeenTriggered)
             {
                 TriggerAchievement(m_tattooCosmeticsAchievements[i].m_achievementID);
                 m_tattooCosmeticsAchievements[i].m_hasBeenTriggered = true;

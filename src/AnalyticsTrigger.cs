@@ -54,19 +54,19 @@ public class AnalyticsTrigger : MonoBehaviour
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelStart", parameters);
     }
 
-    public void EnterALevel(int _i, string _name)
+    public void EnterALevel(int _levelID, string _name)
     {
         Dictionary<string, string> parameters = new Dictionary<string, string>();
         parameters.Add("LevelName", _name);
-        parameters.Add("LevelID", "" + _i);
+        parameters.Add("LevelID", "" + _levelID);
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelStart", parameters);
     }
 
-    public void ExitALevel(int _i, string _name)
+    public void ExitALevel(int _levelID, string _name)
     {
         Dictionary<string, string> parameters = new Dictionary<string, string>();
         parameters.Add("LevelName", _name);
-        parameters.Add("LevelID", "" + _i);
+        parameters.Add("LevelID", "" + _levelID);
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("LevelExit", parameters);
     }
 

@@ -85,9 +85,9 @@ public class BGMManager : MonoBehaviour
         m_allowTransitionOutOfMenu = true;
     }
 
-    public void SetDeathPermission(bool _b)
+    public void SetDeathPermission(bool _isDeath)
     {
-        m_isDeath = _b;
+        m_isDeath = _isDeath;
     }
 
     public void TransitionOutOfIntro()

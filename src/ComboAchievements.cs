@@ -44,14 +44,14 @@ public class ComboAchievements : AchievementScript
     /// <summary>
     /// This checks to see if you've hit a combo number that would give you an achievement
     /// </summary>
-    /// <param name="_i"></param>
-    public void CheckComboAchievements(int _i)
+    /// <param name="_comboLength"></param>
+    public void CheckComboAchievements(int _comboLength)
     {
         for (int i = 0; i < m_comboAchievements.Length; i++)
         {
             // Only an exact match fires, so a combo of 12 does not unlock a threshold of 10 unless
             // 10 was also passed in.
-            if (!m_comboAchievements[i].m_hasBeenTriggered && _i == m_comboAchievements[i].m_amountNeededToTriggerAchievement)
+            if (!m_comboAchievements[i].m_hasBeenTriggered && _comboLength == m_comboAchievements[i].m_amountNeededToTriggerAchievement)
             {
                 // The flag and the stored 1 are set after triggering, so the same threshold never
                 // fires twice, in this run or after a restart.

@@ -50,11 +50,11 @@ public class AccountSettings : MonoBehaviour
     /// <summary>
     /// Set Graphic Quality.
     /// </summary>
-    private void SetQuality(int quality, bool check)
+    private void SetQuality(int quality, bool skipIfUnchanged)
     {
-        // With check true this skips when the level is already set; passing false forces save and
-        // apply.
-        if (QualitySettings.GetQualityLevel() != quality || check == false)
+        // With skipIfUnchanged true this skips when the level is already set; passing false forces
+        // save and apply.
+        if (QualitySettings.GetQualityLevel() != quality || skipIfUnchanged == false)
         {
             SaveLoadHandler.coreData.quality = quality;
             SaveLoadHandler.SaveCoreData();

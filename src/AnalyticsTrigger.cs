@@ -116,33 +116,33 @@ public class AnalyticsTrigger : MonoBehaviour
     /// </summary>
     public void EndGameResults(int _height)
     {
-        string _scoreBoard = string.Empty;
+        string _heightBand = string.Empty;
 
         //Get Result
         if (_height >= 60)
         {
-            _scoreBoard = "60+";
+            _heightBand = "60+";
         }
         else if (_height >= 45)
         {
-            _scoreBoard = "45-60";
+            _heightBand = "45-60";
         }
         else if (_height >= 30)
         {
-            _scoreBoard = "30-45";
+            _heightBand = "30-45";
         }
         else if (_height >= 15)
         {
-            _scoreBoard = "15-30";
+            _heightBand = "15-30";
         }
         else
         {
-            _scoreBoard = "0-15";
+            _heightBand = "0-15";
         }
         // The bucketed height is sent under the key "TimeElapsed".
         Dictionary<string, string> parameters = new Dictionary<string, string>
                 {
-                    { "TimeElapsed", _scoreBoard }
+                    { "TimeElapsed", _heightBand }
                 };
         Noodle.NoodleSingleton<Noodle.NoodleAnalytics>.Instance.SubmitNoodleEventWithParameters("EndGameResults", parameters);
     }

@@ -104,15 +104,15 @@ public class BGMController: MonoBehaviour
     /// </summary>
     void OnValidate()
     {
-        float h=0;
+        float height=0;
         for (int a=0;a<bgmArray.Length;a++)
         {
             bgmArray[a].order=a;
-            bgmArray[a].height=h;
+            bgmArray[a].height=height;
             if (bgmArray[a].sfxController!=null)
                 bgmArray[a].sfxController.loop=true;
             if (!bgmArray[a].isTransit)
-                h+=distancePerBGM;
+                height+=distancePerBGM;
         }
     }
 

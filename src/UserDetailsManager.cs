@@ -70,13 +70,11 @@ public class UserDetailsManager : MonoBehaviour
 
     private static void OnGetLoginStreakData(GetUserDataResult result)
     {
-        LoginSaveData newData = new LoginSaveData();
-
         // A new account has no CheckInTracker entry yet, and then there is nothing to show. The
         // reward UI is shown and the data passed on only after it parses.
         if (!result.Data.ContainsKey("CheckInTracker"))
             return;
-        newData = JsonUtility.FromJson<LoginSaveData>(result.Data["CheckInTracker"].Value);
+        LoginSaveData newData = JsonUtility.FromJson<LoginSaveData>(result.Data["CheckInTracker"].Value);
         PlayFabReferenceUI.instance.loginStreakReward.gameObject.SetActive(true);
         CloudSaveManager.instance.CloudSaveLoginData(newData);
     }
@@ -105,8 +103,7 @@ public class UserDetailsManager : MonoBehaviour
         if (result.Data.ContainsKey("CoreData"))
         {
             Debug.Log("User has existing save data in cloud, begin comparing dates with local...");
-            CoreData newData = new CoreData();
-            newData = JsonUtility.FromJson<CoreData>(result.Data["CoreData"].Value);
+            CoreData newData = JsonUtility.FromJson<CoreData>(result.Data["CoreData"].Value);
 
             // Cloud data wins only with strictly more time played; on a tie the local data stays.
             // Sections missing from the cloud keep their local values next to the cloud core data.
